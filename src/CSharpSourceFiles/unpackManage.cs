@@ -272,5 +272,10 @@ namespace POSLink
 		public unpackManage()
 		{
 		}
+
+        public int unpack(int iCommand, string[] items, ref ManageResponse response, string sigSavePath)
+        {
+            throw new NotImplementedException();
+        }
 	}
 }

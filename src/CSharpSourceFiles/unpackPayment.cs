@@ -690,5 +690,10 @@ namespace POSLink
 			slItemNames[108] = "HostCardType";
 			slItemNames[109] = "CashBackAmount";
 		}
+
+		public int unpack(int iCommand, string[] items, ref PaymentResponse response, int tenderType, string sigSavePath)
+		{
+			throw new NotImplementedException();
+		}
 	}
 }

@@ -883,6 +883,11 @@ namespace POSLink
 			this.Dispose(true);
 			System.GC.SuppressFinalize((object)this);
 		}
+
+		internal int UploadLog(string[] logFileNames, string logFilePath)
+		{
+			throw new NotImplementedException();
+		}
 	}
 }
 

@@ -144,7 +144,7 @@ namespace POSLink
                             if (payResponse.ResultCode == "000000")
                             {
                                 strSpace = "_";
-                                log.writeLog(0x1L, SourceFileName, 117, "POSLink::unpackMultipleCommands::unpack", "Payment" + strSpace + strTenderType + strSpace + strTransType + " Success!");
+                                log.writeLog(1, SourceFileName, 117, "POSLink::unpackMultipleCommands::unpack", "Payment" + strSpace + strTenderType + strSpace + strTransType + " Success!");
                             }
                             else
                             {
@@ -215,7 +215,7 @@ namespace POSLink
                             if (manageResponse.ResultCode == "000000")
                             {
                                 strSpace = "_";
-                                log.writeLog(0x1L, SourceFileName, 168, "POSLink::unpackMultipleCommands::unpack", "Manage" + strSpace + strManageTransType + strSpace + strTenderType + " Success!");
+                                log.writeLog(1, SourceFileName, 168, "POSLink::unpackMultipleCommands::unpack", "Manage" + strSpace + strManageTransType + strSpace + strTenderType + " Success!");
                             }
                             else
                             {
@@ -281,7 +281,7 @@ namespace POSLink
                             if (batchResponse.ResultCode == "000000")
                             {
                                 strSpace = "_";
-                                log.writeLog(0x1L, SourceFileName, 214, "POSLink::unpackMultipleCommands::unpack", "Batch" + strSpace + strBatchTransType + strSpace + strTenderType + " Success!");
+                                log.writeLog(1, SourceFileName, 214, "POSLink::unpackMultipleCommands::unpack", "Batch" + strSpace + strBatchTransType + strSpace + strTenderType + " Success!");
                             }
                             else
                             {
@@ -366,7 +366,7 @@ namespace POSLink
                             if (reportResponse.ResultCode == "000000")
                             {
                                 strSpace = "_";
-                                log.writeLog(0x1L, SourceFileName, 273, "POSLink::unpackMultipleCommands::unpack", "Report" + strSpace + strReportTransType + strSpace + strEDCType + strSpace + strCardType + strSpace + strTransType + " Succecss!");
+                                log.writeLog(1, SourceFileName, 273, "POSLink::unpackMultipleCommands::unpack", "Report" + strSpace + strReportTransType + strSpace + strEDCType + strSpace + strCardType + strSpace + strTransType + " Succecss!");
                             }
                             else
                             {

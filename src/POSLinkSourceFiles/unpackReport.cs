@@ -1082,5 +1082,10 @@ namespace POSLink {
                 
             return oAddlRspData;
         }
+
+        public int unpack(int iCommand, string[] items, ref ReportResponse response, int edcType)
+        {
+            throw new NotImplementedException();
+        }
       }
 }

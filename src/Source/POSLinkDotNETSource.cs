@@ -302,6 +302,11 @@ namespace POSLink
             }
             return ret;
         }
+
+        public int pack(PaymentRequest request, ref List<string> packs)
+        {
+            throw new NotImplementedException();
+        }
     }
 }
 
@@ -356,6 +361,11 @@ namespace POSLink
             }
             return src.Substring(0, src.Length - tail_blanks);
         }
+
+        public int pack(ReportRequest request, ref List<string> packs)
+        {
+            throw new NotImplementedException();
+        }
     }
 }
 
@@ -407,6 +417,11 @@ namespace POSLink
             }
             this.m_SigSavePath[index] = path;
             return 0;
+        }
+
+        public int pack(MultipleCommandsRequest request, ref List<string> packs)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -176,5 +176,10 @@ namespace POSLink
         #endregion core
 
 
+
+        public int pack(ManageRequest request, ref List<string> packs)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

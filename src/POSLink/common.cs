@@ -1,0 +1,102 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace POSLink
+{
+    // Shared constants, name tables and helpers of the POSLink library.
+    static class common
+    {
+        public const int FS = 0x1C;
+        public const int ET = 0x03;
+        public const string SDLLVERSION = "1.00.00";
+        // Key and IV of the 3DES-CBC encryption of the FTP password in the UPLOADFTP (A61) reply.
+        public const string FTPPASSWORDKEY = "0123456789ABCDEFFEDCBA9876543210";
+        public const string FTPPASSWORDIV = "0000000000000000";
+
+        // TenderType (PaymentRequest, BatchRequest), index 0-based.
+        public static string[] slTrend = { "ALL", "CREDIT", "DEBIT", "CHECK", "EBT_FOODSTAMP", "EBT_CASHBENEFIT", "GIFT", "LOYALTY", "CASH", "EBT", "CHECKCARDTYPE" };
+        // EDCType of manage, report and batch requests, index 0-based; slEDCpax2tgate_X holds the wire code of the same index.
+        public static string[] slTrend_x = { "ALL", "CREDIT", "DEBIT", "CHECK", "EBT", "GIFT", "LOYALTY", "CASH", "" };
+        public static string[] slEDCpax2tgate_X = { "00", "01", "02", "07", "03", "04", "05", "06", "" };
+        // Payment TransType and report PaymentType, index 0-based.
+        public static string[] slTrans = { "UNKNOWN", "AUTH", "SALE", "RETURN", "VOID", "POSTAUTH", "FORCEAUTH", "CAPTURE", "REPEATSALE", "CAPTUREALL", "ADJUST", "INQUIRY", "ACTIVATE", "DEACTIVATE", "RELOAD", "VOID SALE", "VOID RETURN", "VOID AUTH", "VOID POSTAUTH", "VOID FORCEAUTH", "VOID WITHDRAWAL", "REVERSAL", "WITHDRAWAL", "ISSUE", "CASHOUT", "REPLACE", "MERGE", "REPORTLOST", "REDEEM", "STATUS_CHECK", "SETUP", "INIT", "VERIFY", "REACTIVATE", "FORCED ISSUE", "FORCED ADD", "UNLOAD", "RENEW", "TOKENIZE", "GETCONVERTDETAIL", "CONVERT", "INCREMENTALAUTH", "BALANCEWITHLOCK", "REDEMPTIONWITHUNLOCK", "REWARDS", "REENTER", "TRANSACTION ADJUSTMENT", "TRANSFER" };
+        // Indexed by the wire transaction code (00-32): the slTrans name of that code. 99 is REVERSAL.
+        // Names of slTrans without a code of their own are sent as: REDEEM 01, CAPTURE 04, REVERSAL 99; the others are refused.
+        public static string[] slPayment = { "UNKNOWN", "SALE", "RETURN", "AUTH", "POSTAUTH", "FORCEAUTH", "ADJUST", "WITHDRAWAL", "ACTIVATE", "ISSUE", "RELOAD", "CASHOUT", "DEACTIVATE", "REPLACE", "MERGE", "REPORTLOST", "VOID", "VOID SALE", "VOID RETURN", "VOID AUTH", "VOID POSTAUTH", "VOID FORCEAUTH", "VOID WITHDRAWAL", "INQUIRY", "VERIFY", "REACTIVATE", "FORCED ISSUE", "FORCED ADD", "UNLOAD", "RENEW", "GETCONVERTDETAIL", "CONVERT", "TOKENIZE" };
+        // TransType of ManageRequest, index+1; the command of each name is in packManage.
+        public static string[] slManageTrans = { "INIT", "GETVAR", "SETVAR", "SHOWDIALOG", "GETSIGNATURE", "SHOWMESSAGE", "CLEARMESSAGE", "RESET", "UPDATEIMAGE", "DOSIGNATURE", "DELETEIMAGE", "SHOWTHANKYOU", "REBOOT", "GETPINBLOCK", "INPUTACCOUNT", "RESETMSR", "INPUTTEXT", "CHECKFILE", "AUTHORIZECARD", "COMPLETEONLINEEMV", "REMOVECARD", "GETEMVTLVDATA", "SETEMVTLVDATA", "INPUTACCOUNTWITHEMV", "COMPLETECONTACTLESSEMV", "SETSAFPARAMETERS", "SHOWTEXTBOX", "REPRINT", "PRINTER", "SHOWITEM", "CARDINSERTDETECTION", "TOKENADMINISTRATIVE", "SHOWDIALOGFORM", "CAMERASCAN", "VASSETMERCHANTPARAMETERS", "VASPUSHDATA", "MIFARECARD", "GETSAFPARAMETERS", "UPLOADFTP", "SESSIONKEYINJECTION", "MACCALCULATION", "GETPEDINFORMATION", "UPDATERESOURCE", "INCREASEKSN" };
+        public static string[] slBatchTrans = { "BATCHCLOSE", "FORCEBATCHCLOSE", "BATCHCLEAR", "PURGEBATCH", "SAFUPLOAD", "DELETESAFFILE", "DELETETRANSACTION" };
+        public static string[] slReportTrans = { "LOCALTOTALREPORT", "LOCALDETAILREPORT", "LOCALFAILEDREPORT", "HOSTREPORT", "HISTORYREPORT", "SAFSUMMARYREPORT", "HOSTDETAILREPORT" };
+        // CardType of ReportRequest, index+1; slCardpax2tgate holds the wire code of the same index (INTERAC 17 and CUP 18 chosen here).
+        public static string[] slCardType = { "VISA", "MASTERCARD", "AMEX", "DISCOVER", "DINERCLUB", "ENROUTE", "JCB", "REVOLUTIONCARD", "VISAFLEET", "MASTERCARDFLEET", "FLEETONE", "FLEETWIDE", "FUELMAN", "GASCARD", "VOYAGER", "WRIGHTEXPRESS", "INTERAC", "CUP", "OTHER" };
+        public static string[] slCardpax2tgate = { "01", "02", "03", "04", "05", "06", "07", "08", "09", "10", "11", "12", "13", "14", "15", "16", "17", "18", "99" };
+        // Wire EDC code and its name, as the payment reply's EDCType is given to the caller.
+        public static string[][] EDCTypeMap = {
+            new string[] { "00", "ALL" }, new string[] { "01", "CREDIT" }, new string[] { "02", "DEBIT" },
+            new string[] { "03", "EBT" }, new string[] { "04", "GIFT" }, new string[] { "05", "LOYALTY" },
+            new string[] { "06", "CASH" }, new string[] { "07", "CHECK" }, new string[] { "99", "OTHER" } };
+
+        // LRC: XOR of the bytes after STX up to and including ETX.
+        public static byte lrcForRecv(string buf)
+        {
+            byte lrc = 0;
+            for (int i = 0; i < buf.Length; i++)
+            {
+                lrc ^= (byte)buf[i];
+            }
+            return lrc;
+        }
+
+        // Reads <name>value</name> from ext data: 1 found, 0 absent (value ""), -1 malformed.
+        public static int readFromExt(string extData, string name, ref string value)
+        {
+            value = "";
+            if (String.IsNullOrEmpty(extData))
+            {
+                return 0;
+            }
+            int start = extData.IndexOf("<" + name + ">");
+            if (start < 0)
+            {
+                return extData.IndexOf("</" + name + ">") < 0 ? 0 : -1;
+            }
+            start += name.Length + 2;
+            int end = extData.IndexOf("</" + name + ">", start);
+            if (end < 0)
+            {
+                return -1;
+            }
+            value = extData.Substring(start, end - start);
+            return 1;
+        }
+
+        public static unsafe sbyte* ManagedString2UnmanagedString(string str)
+        {
+            return (sbyte*)Marshal.StringToHGlobalAnsi(str);
+        }
+
+        public static unsafe void DeleteUnmanagedString(sbyte* str)
+        {
+            Marshal.FreeHGlobal((IntPtr)str);
+        }
+    }
+
+    // Unmanaged memory of the library, on the same allocator as common's unmanaged strings.
+    static class Module1
+    {
+        public static unsafe void* agg(int size)
+        {
+            return (void*)Marshal.AllocHGlobal(size);
+        }
+
+        public static unsafe void agi(sbyte* p)
+        {
+            Marshal.FreeHGlobal((IntPtr)p);
+        }
+
+        public static unsafe void delete(void* p)
+        {
+            Marshal.FreeHGlobal((IntPtr)p);
+        }
+    }
+}
