@@ -481,7 +481,7 @@ public class Log
     public void setLogPath(String path, String fileName)
     {
         logPath = path;
-        if (path != "")
+        if (Directory.Exists(path))
         {
             if (fileName != "")
             {

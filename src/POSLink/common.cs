@@ -9,6 +9,7 @@ namespace POSLink
         public const int FS = 0x1C;
         public const int ET = 0x03;
         public const string SDLLVERSION = "1.00.00";
+        public const string PROTOCOLVERSION = "1.28";
         // Key and IV of the 3DES-CBC encryption of the FTP password in the UPLOADFTP (A61) reply.
         public const string FTPPASSWORDKEY = "0123456789ABCDEFFEDCBA9876543210";
         public const string FTPPASSWORDIV = "0000000000000000";
@@ -45,6 +46,13 @@ namespace POSLink
                 lrc ^= (byte)buf[i];
             }
             return lrc;
+        }
+
+        // STX + body + ETX + LRC.
+        public static string makeFrame(string body)
+        {
+            body += (char)ET;
+            return (char)0x02 + body + (char)lrcForRecv(body);
         }
 
         // Reads <name>value</name> from ext data: 1 found, 0 absent (value ""), -1 malformed.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 
 namespace POSLink
 {
@@ -7,12 +8,14 @@ namespace POSLink
     {
         public int pack(PayloadRequest request, ref List<string> packs)
         {
-            throw new NotImplementedException();
+            m_request = request;
+            return packEachTypeAsArray("X00", ref packs);
         }
 
+        // X00 FS version FS base64 of the payload, framed.
         private string pacEachType(string type)
         {
-            throw new NotImplementedException();
+            return common.makeFrame(type + (char)common.FS + common.PROTOCOLVERSION + (char)common.FS + Convert.ToBase64String(Encoding.GetEncoding("iso-8859-1").GetBytes(m_request.Payload)));
         }
     }
 }
