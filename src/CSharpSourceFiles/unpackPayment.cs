@@ -492,6 +492,8 @@ namespace POSLink
 					fi = new System.IO.FileInfo(fileName);
 					fileNameNo ++;
 				}while(fi.Exists);
+				sigFileName = fileName;
+				fileName1 = fileName + ".PNG";
 			}
 			try
 			{
@@ -691,9 +693,143 @@ namespace POSLink
 			slItemNames[109] = "CashBackAmount";
 		}
 
+		// The items of each reply group, in sub-field order (PROTOCOL.md 3.2); -1 skips a sub-field.
+		private static int[] s_host = { 6, 7, 0, -1, 57, 58, 63, 88, 89, -1, -1, 98 };
+		private static int[] s_amount = { 1, 25, 26, 27, 28, 29, 11, 12 };
+		private static int[] s_account = { 3, -1, 30, 32, 33, 34, 4, -1, 5, 35, -1, -1, 87 };
+		private static int[] s_trace = { 9, 44, 16, 62, 96, 97, 103 };
+		private static int[] s_avs = { 2, 45 };
+		private static int[] s_commercial = { 23, 24, 46, 47, 48, 49, 50 };
+		private static int[] s_moto = { 51, 52, 53, 54, 55, 56 };
+		private static int[] s_check = { 36, 37, -1, 38, 39, 40, 41, 42, 43, 64 };
+		// Items that PaymentResponse has no property for: they reach the caller in ExtData.
+		private static int[] s_extItems = { 17, 18, 19, 20, 21, 22, 23, 24, 25, 26, 27, 28, 29, 30, 31, 32, 33, 34, 35, 36, 37, 38, 39, 40, 41, 42, 43, 44, 45, 46, 47, 48, 49, 50, 51, 52, 53, 54, 55, 56, 57, 58, 63, 64, 65, 66, 67, 109 };
+		// Additional information keys whose property has another name.
+		private static string[,] s_keyAlias = { { "SIGNSTATUS", "SignatureStatus" }, { "APPLAB", "AppLabel" }, { "APPPN", "AppPreferName" }, { "VALCODE", "ValidationCode" }, { "MM_ID", "Id" }, { "MM_NAME", "Name" }, { "TABLE", "TableNumber" }, { "GUEST", "GuestNumber" }, { "TICKET", "TicketNumber" } };
+
+		private void setItem(PAYPAXTGATE item, string value, PaymentResponse resp)
+		{
+			if (value == "")
+			{
+				return;
+			}
+			setResponseValue(item, value, resp);
+			if (Array.IndexOf(s_extItems, (int)item) >= 0)
+			{
+				resp.ExtData += "<" + getItemName(item) + ">" + value + "</" + getItemName(item) + ">";
+			}
+		}
+
+		private void setGroup(int[] groupItems, string field, PaymentResponse resp)
+		{
+			string[] values = field.Split((char)0x1F);
+			for (int i = 0; i < groupItems.Length && i < values.Length; i++)
+			{
+				if (groupItems[i] >= 0)
+				{
+					setItem((PAYPAXTGATE)groupItems[i], values[i], resp);
+				}
+			}
+		}
+
+		// A KEY=VALUE item of the additional information: a reply item, a property of a nested object, or ExtData.
+		private int setAdditional(string key, string value, PaymentResponse resp, string sigSavePath)
+		{
+			PAYPAXTGATE item;
+			if (key == "ADDLRSPDATA")
+			{
+				resp.AddlRspData = AssignValuesToAddlRspData(value);
+				return 0;
+			}
+			if (key == "SIGNDATA")
+			{
+				resp.SignData = value;
+				string fileName = DateTime.Now.ToString("yyyyMMddHHmmss");
+				int ret = saveSig(sigSavePath, value, ref fileName);
+				resp.SigFileName = fileName;
+				return ret;
+			}
+			if (Enum.TryParse(key, true, out item) && !char.IsDigit(key[0]))
+			{
+				setItem(item, value, resp);
+				return 0;
+			}
+			string name = key;
+			for (int i = 0; i < s_keyAlias.GetLength(0); i++)
+			{
+				if (s_keyAlias[i, 0] == key)
+				{
+					name = s_keyAlias[i, 1];
+				}
+			}
+			foreach (object target in new object[] { resp.PaymentTransInfo, resp.PaymentEmvTag, resp.Restaurant, resp.MultiMerchant, resp.FleetCard, resp.HostCredentialRspInfo })
+			{
+				System.Reflection.PropertyInfo property = target.GetType().GetProperty(name, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
+				if (property != null && property.PropertyType == typeof(string) && property.CanWrite)
+				{
+					property.SetValue(target, value, null);
+					return 0;
+				}
+			}
+			resp.ExtData += "<" + key + ">" + value + "</" + key + ">";
+			return 0;
+		}
+
+		// items: [0] command, [1] version, [2] response code, [3] response message, then the groups of the reply.
 		public int unpack(int iCommand, string[] items, ref PaymentResponse response, int tenderType, string sigSavePath)
 		{
-			throw new NotImplementedException();
+			response = new PaymentResponse();
+			response.ExtData = "";
+			if (items.Length < 4 || items[0].Length < 3 || items[0][0] != 'T')
+			{
+				return -1;
+			}
+			setResponseValue(PAYPAXTGATE.ResultCode, items[2], response);
+			setResponseValue(PAYPAXTGATE.ResultTxt, items[3], response);
+			string[] fields = new string[14];
+			for (int i = 0; i < fields.Length; i++)
+			{
+				fields[i] = i < items.Length ? items[i] : "";
+			}
+			setGroup(s_host, fields[4], response);
+			response.Message = response.HostResponse;
+			string[] host = fields[4].Split((char)0x1F);
+			if (host.Length > 3)
+			{
+				response.PaymentTransInfo.HRef = host[3];
+			}
+			setGroup(s_amount, fields[6], response);
+			int[][] groups;
+			int next;
+			if (iCommand == 1)
+			{
+				groups = new int[][] { s_account, s_trace, s_avs, s_commercial, s_moto };
+			}
+			else if (iCommand == 11)
+			{
+				groups = new int[][] { s_trace };
+			}
+			else if (iCommand == 13)
+			{
+				groups = new int[][] { s_check, s_trace };
+			}
+			else
+			{
+				groups = new int[][] { s_account, s_trace };
+			}
+			for (next = 0; next < groups.Length; next++)
+			{
+				setGroup(groups[next], fields[7 + next], response);
+			}
+			foreach (string item in fields[7 + next].Split((char)0x1F))
+			{
+				int eq = item.IndexOf('=');
+				if (eq > 0 && setAdditional(item.Substring(0, eq).Trim().ToUpper(), item.Substring(eq + 1), response, sigSavePath) < 0)
+				{
+					return -997;
+				}
+			}
+			return 0;
 		}
 	}
 }

@@ -289,23 +289,216 @@ namespace POSLink
                 }
                 if (ret == "")
                 {
-                    if (common.readFromExt(m_request.ExtData, "EBTFoodStampVoucher", ref ret) < 0)
+                    if (common.readFromExt(m_request.ExtData, "EBTFoodStampVoucher", ref ext) < 0)
                     {
                         m_errorFlag = -996;
                         return "";
                     }
-                    if (ext == "T")
-                    {
-                        ret = "V";
-                    }
+                    ret = ext == "T" ? "V" : "F";
                 }
             }
             return ret;
         }
 
+        // Command of each TenderType (slTrend): ALL is no tender; EBT_FOODSTAMP, EBT_CASHBENEFIT and EBT share T04; CHECKCARDTYPE goes as a check.
+        private static string[] s_tenderCommands = { "", "T00", "T02", "T12", "T04", "T04", "T06", "T08", "T10", "T04", "T12" };
+
+        // The wire code of a TransType: its slTrans name's index in common.slPayment, or REDEEM 01, CAPTURE 04, REVERSAL 99.
+        public static string getTransCode(int transType)
+        {
+            if (transType < 0 || transType >= common.slTrans.Length)
+            {
+                return "";
+            }
+            string name = common.slTrans[transType];
+            int code = Array.IndexOf(common.slPayment, name);
+            if (code > 0)
+            {
+                return code.ToString("00");
+            }
+            return name == "REDEEM" ? "01" : name == "CAPTURE" ? "04" : name == "REVERSAL" ? "99" : "";
+        }
+
+        private string ext(string name)
+        {
+            string value = "";
+            if (common.readFromExt(m_request.ExtData, name, ref value) < 0)
+            {
+                m_errorFlag = -996;
+            }
+            return value;
+        }
+
+        private static string group(params string[] items)
+        {
+            return string.Join("" + (char)0x1f, items);
+        }
+
+        private static void addItem(List<string> items, string key, string value)
+        {
+            if (!String.IsNullOrEmpty(value))
+            {
+                items.Add(key + "=" + value);
+            }
+        }
+
+        private string makeLineItems()
+        {
+            if (m_request.CommercialCard == null || m_request.CommercialCard.LineItemDetails == null)
+            {
+                return "";
+            }
+            string ret = "";
+            for (int i = 0; i < m_request.CommercialCard.LineItemDetails.Length; i++)
+            {
+                LineItemDetail item = m_request.CommercialCard.LineItemDetails[i];
+                ret += string.Join("^", new string[] { item.ItemSequenceNumber, item.ProductCode, item.ItemCommodityCode, item.ItemDescription, item.ItemQuantity, item.ItemMeasurementUnit, item.ItemUnitPrice, item.ItemDiscountAmount, item.ItemDiscountRate, makeTaxDetailForLineItemDetails(i), item.LineItemTotal }) + (char)0x1e;
+            }
+            return removeUnuseRS(ret);
+        }
+
+        // The additional information group: KEY=VALUE items of the nested objects, joined by US.
+        private string makeAdditional()
+        {
+            List<string> items = new List<string>();
+            PaymentRequest r = m_request;
+            if (r.Restaurant != null)
+            {
+                addItem(items, "TABLE", r.Restaurant.TableNumber);
+                addItem(items, "GUEST", r.Restaurant.GuestNumber);
+                addItem(items, "TICKET", r.Restaurant.TicketNumber);
+            }
+            if (r.HostGateway != null)
+            {
+                HostGateway h = r.HostGateway;
+                string[] names = { "HREF", "GATEWAYID", "TOKENREQUEST", "TOKEN", "CARDTYPE", "PASSTHRUDATA", "RETURNREASON", "STATIONID", "GLOBALUID", "CUSTOMIZEDATA1", "CUSTOMIZEDATA2", "CUSTOMIZEDATA3", "EWICDISCOUNTAMOUNT", "TOKENSN" };
+                string[] values = { h.HRef, h.GatewayId, h.TokenRequestFlag, h.Token, h.CardType, h.PassThruData, h.ReturnReason, h.StationId, h.GlobalUid, h.CustomizeData1, h.CustomizeData2, h.CustomizeData3, h.EwicDiscountAmount, h.TokenSerialNum };
+                for (int i = 0; i < names.Length; i++)
+                {
+                    addItem(items, names[i], values[i]);
+                }
+            }
+            if (r.TransactionBehavior != null)
+            {
+                TransactionBehavior t = r.TransactionBehavior;
+                string[] names = { "SIGN", "TIPREQ", "SIGNUPLOAD", "REPORTSTATUS", "CARDTYPEBITMAP", "DISPROGPROMPTS", "GETSIGN", "ENTRYMODEBITMAP", "RECEIPTPRINT", "CPMODE", "DEBITNETWORK", "USERLANGUAGE", "ADDLRSPDATAREQUEST", "FORCECC", "FORCEFSA", "ACCESSIBILITYPINPAD", "TRANSPROMPTBITMAP", "COFINDICATOR", "COFINITIATOR", "GIFTCARDINDICATOR" };
+                string[] values = { t.SignatureCaptureFlag, t.TipRequestFlag, t.SignatureUploadFlag, t.StatusReportFlag, t.AcceptedCardType, t.ProgramPromptsFlag, t.SignatureAcquireFlag, t.EntryMode, t.ReceiptPrintFlag, t.CardPresentMode, t.DebitNetwork, t.UserLanguage, t.AddlRspDataFlag, t.ForceCC, t.ForceFsa, t.AccessibilityPinPad, t.TransactionPromptBitmap, t.CofIndicator, t.CofInitiator, t.GiftCardIndicator };
+                for (int i = 0; i < names.Length; i++)
+                {
+                    addItem(items, names[i], values[i]);
+                }
+            }
+            if (r.Original != null)
+            {
+                Original o = r.Original;
+                string[] names = { "ORIGTRANSDATE", "ORIGPAN", "ORIGEXPIRYDATE", "ORIGTRANSTIME", "ORIGSETTLEMENTDATE", "ORIGTRANSTYPE", "ORIGAMOUNT", "ORIGBATCHNO", "ORIGTRANSID" };
+                string[] values = { o.TransDate, o.Pan, o.ExpiryDate, o.TransTime, o.SettlementDate, o.TransType, o.Amount, o.BatchNumber, o.TransId };
+                for (int i = 0; i < names.Length; i++)
+                {
+                    addItem(items, names[i], values[i]);
+                }
+            }
+            if (r.FleetCard != null)
+            {
+                FleetCard f = r.FleetCard;
+                string[] names = { "ODOMETER", "VEHICLENO", "JOBNO", "DRIVERID", "EMPLOYEENO", "LICENSENO", "JOBID", "DEPARTMENTNO", "CUSTOMERDATA", "USERID", "VEHICLEID", "FLEETPROMPTCODE" };
+                string[] values = { f.Odometer, f.VehicleNumber, f.JobNumber, f.DriverId, f.EmployeeNumber, f.LicenseNumber, f.JobId, f.DepartmentNumber, f.CustomerData, f.UserId, f.VehicleId, f.FleetPromptCode };
+                for (int i = 0; i < names.Length; i++)
+                {
+                    addItem(items, names[i], values[i]);
+                }
+            }
+            if (r.MultiMerchant != null)
+            {
+                addItem(items, "MM_ID", r.MultiMerchant.Id);
+                addItem(items, "MM_NAME", r.MultiMerchant.Name);
+            }
+            if (r.Lodging != null)
+            {
+                Lodging l = r.Lodging;
+                string[] names = { "ROOMNUMBER", "FOLIONUMBER", "ROOMRATES", "CHARGETYPE", "NOSHOWFLAG", "CHECKINDATE", "CHECKOUTDATE", "SPECIALPROGRAMCODE", "DEPARTUREADJUSTEDAMOUNT", "LODGINGITEMS" };
+                string[] values = { l.RoomNumber, l.FolioNumber, makeRoomRates(), l.ChargeType, l.NoShowFlag, l.CheckInDate, l.CheckOutDate, l.SpecialProgramCode, l.DepartureAdjustedAmount, makeLodgingItems() };
+                for (int i = 0; i < names.Length; i++)
+                {
+                    addItem(items, names[i], values[i]);
+                }
+            }
+            if (r.AutoRentalInfo != null)
+            {
+                addItem(items, "EXTRACHARGEITEMS", makeExtraChargeItems(r.AutoRentalInfo.ExtraChargeItems));
+            }
+            if (r.HostCredentialInfo != null)
+            {
+                addItem(items, "MID", r.HostCredentialInfo.MID);
+                addItem(items, "SERVICEUSER", r.HostCredentialInfo.ServiceUser);
+                addItem(items, "SERVICEPASSWORD", r.HostCredentialInfo.ServicePassword);
+            }
+            addItem(items, "SERVICEFEE", r.ServiceFee);
+            addItem(items, "CVVBYPASSREASON", r.CVVBypassReason);
+            addItem(items, "GIFTCARDTYPE", r.GiftCardType);
+            addItem(items, "GIFTTENDERTYPE", r.GiftTenderType);
+            addItem(items, "CONTINUOUSSCREEN", r.ContinuousScreen);
+            addItem(items, "POSECHODATA", r.POSEchoData);
+            return group(items.ToArray());
+        }
+
+        // One T frame: command, version, trans code, then the groups of the tender (see PROTOCOL.md 2.1).
         public int pack(PaymentRequest request, ref List<string> packs)
         {
-            throw new NotImplementedException();
+            m_request = request;
+            m_errorFlag = 0;
+            if (request.TenderType == -1)
+            {
+                return -1002;
+            }
+            if (request.TransType == -1)
+            {
+                return -1001;
+            }
+            if (request.TenderType < 0 || request.TenderType >= s_tenderCommands.Length || s_tenderCommands[request.TenderType] == "")
+            {
+                return -1000;
+            }
+            string command = s_tenderCommands[request.TenderType];
+            string transCode = getTransCode(request.TransType);
+            if (transCode == "")
+            {
+                return -999;
+            }
+            string amount = removeUnuseUS(group(request.Amount, request.TipAmt, request.CashBackAmt, request.SurchargeAmt, request.TaxAmt, request.FuelAmt));
+            string account = removeUnuseUS(group("", "", "", getEBTtype(), ext("VoucherNum"), request.TransactionBehavior == null ? "" : request.TransactionBehavior.ForceDuplicate));
+            Original original = request.Original ?? new Original();
+            string trace = removeUnuseUS(group(request.ECRRefNum, request.InvNum, request.AuthCode, request.OrigRefNum, "", request.ECRTransID, request.OrigECRRefNum, original.PaymentService2000, original.AuthorizationResponse, request.OrigTraceNum, original.TransactionIdentifier));
+            string avs = removeUnuseUS(group(request.Zip, request.Street, request.Street2));
+            string cashier = removeUnuseUS(group(request.ClerkID, request.ServerID));
+            CommercialCard c = request.CommercialCard ?? new CommercialCard();
+            string commercial = removeUnuseUS(group(request.PONum != "" ? request.PONum : c.PONumber, c.CustomerCode, c.TaxExempt, c.TaxExemptID, c.MerchantTaxID, c.DestinationZipCode, c.ProductDescription, c.ShipFromZipCode, c.DestinationCountryCode, makeTaxDetail(), c.SummaryCommodityCode, c.DiscountAmount, c.FreightAmount, c.DutyAmount, c.OrderDate, makeLineItems(), c.ShippingCompany, c.ShippingTrackingNumber, c.AdditionalFees));
+            string moto = removeUnuseUS(group(ext("MOTOECommerceMode"), ext("MOTOECommerceTransType"), ext("ECommerceSecureType"), ext("MOTOECommerceOrderNum"), ext("Installments"), ext("CurrentInstallment")));
+            string check = removeUnuseUS(group(ext("CheckSaleType"), ext("CheckRoutingNum"), ext("CheckAccountNum"), ext("CheckNum"), ext("CheckType"), ext("CheckIDType"), ext("CheckIDValue"), ext("Birth"), ext("PhoneNum"), ext("ZipCode")));
+            string additional = makeAdditional();
+            if (m_errorFlag < 0)
+            {
+                return m_errorFlag;
+            }
+            string[] fields;
+            if (command == "T00")
+            {
+                fields = new string[] { command, common.PROTOCOLVERSION, transCode, amount, account, trace, avs, cashier, commercial, moto, additional };
+            }
+            else if (command == "T10")
+            {
+                fields = new string[] { command, common.PROTOCOLVERSION, transCode, amount, trace, cashier, additional };
+            }
+            else if (command == "T12")
+            {
+                fields = new string[] { command, common.PROTOCOLVERSION, transCode, amount, check, trace, cashier, additional };
+            }
+            else
+            {
+                fields = new string[] { command, common.PROTOCOLVERSION, transCode, amount, account, trace, cashier, additional };
+            }
+            packs.Add(common.makeFrame(string.Join("" + (char)common.FS, fields)));
+            return 0;
         }
     }
 }

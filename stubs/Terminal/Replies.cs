@@ -16,6 +16,10 @@ namespace PaxStandIn
             {
                 Requests.Add(request);
                 string reply = request[0][0] + (int.Parse(request[0].Substring(1)) + 1).ToString("00");
+                if (request[0][0] == 'T')
+                {
+                    return Payment(request, reply);
+                }
                 switch (request[0])
                 {
                     case "X00":
@@ -24,6 +28,110 @@ namespace PaxStandIn
                 }
                 return new[] { reply, Field(request, 1), "100004", "UNSUPPORTED TRANSACTION" };
             }
+        }
+
+        // An approved payment, kept for reports and batch close.
+        public class Transaction
+        {
+            public string Command, TransCode, Amount, RefNum, AuthCode, EcrRefNum, CardType, Account, Timestamp;
+            public bool Voided;
+        }
+
+        public readonly List<Transaction> Batch = new List<Transaction>();
+        public const string DeclinedAmount = "9999";
+        private int m_counter;
+
+        private static string[] Sub(string field)
+        {
+            return field.Split(US);
+        }
+
+        // T00-T12: approved from the request's amount, declined for 99.99; a void finds the original by its reference number.
+        private string[] Payment(string[] request, string reply)
+        {
+            string cmd = request[0];
+            string transCode = Field(request, 2);
+            string[] amounts = Sub(Field(request, 3));
+            int checkOrAccount = cmd == "T10" ? -1 : 4;
+            int traceIndex = cmd == "T10" ? 4 : 5;
+            string[] trace = Sub(Field(request, traceIndex));
+            string[] account = checkOrAccount < 0 ? new string[0] : Sub(Field(request, checkOrAccount));
+            string additional = Field(request, request.Length - 1);
+            Func<string[], int, long> number = (values, i) => { long v; return i < values.Length && long.TryParse(values[i], out v) ? v : 0; };
+            long amount = number(amounts, 0), tip = number(amounts, 1), cashBack = number(amounts, 2);
+            string code = "000000", message = "OK", hostCode = "00", hostMessage = "APPROVAL";
+            int n = ++m_counter;
+            string refNum = n.ToString(), authCode = (100000 + n * 7919 % 900000).ToString();
+            int transNumber = int.Parse(transCode);
+            if (transNumber >= 16 && transNumber <= 22)
+            {
+                Transaction original = Batch.Find(t => t.RefNum == Field(trace, 3) && !t.Voided);
+                if (original == null)
+                {
+                    code = "100023"; message = "ORIGINAL TRANS NOT FOUND"; hostCode = ""; hostMessage = "";
+                }
+                else
+                {
+                    original.Voided = true;
+                    amount = long.Parse(original.Amount);
+                }
+            }
+            else if (Field(amounts, 0) == DeclinedAmount)
+            {
+                code = "000100"; message = "DECLINE"; hostCode = "51"; hostMessage = "DECLINED"; authCode = "";
+            }
+            string cardType = cmd == "T00" ? "01" : "";
+            string masked = cmd == "T10" || cmd == "T12" ? "" : "************" + (cmd == "T00" ? "1111" : cmd == "T02" ? "2222" : cmd == "T04" ? "3333" : "4444");
+            string timestamp = DateTime.Now.ToString("yyyyMMddHHmmss");
+            long approved = code == "000000" ? amount + tip + cashBack : 0;
+            long balance = cmd == "T04" || cmd == "T06" || cmd == "T08" ? 100000 - approved : 0;
+            List<string> extra = new List<string> { "HREF=H" + refNum, "CARDBIN=" + (masked == "" ? "" : "411111"), "TC=AC" + refNum, "AID=A0000000031010", "APPLAB=TEST CARD", "SN=" + refNum };
+            if (additional.Contains("SIGN=1") && code == "000000")
+            {
+                extra.Add("SIGNSTATUS=1");
+                extra.Add("SIGNDATA=10,10^20,15^30,10^0,65535^10,30^30,30^~");
+            }
+            if (additional.Contains("ADDLRSPDATAREQUEST=1"))
+            {
+                string[] addl = new string[25];
+                for (int i = 0; i < addl.Length; i++)
+                {
+                    addl[i] = "V" + i;
+                }
+                extra.Add("ADDLRSPDATA=" + string.Join(((char)0x1E).ToString(), addl));
+            }
+            foreach (string item in Sub(additional))
+            {
+                if (item.StartsWith("TABLE=") || item.StartsWith("MM_ID=") || item.StartsWith("ODOMETER="))
+                {
+                    extra.Add(item);
+                }
+            }
+            if (code == "000000" && !(transNumber >= 16 && transNumber <= 22))
+            {
+                Batch.Add(new Transaction { Command = cmd, TransCode = transCode, Amount = approved.ToString(), RefNum = refNum, AuthCode = authCode, EcrRefNum = Field(trace, 0), CardType = cardType, Account = masked, Timestamp = timestamp });
+            }
+            string host = string.Join(US.ToString(), hostCode, hostMessage, authCode, "H" + refNum, refNum, "1");
+            string amountGroup = string.Join(US.ToString(), approved.ToString(), code == "000000" ? "0" : amount.ToString(), tip.ToString(), cashBack.ToString(), "0", "0", balance > 0 ? balance.ToString() : "", balance > 0 ? "500" : "");
+            string accountGroup = string.Join(US.ToString(), masked, masked == "" ? "" : "1", masked == "" ? "" : "1230", Field(account, 3), Field(account, 4), "", cardType);
+            string traceGroup = string.Join(US.ToString(), refNum, Field(trace, 0), timestamp, Field(trace, 1));
+            string additionalGroup = string.Join(US.ToString(), extra);
+            List<string> fields = new List<string> { reply, Field(request, 1), code, message, host, transCode, amountGroup };
+            if (cmd == "T12")
+            {
+                fields.Add(Field(request, 4));
+            }
+            else if (cmd != "T10")
+            {
+                fields.Add(accountGroup);
+            }
+            fields.Add(traceGroup);
+            if (cmd == "T00")
+            {
+                fields.AddRange(new[] { Field(request, 6).Length > 0 ? "Y" + US + "ADDRESS MATCH" : "", Field(request, 8), Field(request, 9) });
+            }
+            fields.Add(additionalGroup);
+            return fields.ToArray();
         }
 
         public static string Field(string[] fields, int index)
