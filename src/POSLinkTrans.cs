@@ -43,15 +43,12 @@ namespace POSLink
                 }
                 m_end = timeout < 0 ? int.MaxValue : m_t.ticks + (timeout + 99) / 100;
 
-                bool isOk = false;
                 string type = commType.Trim();
-                if (type == "UART")
+                Func<bool> exchange = () => type == "UART" ? doUART(Portnum, baudRate, timeout) : (type == "TCP" || type == "SSL" || type == "HTTP" || type == "HTTPS") && doSocket(type, timeout);
+                bool isOk = exchange();
+                if (isOk && m_sResponse.StartsWith("A09"))
                 {
-                    isOk = doUART(Portnum, baudRate, timeout);
-                }
-                else if (type == "TCP" || type == "SSL" || type == "HTTP" || type == "HTTPS")
-                {
-                    isOk = doSocket(type, timeout);
+                    isOk = readWholeSignature(exchange);
                 }
                 if (isOk)
                 {
@@ -64,6 +61,35 @@ namespace POSLink
             }
             initRequest();
             return m_transResult;
+        }
+
+        // GETSIGNATURE: while the A09 reply holds less than its total length, ask again from the offset read so far.
+        private bool readWholeSignature(Func<bool> exchange)
+        {
+            string[] reply = m_sResponse.Split((char)0x1C);
+            int total;
+            if (reply.Length < 7 || !int.TryParse(reply[4], out total))
+            {
+                return true;
+            }
+            while (reply[6].Length < total)
+            {
+                m_sRequest.Clear();
+                m_sRequest.Add(common.makeFrame("A08" + (char)0x1C + common.PROTOCOLVERSION + (char)0x1C + reply[6].Length));
+                if (!exchange())
+                {
+                    return false;
+                }
+                string[] next = m_sResponse.Split((char)0x1C);
+                if (next.Length < 7 || next[6] == "")
+                {
+                    break;
+                }
+                reply[6] += next[6];
+            }
+            reply[5] = reply[6].Length.ToString();
+            m_sResponse = string.Join("" + (char)0x1C, reply);
+            return true;
         }
 
         // TCP, SSL, HTTP and HTTPS: one connection for the whole request, or one GET for each frame.

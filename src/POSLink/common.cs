@@ -10,7 +10,7 @@ namespace POSLink
         public const int ET = 0x03;
         public const string SDLLVERSION = "1.00.00";
         public const string PROTOCOLVERSION = "1.28";
-        // Key and IV of the 3DES-CBC encryption of the FTP password in the UPLOADFTP (A61) reply.
+        // Key and IV of the 3DES-CBC encryption of the FTP password in the UPLOADFTP (A81) reply.
         public const string FTPPASSWORDKEY = "0123456789ABCDEFFEDCBA9876543210";
         public const string FTPPASSWORDIV = "0000000000000000";
 
@@ -26,6 +26,8 @@ namespace POSLink
         public static string[] slPayment = { "UNKNOWN", "SALE", "RETURN", "AUTH", "POSTAUTH", "FORCEAUTH", "ADJUST", "WITHDRAWAL", "ACTIVATE", "ISSUE", "RELOAD", "CASHOUT", "DEACTIVATE", "REPLACE", "MERGE", "REPORTLOST", "VOID", "VOID SALE", "VOID RETURN", "VOID AUTH", "VOID POSTAUTH", "VOID FORCEAUTH", "VOID WITHDRAWAL", "INQUIRY", "VERIFY", "REACTIVATE", "FORCED ISSUE", "FORCED ADD", "UNLOAD", "RENEW", "GETCONVERTDETAIL", "CONVERT", "TOKENIZE" };
         // TransType of ManageRequest, index+1; the command of each name is in packManage.
         public static string[] slManageTrans = { "INIT", "GETVAR", "SETVAR", "SHOWDIALOG", "GETSIGNATURE", "SHOWMESSAGE", "CLEARMESSAGE", "RESET", "UPDATEIMAGE", "DOSIGNATURE", "DELETEIMAGE", "SHOWTHANKYOU", "REBOOT", "GETPINBLOCK", "INPUTACCOUNT", "RESETMSR", "INPUTTEXT", "CHECKFILE", "AUTHORIZECARD", "COMPLETEONLINEEMV", "REMOVECARD", "GETEMVTLVDATA", "SETEMVTLVDATA", "INPUTACCOUNTWITHEMV", "COMPLETECONTACTLESSEMV", "SETSAFPARAMETERS", "SHOWTEXTBOX", "REPRINT", "PRINTER", "SHOWITEM", "CARDINSERTDETECTION", "TOKENADMINISTRATIVE", "SHOWDIALOGFORM", "CAMERASCAN", "VASSETMERCHANTPARAMETERS", "VASPUSHDATA", "MIFARECARD", "GETSAFPARAMETERS", "UPLOADFTP", "SESSIONKEYINJECTION", "MACCALCULATION", "GETPEDINFORMATION", "UPDATERESOURCE", "INCREASEKSN" };
+        // The A command of each slManageTrans name (PROTOCOL.md 4.1; past A78 in the order of the names).
+        public static string[] slManageCommands = { "A00", "A02", "A04", "A06", "A08", "A10", "A12", "A16", "A18", "A20", "A22", "A24", "A26", "A28", "A30", "A32", "A36", "A38", "A40", "A42", "A44", "A46", "A48", "A50", "A52", "A54", "A56", "A58", "A60", "A62", "A64", "A66", "A68", "A70", "A72", "A74", "A76", "A78", "A80", "A82", "A84", "A86", "A88", "A90" };
         public static string[] slBatchTrans = { "BATCHCLOSE", "FORCEBATCHCLOSE", "BATCHCLEAR", "PURGEBATCH", "SAFUPLOAD", "DELETESAFFILE", "DELETETRANSACTION" };
         public static string[] slReportTrans = { "LOCALTOTALREPORT", "LOCALDETAILREPORT", "LOCALFAILEDREPORT", "HOSTREPORT", "HISTORYREPORT", "SAFSUMMARYREPORT", "HOSTDETAILREPORT" };
         // CardType of ReportRequest, index+1; slCardpax2tgate holds the wire code of the same index (INTERAC 17 and CUP 18 chosen here).

@@ -20,6 +20,10 @@ namespace PaxStandIn
                 {
                     return Payment(request, reply);
                 }
+                if (request[0][0] == 'A')
+                {
+                    return Manage(request, reply);
+                }
                 switch (request[0])
                 {
                     case "X00":
@@ -131,6 +135,113 @@ namespace PaxStandIn
                 fields.AddRange(new[] { Field(request, 6).Length > 0 ? "Y" + US + "ADDRESS MATCH" : "", Field(request, 8), Field(request, 9) });
             }
             fields.Add(additionalGroup);
+            return fields.ToArray();
+        }
+
+        public const string SerialNumber = "53100000001";
+        public const string Signature = "10,10^20,15^30,12^40,18^50,10^60,22^70,14^0,65535^15,40^25,45^35,40^45,48^55,40^65,42^75,45^85,40^~";
+        public readonly Dictionary<string, string> Variables = new Dictionary<string, string>();
+        public byte[] UploadedFile;
+        private readonly List<byte> m_upload = new List<byte>();
+        private string[] m_safParameters = new string[0];
+        // The FTP server of the UPLOADFTP reply, and the terminal's own upload status.
+        public string FtpUrl = "", FtpPort = "", FtpPath = "", FtpUser = "", FtpPassword = "", UploadStatus = "0";
+        // The 3DES key and IV that POSLink's common.FTPPASSWORDKEY / FTPPASSWORDIV decrypt the FTP password with.
+        private const string FtpPasswordKey = "0123456789ABCDEFFEDCBA9876543210";
+
+        private static string EncryptPassword(string password)
+        {
+            using (System.Security.Cryptography.TripleDESCryptoServiceProvider des = new System.Security.Cryptography.TripleDESCryptoServiceProvider())
+            {
+                byte[] key = new byte[16];
+                for (int i = 0; i < 16; i++)
+                {
+                    key[i] = Convert.ToByte(FtpPasswordKey.Substring(i * 2, 2), 16);
+                }
+                des.Mode = System.Security.Cryptography.CipherMode.CBC;
+                des.Padding = System.Security.Cryptography.PaddingMode.Zeros;
+                byte[] data = Latin1.GetBytes(password);
+                byte[] encrypted = des.CreateEncryptor(key, new byte[8]).TransformFinalBlock(data, 0, data.Length);
+                return BitConverter.ToString(encrypted).Replace("-", "");
+            }
+        }
+
+        // A00-A90: answered from the request and what the stand-in keeps (variables, uploads, SAF parameters).
+        private string[] Manage(string[] request, string reply)
+        {
+            List<string> fields = new List<string> { reply, Field(request, 1), "000000", "OK" };
+            switch (request[0])
+            {
+                case "A00":
+                    fields.AddRange(new[] { SerialNumber, "S300", "7.0", "00:11:22:33:44:55", "4", "20", "", "1", "1", "FF", "1", "20301231" });
+                    break;
+                case "A02":
+                    for (int i = 3; i < 8; i++)
+                    {
+                        string value;
+                        fields.Add(Variables.TryGetValue(Field(request, i), out value) ? value : "");
+                    }
+                    break;
+                case "A04":
+                    for (int i = 3; i + 1 < request.Length; i += 2)
+                    {
+                        if (request[i] != "")
+                        {
+                            Variables[request[i]] = request[i + 1];
+                        }
+                    }
+                    break;
+                case "A06":
+                    int button = 1;
+                    while (button <= 4 && Field(request, button + 2) == "")
+                    {
+                        button++;
+                    }
+                    if (button > 4)
+                    {
+                        return new[] { reply, Field(request, 1), "100003", "PARAMETER ERROR" };
+                    }
+                    fields.AddRange(new[] { button.ToString(), Field(request, button + 2) });
+                    break;
+                case "A08":
+                    int offset = int.Parse(Field(request, 2));
+                    string chunk = Signature.Substring(offset, Math.Min(40, Signature.Length - offset));
+                    fields.AddRange(new[] { Signature.Length.ToString(), chunk.Length.ToString(), chunk });
+                    break;
+                case "A18":
+                    if (Field(request, 2) == "0")
+                    {
+                        m_upload.Clear();
+                    }
+                    m_upload.AddRange(Convert.FromBase64String(Field(request, 3)));
+                    if (Field(request, 4) == "0")
+                    {
+                        UploadedFile = m_upload.ToArray();
+                    }
+                    break;
+                case "A20":
+                    fields.AddRange(new[] { "1", Signature });
+                    break;
+                case "A28":
+                    fields.AddRange(new[] { BitConverter.ToString(Latin1.GetBytes(Field(request, 2).PadRight(8, 'F').Substring(0, 8))).Replace("-", ""), "FFFF9876543210E00001", "0", "1" });
+                    break;
+                case "A30":
+                    fields.AddRange(new[] { "1", "%B4111111111111111^TEST/CARD^2512101?", ";4111111111111111=2512101?", "", "4111111111111111", "1225", "", "", "", "411111******1111", "", "", "0" });
+                    break;
+                case "A36":
+                    fields.Add(Field(request, 7) != "" ? Field(request, 7) : "TEXT");
+                    break;
+                case "A54":
+                    m_safParameters = new string[request.Length - 2];
+                    Array.Copy(request, 2, m_safParameters, 0, m_safParameters.Length);
+                    break;
+                case "A78":
+                    fields.AddRange(m_safParameters);
+                    break;
+                case "A80":
+                    fields.AddRange(new[] { SerialNumber, FtpUrl, FtpPort, FtpPath, FtpUser, FtpPassword == "" ? "" : EncryptPassword(FtpPassword), "", UploadStatus });
+                    break;
+            }
             return fields.ToArray();
         }
 

@@ -177,9 +177,76 @@ namespace POSLink
 
 
 
+        // The request fields of each command after the version, as ManageRequest members ("EDCType" sends the EDC code).
+        private static Dictionary<string, string> s_requestFields = new Dictionary<string, string>
+        {
+            { "A02", "EDCType VarName VarName1 VarName2 VarName3 VarName4" },
+            { "A04", "EDCType VarName VarValue VarName1 VarValue1 VarName2 VarValue2 VarName3 VarValue3 VarName4 VarValue4" },
+            { "A06", "Title Button1 Button2 Button3 Button4 Timeout" },
+            { "A10", "DisplayMessage1 Title DisplayMessage2 TopDown TaxLine TotalLine ImageName ImageDescription LineItemAction ItemIndex" },
+            { "A20", "Upload HRefNum EDCType Timeout" },
+            { "A22", "ImageName" },
+            { "A24", "Title DisplayMessage1 DisplayMessage2" },
+            { "A28", "AccountNumber EncryptionType KeySlot MinLength MaxLength NullPin PinAlgorithm Timeout EDCType" },
+            { "A30", "MagneticSwipeEntryFlag ManualEntryFlag ContactlessEntryFlag ScannerEntryFlag ExpiryDatePrompt Timeout EncryptionFlag KeySlot MinAccountLength MaxAccountLength EDCType" },
+            { "A36", "Title InputType MinLength MaxLength Timeout DefaultValue" },
+            { "A38", "FileName" },
+            { "A40", "Amount Timeout EDCType" },
+            { "A46", "TagList EMVTLVType" },
+            { "A48", "EMVTLVType EMVData" },
+            { "A54", "SAFMode StartDateTime EndDateTime DurationInDays MaxNumber TotalCeilingAmount CeilingAmountPerCardType HALOPerCardType UploadMode AutoUploadIntervalTime DeleteSAFConfirmation" },
+            { "A56", "Title Text Button1 Button1Color Button2 Button2Color Button3 Button3Color Timeout Button1Key Button2Key Button3Key EnableHardKey HardKeyList SignatureBox ContinuousScreen BarcodeType BarcodeData InputTextTitle ShowInputText InputType MinLength MaxLength" },
+        };
+
+        private string makeFrame(string command, List<string> fields)
+        {
+            string body = command + (char)0x1c + common.PROTOCOLVERSION + (char)0x1c + string.Join("" + (char)0x1c, fields.ToArray());
+            return common.makeFrame(removeUnuseString(body, "" + (char)0x1c));
+        }
+
         public int pack(ManageRequest request, ref List<string> packs)
         {
-            throw new NotImplementedException();
+            m_request = request;
+            if (request.TransType == -1 || request.TransType == 0)
+            {
+                return -1001;
+            }
+            if (request.TransType < 1 || request.TransType > common.slManageCommands.Length)
+            {
+                return -999;
+            }
+            string command = common.slManageCommands[request.TransType - 1];
+            List<string> fields = new List<string>();
+            if (command == "A08")
+            {
+                fields.Add("0");
+            }
+            else if (command == "A18")
+            {
+                List<string> chunks = new List<string>();
+                m_packsize = 4000;
+                m_offset = 0;
+                int ret = readImageToArray(request.ImagePath, ref chunks);
+                if (ret < 0 || chunks.Count == 0)
+                {
+                    return ret == -2 ? -997 : -998;
+                }
+                for (int i = 0; i < chunks.Count; i++)
+                {
+                    packs.Add(makeFrame(command, new List<string> { m_offset.ToString(), chunks[i], i < chunks.Count - 1 ? "1" : "0", request.FileType, "0" }));
+                    m_offset += m_packsize;
+                }
+                return 0;
+            }
+            else if (s_requestFields.ContainsKey(command))
+            {
+                foreach (string name in s_requestFields[command].Split(' '))
+                {
+                    fields.Add(name == "EDCType" ? getEDCType() : removeUnuseUS(ReplaceUS((string)typeof(ManageRequest).GetProperty(name).GetValue(request, null))));
+                }
+            }
+            packs.Add(makeFrame(command, fields));
+            return 0;
         }
     }
 }
