@@ -874,6 +874,7 @@ namespace POSLink
 				if (val != null)
 				{
 					Module1.delete((void*)val);
+					this.FtpServerParameterData = null;
 				}
 			}
 		}
@@ -884,9 +885,85 @@ namespace POSLink
 			System.GC.SuppressFinalize((object)this);
 		}
 
-		internal int UploadLog(string[] logFileNames, string logFilePath)
+		private void writeUploadLog(int level, int line, string msg)
 		{
-			throw new NotImplementedException();
+			if (this.m_log != null)
+			{
+				this.m_log.writeLog(level, "..\\..\\POSLinkSourceFiles\\ManageResponse.cpp", line, "POSLink::ManageResponse::UploadLog", msg);
+			}
+		}
+
+		// Zips the named log files of logFilePath (the working directory when null) and sends the zip to the
+		// FTP server of the UPLOADFTP reply: 0, -1 no FTP server or no names, -2 a file missing or the zip failed, -3 the upload failed.
+		internal unsafe int UploadLog(string[] logFileNames, string logFilePath)
+		{
+			FtpServerParameter* ftp = this.FtpServerParameterData;
+			if (ftp == null || logFileNames == null || logFileNames.Length == 0)
+			{
+				writeUploadLog(0, 901, "No FTP server parameter or no log file name");
+				return -1;
+			}
+			string folder = string.IsNullOrEmpty(logFilePath) ? "." : logFilePath;
+			string zipFileName = this.SN + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".zip";
+			try
+			{
+				try
+				{
+					using (System.IO.Packaging.Package package = System.IO.Packaging.Package.Open(".\\" + zipFileName, FileMode.Create))
+					{
+						foreach (string name in logFileNames)
+						{
+							System.IO.Packaging.PackagePart part = package.CreatePart(GetRelativeUri(folder + "\\" + name), "text/plain", System.IO.Packaging.CompressionOption.Normal);
+							using (FileStream file = new FileStream(Path.Combine(folder, name), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+							{
+								CopyStream(file, part.GetStream());
+							}
+						}
+					}
+				}
+				catch (Exception e)
+				{
+					writeUploadLog(0, 920, "Zip log files failed: " + e.Message);
+					return -2;
+				}
+				try
+				{
+					string host = new string(ftp->ftpUrl);
+					if (host.Contains("://"))
+					{
+						host = host.Substring(host.IndexOf("://") + 3);
+					}
+					string port = new string(ftp->ftpPort);
+					string path = new string(ftp->ftpPath).Trim('/');
+					FtpWebRequestUpload("ftp://" + host.TrimEnd('/') + (port == "" ? "" : ":" + port) + "/" + (path == "" ? "" : path + "/") + zipFileName, new string(ftp->ftpUserName), new string(ftp->ftpPassword), ".\\" + zipFileName);
+				}
+				catch (Exception e)
+				{
+					writeUploadLog(0, 940, "FTP upload failed: " + e.Message);
+					return -3;
+				}
+				writeUploadLog(1, 944, "Upload log " + zipFileName + " Success!");
+				return 0;
+			}
+			finally
+			{
+				DeleteZipFile(zipFileName);
+			}
+		}
+
+		private static void FtpWebRequestUpload(string url, string user, string password, string file)
+		{
+			System.Net.FtpWebRequest request = (System.Net.FtpWebRequest)System.Net.WebRequest.Create(url);
+			request.Method = System.Net.WebRequestMethods.Ftp.UploadFile;
+			request.Credentials = new System.Net.NetworkCredential(user, password);
+			request.UseBinary = true;
+			request.UsePassive = true;
+			byte[] data = File.ReadAllBytes(file);
+			using (Stream stream = request.GetRequestStream())
+			{
+				stream.Write(data, 0, data.Length);
+			}
+			request.GetResponse().Close();
 		}
 	}
 }
