@@ -9,6 +9,9 @@ namespace POSLink
     {
         private int m_EDCType;
         private int m_transType;
+        private string m_SAFIndicator;
+        private string m_Timestamp;
+        private string m_RefNum;
 
         public int TransType
         {
@@ -34,10 +37,49 @@ namespace POSLink
             }
         }
 
+        public string SAFIndicator
+        {
+            get
+            {
+                return this.m_SAFIndicator;
+            }
+            set
+            {
+                this.m_SAFIndicator = value;
+            }
+        }
+
+        public string Timestamp
+        {
+            get
+            {
+                return this.m_Timestamp;
+            }
+            set
+            {
+                this.m_Timestamp = value;
+            }
+        }
+
+        public string RefNum
+        {
+            get
+            {
+                return this.m_RefNum;
+            }
+            set
+            {
+                this.m_RefNum = value;
+            }
+        }
+
         public BatchRequest()
         {
             this.m_EDCType = -1;
             this.m_transType = -1;
+            this.m_SAFIndicator = "";
+            this.m_Timestamp = "";
+            this.m_RefNum = "";
         }
 
         public int ParseEDCType(string type)

@@ -945,7 +945,7 @@ namespace POSLink
                                     reportCardTypeMsg = "CardType(NULL)";
                                 }
                                 rreport = this.m_reportrequest;
-                                if ((rreport.PaymentType >= 1) && (rreport.PaymentType <= common.slTrans.Length))
+                                if ((rreport.PaymentType >= 1) && (rreport.PaymentType < common.slTrans.Length))
                                 {
                                     reportPaymentTypeMsg = common.slTrans[this.m_reportrequest.PaymentType];
                                 }

@@ -384,11 +384,7 @@ namespace POSLink
             for (int i = 0; i < names.Length && i + 4 < items.Length; i++)
             {
                 typeof(MANAGEPAX_struct).GetField(names[i]).SetValue(m_managepax, items[i + 4]);
-                System.Reflection.PropertyInfo property = typeof(ManageResponse).GetProperty(names[i], System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
-                if (property != null && property.PropertyType == typeof(string))
-                {
-                    property.SetValue(response, items[i + 4], null);
-                }
+                common.setByName(new object[] { response }, names[i], items[i + 4]);
             }
             response.AuthorizationResult = m_managepax.authorizeCard;
             response.UploadStatus = m_managepax.uploadStatus;

@@ -762,16 +762,10 @@ namespace POSLink
 					name = s_keyAlias[i, 1];
 				}
 			}
-			foreach (object target in new object[] { resp.PaymentTransInfo, resp.PaymentEmvTag, resp.Restaurant, resp.MultiMerchant, resp.FleetCard, resp.HostCredentialRspInfo })
+			if (!common.setByName(new object[] { resp.PaymentTransInfo, resp.PaymentEmvTag, resp.Restaurant, resp.MultiMerchant, resp.FleetCard, resp.HostCredentialRspInfo }, name, value))
 			{
-				System.Reflection.PropertyInfo property = target.GetType().GetProperty(name, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
-				if (property != null && property.PropertyType == typeof(string) && property.CanWrite)
-				{
-					property.SetValue(target, value, null);
-					return 0;
-				}
+				resp.ExtData += "<" + key + ">" + value + "</" + key + ">";
 			}
-			resp.ExtData += "<" + key + ">" + value + "</" + key + ">";
 			return 0;
 		}
 

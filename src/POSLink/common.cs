@@ -80,6 +80,21 @@ namespace POSLink
             return 1;
         }
 
+        // Sets the first string property named name (any case) of the targets; false when none has it.
+        public static bool setByName(object[] targets, string name, string value)
+        {
+            foreach (object target in targets)
+            {
+                System.Reflection.PropertyInfo property = target.GetType().GetProperty(name, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
+                if (property != null && property.PropertyType == typeof(string) && property.CanWrite)
+                {
+                    property.SetValue(target, value, null);
+                    return true;
+                }
+            }
+            return false;
+        }
+
         public static unsafe sbyte* ManagedString2UnmanagedString(string str)
         {
             return (sbyte*)Marshal.StringToHGlobalAnsi(str);

@@ -1049,7 +1049,7 @@ namespace POSLink {
             {
                 sAddlRspDataKey = sAddlRspData.Split(split9);
 
-                for (int i = 0; i < sAddlRspDataKey.Length; i++)
+                for (int i = 0; i < sAddlRspDataKey.Length && i < sAddlRspDataValue.Length; i++)
                 {
                     sAddlRspDataValue[i] = sAddlRspDataKey[i];
                 }
@@ -1083,9 +1083,107 @@ namespace POSLink {
             return oAddlRspData;
         }
 
+        private static string field(string[] items, int index)
+        {
+            return index < items.Length ? items[index] : "";
+        }
+
+        private void setGroup(REPORTPAXTGATE[] groupItems, string value, ReportResponse resp)
+        {
+            string[] values = value.Split((char)0x1F);
+            for (int i = 0; i < groupItems.Length && i < values.Length; i++)
+            {
+                if (values[i] != "")
+                {
+                    setResponseValue(groupItems[i], values[i], resp);
+                }
+            }
+        }
+
+        // items: [0] command, [1] version, [2] response code, [3] response message, then the reply's fields:
+        // R01, R09, R11 totals: [4] EDC code, [5] count, [6] amount (for ALL, 7 "count=amount" groups joined by '&' in [5]);
+        // R03, R05, R13 a record: [4] total records, [5] record number, [6] host, [7] EDC code, [8] payment type,
+        // [9] original payment type, [10] amount, [11] account, [12] trace, [13] cashier, [14] additional;
+        // R07: [4] report type, [5] batch number, then the amount and count of each card brand.
         public int unpack(int iCommand, string[] items, ref ReportResponse response, int edcType)
         {
-            throw new NotImplementedException();
+            response = new ReportResponse();
+            response.ExtData = "";
+            if (items.Length < 4 || items[0].Length < 3 || items[0][0] != 'R')
+            {
+                return -1;
+            }
+            setResponseValue(REPORTPAXTGATE.ResultCode, items[2], response);
+            setResponseValue(REPORTPAXTGATE.ResultTxt, items[3], response);
+            if (iCommand == 1 || iCommand == 9 || iCommand == 11)
+            {
+                string edc = edcpax2tgate(field(items, 4));
+                int type = getEdcInt(edc);
+                setResponseValue(REPORTPAXTGATE.EDCType, edc, response);
+                string[] wire = { "01", "02", "03", "04", "05", "06", "07" };
+                for (int serial = 0; serial < 7 && type >= 0; serial++)
+                {
+                    if (type == 0 && field(items, 5).Split('&').Length < 7)
+                    {
+                        return -1;
+                    }
+                    int iEDC = getEdcInt(edcpax2tgate(wire[serial]));
+                    setResponseValue(REPORTPAXTGATE.CreditCount + 2 * serial, getItemValue(iEDC, type, serial, field(items, 5), field(items, 5), 0), response);
+                    setResponseValue(REPORTPAXTGATE.CreditAmount + 2 * serial, getItemValue(iEDC, type, serial, field(items, 6), field(items, 5), 1), response);
+                }
+            }
+            else if (iCommand == 7)
+            {
+                setResponseValue(REPORTPAXTGATE.ReportType, field(items, 4), response);
+                setResponseValue(REPORTPAXTGATE.SbatchNum, field(items, 5), response);
+                for (int i = 0; i < 40; i++)
+                {
+                    setResponseValue(REPORTPAXTGATE.VisaAmount + i, field(items, 6 + i), response);
+                }
+            }
+            else if (iCommand == 3 || iCommand == 5 || iCommand == 13)
+            {
+                setResponseValue(REPORTPAXTGATE.TotalRecord, field(items, 4), response);
+                setResponseValue(REPORTPAXTGATE.RecordNumber, field(items, 5), response);
+                setGroup(new REPORTPAXTGATE[] { REPORTPAXTGATE.HostCode, REPORTPAXTGATE.HostResponse, REPORTPAXTGATE.AuthCode, REPORTPAXTGATE.Line, REPORTPAXTGATE.HostTraceNum, REPORTPAXTGATE.SbatchNum }, field(items, 6), response);
+                response.Message = response.HostResponse;
+                setResponseValue(REPORTPAXTGATE.EDCType, edcpax2tgate(field(items, 7)), response);
+                if (field(items, 8) != "")
+                {
+                    setResponseValue(REPORTPAXTGATE.PaymentType, paymenttypepax2tgate(field(items, 8)), response);
+                }
+                if (field(items, 9) != "")
+                {
+                    setResponseValue(REPORTPAXTGATE.OrigPaymentType, paymenttypepax2tgate(field(items, 9)), response);
+                }
+                setGroup(new REPORTPAXTGATE[] { REPORTPAXTGATE.ApprovedAmount, REPORTPAXTGATE.AmountDue, REPORTPAXTGATE.TipAmount, REPORTPAXTGATE.CashBackAmout, REPORTPAXTGATE.MerchantFee, REPORTPAXTGATE.TaxAmount, REPORTPAXTGATE.RemainingBalance, REPORTPAXTGATE.ExtraBalance }, field(items, 10), response);
+                setGroup(new REPORTPAXTGATE[] { REPORTPAXTGATE.BogusAccountNum, REPORTPAXTGATE.PLEntryMode, REPORTPAXTGATE.ExpDate, REPORTPAXTGATE.EBTType, REPORTPAXTGATE.VoucherNum, REPORTPAXTGATE.NewAccountNo, REPORTPAXTGATE.CardType, REPORTPAXTGATE.PLNameOnCard, REPORTPAXTGATE.CvResponse }, field(items, 11), response);
+                setGroup(new REPORTPAXTGATE[] { REPORTPAXTGATE.RefNum, REPORTPAXTGATE.ECRRefNum, REPORTPAXTGATE.Timestamp, REPORTPAXTGATE.InvNum }, field(items, 12), response);
+                setGroup(new REPORTPAXTGATE[] { REPORTPAXTGATE.ClerkID, REPORTPAXTGATE.ShiftID }, field(items, 13), response);
+                foreach (string item in field(items, 14).Split((char)0x1F))
+                {
+                    int eq = item.IndexOf('=');
+                    if (eq <= 0)
+                    {
+                        continue;
+                    }
+                    string key = item.Substring(0, eq).Trim(), value = item.Substring(eq + 1);
+                    REPORTPAXTGATE reportItem;
+                    if (key.ToUpper() == "ADDLRSPDATA")
+                    {
+                        response.AddlRspData = AssignValuesToAddlRspData(value);
+                    }
+                    else if (Enum.TryParse(key, true, out reportItem) && !char.IsDigit(key[0]))
+                    {
+                        setResponseValue(reportItem, value, response);
+                    }
+                    else if (!common.setByName(new object[] { response.ReportTransInfo, response.ReportEmvTag, response.Restaurant, response.MultiMerchant, response.FleetCard }, key, value))
+                    {
+                        response.ExtData += "<" + key + ">" + value + "</" + key + ">";
+                    }
+                }
+            }
+            return 0;
         }
       }
 }

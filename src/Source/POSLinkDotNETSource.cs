@@ -555,9 +555,47 @@ namespace POSLink
             return src.Substring(0, src.Length - tail_blanks);
         }
 
+        private static string[] s_reportCommands = { "R00", "R02", "R04", "R06", "R08", "R10", "R12" };
+
+        // R00, R06, R08: EDC type; R10: SAF indicator; R02, R04, R12: EDC type, payment type, card type, record number,
+        // reference number, auth code, ECR reference number, then KEY=VALUE items of the other filters.
         public int pack(ReportRequest request, ref List<string> packs)
         {
-            throw new NotImplementedException();
+            m_request = request;
+            if (request.TransType == -1 || request.TransType == 0)
+            {
+                return -1001;
+            }
+            if (request.TransType < 1 || request.TransType > s_reportCommands.Length)
+            {
+                return -999;
+            }
+            string command = s_reportCommands[request.TransType - 1];
+            List<string> fields = new List<string> { command, common.PROTOCOLVERSION };
+            if (command == "R10")
+            {
+                fields.Add(request.SAFIndicator);
+            }
+            else if (command == "R02" || command == "R04" || command == "R12")
+            {
+                List<string> items = new List<string>();
+                string[] names = { "MM_ID", "MM_NAME", "ECRTRANSID", "HREF", "GLOBALUID", "LASTTRANSACTION", "TRANSRESULTTYPE" };
+                string[] values = { request.MultiMerchant == null ? "" : request.MultiMerchant.Id, request.MultiMerchant == null ? "" : request.MultiMerchant.Name, request.ECRTransID, request.HRefNum, request.GlobalUid, request.LastTransaction, request.TransactionResultType };
+                for (int i = 0; i < names.Length; i++)
+                {
+                    if (!String.IsNullOrEmpty(values[i]))
+                    {
+                        items.Add(names[i] + "=" + values[i]);
+                    }
+                }
+                fields.AddRange(new string[] { getEDCType(), request.PaymentType > 0 ? packPayment.getTransCode(request.PaymentType) : "", getCardType(), request.RecordNum, request.RefNum, request.AuthCode, request.ECRRefNum, removeUnuseUS(string.Join("" + (char)0x1f, items.ToArray())) });
+            }
+            else
+            {
+                fields.Add(getEDCType());
+            }
+            packs.Add(common.makeFrame(string.Join("" + (char)common.FS, fields.ToArray())));
+            return 0;
         }
     }
 }

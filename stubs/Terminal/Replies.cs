@@ -24,6 +24,10 @@ namespace PaxStandIn
                 {
                     return Manage(request, reply);
                 }
+                if (request[0][0] == 'R' || request[0][0] == 'B')
+                {
+                    return ReportOrBatch(request, reply);
+                }
                 switch (request[0])
                 {
                     case "X00":
@@ -113,7 +117,7 @@ namespace PaxStandIn
             }
             if (code == "000000" && !(transNumber >= 16 && transNumber <= 22))
             {
-                Batch.Add(new Transaction { Command = cmd, TransCode = transCode, Amount = approved.ToString(), RefNum = refNum, AuthCode = authCode, EcrRefNum = Field(trace, 0), CardType = cardType, Account = masked, Timestamp = timestamp });
+                (Offline ? Saf : Batch).Add(new Transaction { Command = cmd, TransCode = transCode, Amount = approved.ToString(), RefNum = refNum, AuthCode = authCode, EcrRefNum = Field(trace, 0), CardType = cardType, Account = masked, Timestamp = timestamp });
             }
             string host = string.Join(US.ToString(), hostCode, hostMessage, authCode, "H" + refNum, refNum, "1");
             string amountGroup = string.Join(US.ToString(), approved.ToString(), code == "000000" ? "0" : amount.ToString(), tip.ToString(), cashBack.ToString(), "0", "0", balance > 0 ? balance.ToString() : "", balance > 0 ? "500" : "");
@@ -240,6 +244,128 @@ namespace PaxStandIn
                     break;
                 case "A80":
                     fields.AddRange(new[] { SerialNumber, FtpUrl, FtpPort, FtpPath, FtpUser, FtpPassword == "" ? "" : EncryptPassword(FtpPassword), "", UploadStatus });
+                    break;
+            }
+            return fields.ToArray();
+        }
+
+        // Offline: approved payments are stored for SAF upload instead of the batch.
+        public bool Offline;
+        public readonly List<Transaction> Saf = new List<Transaction>();
+        private List<Transaction> m_lastBatch = new List<Transaction>();
+        private static readonly string[] s_edcCommands = { "T00", "T02", "T04", "T06", "T08", "T10", "T12" };
+        private const string TerminalId = "TID0001", MerchantId = "MID0001";
+
+        // Count and net amount (returns subtracted) of the live transactions of one EDC code ("01".."07").
+        private static long[] Totals(List<Transaction> transactions, int edc)
+        {
+            long count = 0, amount = 0;
+            foreach (Transaction t in transactions)
+            {
+                if (!t.Voided && t.Command == s_edcCommands[edc - 1])
+                {
+                    count++;
+                    amount += t.TransCode == "02" ? -long.Parse(t.Amount) : long.Parse(t.Amount);
+                }
+            }
+            return new[] { count, amount };
+        }
+
+        // Reports from the approved transactions; batch close reports the batch totals and starts a new batch.
+        private string[] ReportOrBatch(string[] request, string reply)
+        {
+            List<string> fields = new List<string> { reply, Field(request, 1), "000000", "OK" };
+            List<Transaction> live = Batch.FindAll(t => !t.Voided);
+            string[] counts = new string[7], amounts = new string[7], groups = new string[7];
+            Func<List<Transaction>, bool> totals = transactions =>
+            {
+                for (int e = 1; e <= 7; e++)
+                {
+                    long[] total = Totals(transactions, e);
+                    counts[e - 1] = total[0].ToString();
+                    amounts[e - 1] = total[1].ToString();
+                    groups[e - 1] = counts[e - 1] + "=" + amounts[e - 1];
+                }
+                return true;
+            };
+            switch (request[0])
+            {
+                case "R00":
+                case "R08":
+                case "R10":
+                    totals(request[0] == "R00" ? live : request[0] == "R08" ? m_lastBatch : Saf);
+                    string edc = request[0] == "R10" ? "00" : Field(request, 2) == "" ? "00" : Field(request, 2);
+                    if (edc == "00")
+                    {
+                        fields.AddRange(new[] { "00", string.Join("&", groups), "" });
+                    }
+                    else
+                    {
+                        int e = int.Parse(edc);
+                        fields.AddRange(new[] { edc, counts[e - 1], amounts[e - 1] });
+                    }
+                    break;
+                case "R02":
+                case "R04":
+                case "R12":
+                    List<Transaction> records = request[0] == "R02" ? live : new List<Transaction>();
+                    if (Field(request, 2) != "" && Field(request, 2) != "00")
+                    {
+                        records = records.FindAll(t => t.Command == s_edcCommands[int.Parse(Field(request, 2)) - 1]);
+                    }
+                    if (Field(request, 6) != "")
+                    {
+                        records = records.FindAll(t => t.RefNum == Field(request, 6));
+                    }
+                    int record;
+                    int.TryParse(Field(request, 5), out record);
+                    if (record >= records.Count)
+                    {
+                        return new[] { reply, Field(request, 1), "100023", "NOT FOUND" };
+                    }
+                    Transaction r = records[record];
+                    fields.AddRange(new[] { records.Count.ToString(), record.ToString(),
+                        string.Join(US.ToString(), "00", "APPROVAL", r.AuthCode, "H" + r.RefNum, r.RefNum, "1"),
+                        (Array.IndexOf(s_edcCommands, r.Command) + 1).ToString("00"), r.TransCode, "",
+                        r.Amount, string.Join(US.ToString(), r.Account, "1", "", "", "", "", r.CardType),
+                        string.Join(US.ToString(), r.RefNum, r.EcrRefNum, r.Timestamp), "",
+                        string.Join(US.ToString(), "HREF=H" + r.RefNum, "TC=AC" + r.RefNum, "AVSApprovalCode=Y", "AVSMessage=ADDRESS MATCH", "ORIGTIP=0") });
+                    break;
+                case "R06":
+                    fields.AddRange(new[] { "1", "1" });
+                    long[] visa = Totals(live.FindAll(t => t.CardType == "01"), 1);
+                    fields.AddRange(new[] { visa[1].ToString(), visa[0].ToString() });
+                    break;
+                case "B00":
+                case "B02":
+                    totals(live);
+                    fields.AddRange(new[] { string.Join(US.ToString(), "00", "BATCH CLOSED", "", "", "", "1"), string.Join("=", counts), string.Join("=", amounts), DateTime.Now.ToString("yyyyMMddHHmmss"), TerminalId, MerchantId, "" });
+                    m_lastBatch = new List<Transaction>(live);
+                    Batch.Clear();
+                    break;
+                case "B04":
+                case "B06":
+                    Batch.Clear();
+                    break;
+                case "B08":
+                    totals(Saf);
+                    long safCount = Saf.Count, safAmount = 0;
+                    Saf.ForEach(t => safAmount += long.Parse(t.Amount));
+                    fields.AddRange(new[] { safCount.ToString(), safAmount.ToString(), DateTime.Now.ToString("yyyyMMddHHmmss"), safCount.ToString(), safAmount.ToString(), "0", "0" });
+                    Batch.AddRange(Saf);
+                    Saf.Clear();
+                    break;
+                case "B10":
+                    fields.Add(Saf.Count.ToString());
+                    Saf.Clear();
+                    break;
+                case "B12":
+                    Transaction deleted = Batch.Find(t => t.RefNum == Field(request, 3));
+                    if (deleted == null)
+                    {
+                        return new[] { reply, Field(request, 1), "100023", "NOT FOUND" };
+                    }
+                    Batch.Remove(deleted);
                     break;
             }
             return fields.ToArray();
