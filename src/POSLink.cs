@@ -1010,9 +1010,12 @@ namespace POSLink
                             unpackMultipleCommands multicommands = new unpackMultipleCommands();
                             this.m_unpackMultipleCommands = multicommands;
                             MultipleCommandsRequest multiReqtmp = this.m_multiplecommandsrequest;
-                            if (multiReqtmp != null)
+                            if (multiReqtmp != null && multicommands.unpack(rsBuf, ref m_multiplecommandsresponse, multiReqtmp) < 0)
                             {
-                                multicommands.unpack(rsBuf, ref m_multiplecommandsresponse, multiReqtmp);
+                                this.m_transResult.Code = ProcessTransResultCode.ERROR;
+                                this.m_transResult.Msg = "POSLINK UNPACK ERROR";
+                                this.m_log.writeLog(0, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2178, "POSLink::PosLink::unpackTrans", "ProcessTransResult Msg: POSLINK UNPACK ERROR");
+                                return;
                             }
                             break;
                         }

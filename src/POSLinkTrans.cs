@@ -359,7 +359,7 @@ namespace POSLink
                     return recvFailed(b);
                 }
                 frame += (char)b;
-                ConvertMessage(frame, 1);
+                ConvertMessage(m_multiplePackageFlag ? HideMultipleCommandsArea(frame, false, data == "") : frame, 1);
                 if (checkLrcForRecv(frame) != 0)
                 {
                     if (m_httpBody != null || ++naks >= 3)

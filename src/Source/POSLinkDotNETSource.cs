@@ -650,9 +650,48 @@ namespace POSLink
             return 0;
         }
 
+        // One packet "000" FS M00 FS version FS, then each sub-request's frame (STX ... ETX, no LRC) in base64, in list order.
         public int pack(MultipleCommandsRequest request, ref List<string> packs)
         {
-            throw new NotImplementedException();
+            List<object> list = request.MultipleCommandsRequestList;
+            m_SigSavePath = new string[list.Count];
+            string fs = "" + (char)common.FS;
+            string body = "000" + fs + "M00" + fs + common.PROTOCOLVERSION;
+            NoBase64Package = "M00" + fs + common.PROTOCOLVERSION;
+            for (int i = 0; i < list.Count; i++)
+            {
+                List<string> frames = new List<string>();
+                int ret = -1003;
+                if (list[i] is PaymentRequest)
+                {
+                    ret = new packPayment().pack((PaymentRequest)list[i], ref frames);
+                    ret = ret < 0 ? ret : verifyPath(((PaymentRequest)list[i]).SigSavePath, i);
+                }
+                else if (list[i] is ManageRequest)
+                {
+                    ManageRequest manage = (ManageRequest)list[i];
+                    ret = new packManage().pack(manage, ref frames);
+                    ret = ret < 0 || (manage.TransType != 5 && manage.TransType != 27) ? ret : verifyPath(manage.SigSavePath, i);
+                }
+                else if (list[i] is BatchRequest)
+                {
+                    ret = new packBatch().pack((BatchRequest)list[i], ref frames);
+                }
+                else if (list[i] is ReportRequest)
+                {
+                    ret = new packReport().pack((ReportRequest)list[i], ref frames);
+                }
+                if (ret < 0)
+                {
+                    return ret;
+                }
+                string frame = frames[0].Substring(0, frames[0].Length - 1);
+                body += fs + Convert.ToBase64String(System.Text.Encoding.GetEncoding("iso-8859-1").GetBytes(frame));
+                NoBase64Package += fs + frame;
+            }
+            NoBase64Package += (char)common.ET;
+            packs.Add(common.makeFrame(body));
+            return 0;
         }
     }
 }

@@ -1,6 +1,7 @@
 // STAND-IN for a PAX payment terminal: the answer to each command, computed from the request.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace PaxStandIn
 {
@@ -14,6 +15,14 @@ namespace PaxStandIn
         {
             lock (Requests)
             {
+                if (request[0].Length == 3 && char.IsDigit(request[0][0]))
+                {
+                    request = request.Skip(1).ToArray();
+                }
+                if (request[0] == "M00")
+                {
+                    return Multiple(request);
+                }
                 Requests.Add(request);
                 string reply = request[0][0] + (int.Parse(request[0].Substring(1)) + 1).ToString("00");
                 if (request[0][0] == 'T')
@@ -367,6 +376,23 @@ namespace PaxStandIn
                     }
                     Batch.Remove(deleted);
                     break;
+            }
+            return fields.ToArray();
+        }
+
+        // Index of a sub-reply of M01 that is sent as a frame too short to unpack, or -1.
+        public int CorruptSubReply = -1;
+
+        // M00: each base64 sub-request answered as it would be alone, its reply frame (STX 0 FS ... ETX) in base64 in M01.
+        private string[] Multiple(string[] request)
+        {
+            List<string> fields = new List<string> { "M01", Field(request, 1), "000000", "OK" };
+            for (int i = 2; i < request.Length; i++)
+            {
+                string frame = Latin1.GetString(Convert.FromBase64String(request[i]));
+                string[] reply = Answer(frame.Substring(1, frame.Length - 2).Split(FS));
+                string sub = i - 2 == CorruptSubReply ? "x" : STX + "0" + FS + string.Join(FS.ToString(), reply) + ETX;
+                fields.Add(Convert.ToBase64String(Latin1.GetBytes(sub)));
             }
             return fields.ToArray();
         }
