@@ -68,23 +68,10 @@ namespace POSLink
             {
                 return -1;
             }
-            foreach (System.Reflection.FieldInfo field in typeof(BATCHPAX_struct).GetFields())
-            {
-                field.SetValue(m_batchpax, "");
-            }
+            string names;
+            common.fillReply(m_batchpax, s_replyFields.TryGetValue(items[0], out names) ? names : "", items, response);
             response.ResultCode = items[2];
             response.ResultTxt = items[3];
-            response.ExtData = "";
-            if (!s_replyFields.ContainsKey(items[0]))
-            {
-                return 0;
-            }
-            string[] names = s_replyFields[items[0]].Split(' ');
-            for (int i = 0; i < names.Length && i + 4 < items.Length; i++)
-            {
-                typeof(BATCHPAX_struct).GetField(names[i]).SetValue(m_batchpax, items[i + 4]);
-                common.setByName(new object[] { response }, names[i], items[i + 4]);
-            }
             string[] hosts = (m_batchpax.hosts + new string((char)0x1F, 6)).Split((char)0x1F);
             string[] hostNames = { "HostCode", "HostResponse", "AuthCode", "", "HostTraceNum", "BatchNum" };
             for (int i = 0; i < hostNames.Length; i++)

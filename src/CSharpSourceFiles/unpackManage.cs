@@ -366,26 +366,14 @@ namespace POSLink
             {
                 return -1;
             }
-            foreach (System.Reflection.FieldInfo field in typeof(MANAGEPAX_struct).GetFields())
-            {
-                field.SetValue(m_managepax, "");
-            }
+            string names;
+            common.fillReply(m_managepax, s_replyFields.TryGetValue(items[0], out names) ? names : "", items, response);
             m_managepax.command = items[0];
             m_managepax.version = items[1];
             m_managepax.responseCode = items[2];
             m_managepax.responseMsg = items[3];
             response.ResultCode = items[2];
             response.ResultTxt = items[3];
-            if (!s_replyFields.ContainsKey(items[0]))
-            {
-                return 0;
-            }
-            string[] names = s_replyFields[items[0]].Split(' ');
-            for (int i = 0; i < names.Length && i + 4 < items.Length; i++)
-            {
-                typeof(MANAGEPAX_struct).GetField(names[i]).SetValue(m_managepax, items[i + 4]);
-                common.setByName(new object[] { response }, names[i], items[i + 4]);
-            }
             response.AuthorizationResult = m_managepax.authorizeCard;
             response.UploadStatus = m_managepax.uploadStatus;
             response.CustomMACData.Data = m_managepax.customMACData;

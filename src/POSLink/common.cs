@@ -95,6 +95,21 @@ namespace POSLink
             return false;
         }
 
+        // Puts items[4...] into the fields of the reply record named by names (the others ""), and into the same-named properties of response.
+        public static void fillReply(object record, string names, string[] items, object response)
+        {
+            foreach (System.Reflection.FieldInfo field in record.GetType().GetFields())
+            {
+                field.SetValue(record, "");
+            }
+            string[] fields = names.Split(' ');
+            for (int i = 0; i < fields.Length && i + 4 < items.Length; i++)
+            {
+                record.GetType().GetField(fields[i]).SetValue(record, items[i + 4]);
+                setByName(new object[] { response }, fields[i], items[i + 4]);
+            }
+        }
+
         public static unsafe sbyte* ManagedString2UnmanagedString(string str)
         {
             return (sbyte*)Marshal.StringToHGlobalAnsi(str);

@@ -1,5 +1,5 @@
 using System.IO;
-using POSLink;
+using PaxStandIn;
 using Xunit;
 
 namespace POSLink.Tests
@@ -26,18 +26,25 @@ namespace POSLink.Tests
         public void CommSettingSaveFileWritesCommsettingIni()
         {
             using (TempDir dir = new TempDir())
+            using (Terminal terminal = TransportTests.StartTerminal())
             {
                 CommSetting setting = new CommSetting();
                 setting.CommType = "TCP";
                 setting.DestIP = "127.0.0.1";
-                setting.DestPort = "10009";
+                setting.DestPort = "" + terminal.TcpPort;
                 setting.TimeOut = "";
                 setting.saveFile();
                 string ini = File.ReadAllText("commsetting.ini");
                 Assert.Contains("[COMMUNICATE]", ini);
                 Assert.Contains("CommType=TCP", ini);
-                Assert.Contains("PORT=10009", ini);
+                Assert.Contains("PORT=" + terminal.TcpPort, ini);
                 Assert.Contains("TIMEOUT=\n", ini.Replace("\r", ""));
+
+                PosLink pos = new PosLink();
+                PayloadRequest request = new PayloadRequest();
+                request.Payload = "from the ini";
+                pos.PayloadRequest = request;
+                Assert.Equal("SUCC", pos.ProcessTrans().Msg);
             }
         }
 
@@ -56,6 +63,13 @@ namespace POSLink.Tests
                 Assert.Contains("LOGSWITCH=0", ini);
                 Assert.Contains("LOGDAYS=7", ini);
                 Assert.Contains("LOGFILEPATH=" + dir.Path, ini);
+
+                log.LogSwitchMode = true;
+                log.LogFilePath = Path.Combine(dir.Path, "logs");
+                Directory.CreateDirectory(log.LogFilePath);
+                log.saveFile();
+                Assert.Equal("POSLINK PACK ERROR: REQUEST NOT SET", new PosLink().ProcessTrans().Msg);
+                Assert.Single(Directory.GetFiles(log.LogFilePath, "POSLog*.txt"));
             }
         }
     }

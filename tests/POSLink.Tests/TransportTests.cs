@@ -139,6 +139,21 @@ namespace POSLink.Tests
         }
 
         [Fact]
+        public void DefaultLogManagementDoesNotHang()
+        {
+            using (TempDir dir = new TempDir())
+            using (Terminal terminal = StartTerminal())
+            {
+                PosLink pos = Connect(terminal, "TCP", "10000");
+                pos.LogManageMent = new LogManagement();
+                System.Threading.Tasks.Task<ProcessTransResult> run = System.Threading.Tasks.Task.Run(() => Payload(pos, "x"));
+                Assert.True(run.Wait(10000));
+                Assert.Equal("SUCC", run.Result.Msg);
+                Assert.NotEmpty(Directory.GetFiles(dir.Path, "POSLog*.txt"));
+            }
+        }
+
+        [Fact]
         public void LogMasksThePayload()
         {
             using (TempDir dir = new TempDir())
