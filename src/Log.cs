@@ -497,6 +497,7 @@ public class Log
         }
         else
         {
+            logPath = "";
             if (fileName != "")
             {
                 string temp = Path.GetFileNameWithoutExtension(fileName);

@@ -90,6 +90,16 @@ namespace POSLink
         private string m_BarcodeData;
         private string m_InputTextTitle;
         private string m_ShowInputText;
+        private string m_MifareCommand;
+        private string m_BlockNo;
+        private string m_BlockValue;
+        private string m_SessionKeyType;
+        private string m_MasterKeySlot;
+        private string m_KCV;
+        private string m_SessionKey;
+        private CustomMACInfo m_CustomMACInfo;
+        private GoogleSmartTap m_GoogleSmartTap;
+        private GoogleSmartTapPushService m_GoogleSmartTapPushService;
 
         public int TransType
         {
@@ -589,6 +599,81 @@ namespace POSLink
             set { this.m_ShowInputText = value; }
         }
 
+        /// <summary>
+        /// MIFARECARD: 0 reads the block, 1 writes BlockValue into it.
+        /// </summary>
+        public string MifareCommand
+        {
+            get { return this.m_MifareCommand; }
+            set { this.m_MifareCommand = value; }
+        }
+
+        public string BlockNo
+        {
+            get { return this.m_BlockNo; }
+            set { this.m_BlockNo = value; }
+        }
+
+        public string BlockValue
+        {
+            get { return this.m_BlockValue; }
+            set { this.m_BlockValue = value; }
+        }
+
+        /// <summary>
+        /// SESSIONKEYINJECTION: the key (TPK, TAK or TDK), put into KeySlot, encrypted under the master key of MasterKeySlot, with its check value KCV.
+        /// </summary>
+        public string SessionKeyType
+        {
+            get { return this.m_SessionKeyType; }
+            set { this.m_SessionKeyType = value; }
+        }
+
+        public string MasterKeySlot
+        {
+            get { return this.m_MasterKeySlot; }
+            set { this.m_MasterKeySlot = value; }
+        }
+
+        public string KCV
+        {
+            get { return this.m_KCV; }
+            set { this.m_KCV = value; }
+        }
+
+        public string SessionKey
+        {
+            get { return this.m_SessionKey; }
+            set { this.m_SessionKey = value; }
+        }
+
+        /// <summary>
+        /// MACCALCULATION: the data to MAC and the key.
+        /// </summary>
+        public CustomMACInfo CustomMACInfo
+        {
+            get { return this.m_CustomMACInfo; }
+            set { this.m_CustomMACInfo = value; }
+        }
+
+        /// <summary>
+        /// VASSETMERCHANTPARAMETERS: the merchant parameters.
+        /// </summary>
+        public GoogleSmartTap GoogleSmartTap
+        {
+            get { return this.m_GoogleSmartTap; }
+            set { this.m_GoogleSmartTap = value; }
+        }
+
+        /// <summary>
+        /// VASPUSHDATA: the services pushed.
+        /// </summary>
+        public GoogleSmartTapPushService GoogleSmartTapPushService
+        {
+            get { return this.m_GoogleSmartTapPushService; }
+            set { this.m_GoogleSmartTapPushService = value; }
+        }
+
         public ManageRequest()
         {
             this.m_EDCType = -1;
@@ -671,6 +756,16 @@ namespace POSLink
             this.m_BarcodeData = "";
             this.m_InputTextTitle = "";
             this.m_ShowInputText = "";
+            this.m_MifareCommand = "";
+            this.m_BlockNo = "";
+            this.m_BlockValue = "";
+            this.m_SessionKeyType = "";
+            this.m_MasterKeySlot = "";
+            this.m_KCV = "";
+            this.m_SessionKey = "";
+            this.m_CustomMACInfo = new CustomMACInfo();
+            this.m_GoogleSmartTap = new GoogleSmartTap();
+            this.m_GoogleSmartTapPushService = new GoogleSmartTapPushService();
         }
 
         public int ParseEDCType(string type)

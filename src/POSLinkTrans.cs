@@ -176,16 +176,29 @@ namespace POSLink
         }
 
         // HTTP(S): GET http(s)://ip:port/?<base64 of the frame>; the body is the reply frame that linkRecv reads.
+        // The GET is abandoned when the transaction is canceled or its time is up.
         private int httpGet(string type, string buf, int timeout)
         {
-            ConvertMessage(buf, 0);
+            logSend(buf);
             string url = type.ToLower() + "://" + Ip.Trim() + ":" + stport.Trim() + "/?" + Convert.ToBase64String(Encoding.GetEncoding("iso-8859-1").GetBytes(buf));
             try
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 request.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => true;
-                request.Timeout = timeout < 0 ? System.Threading.Timeout.Infinite : timeout;
-                using (WebResponse response = request.GetResponse())
+                IAsyncResult pending = request.BeginGetResponse(null, null);
+                while (!pending.AsyncWaitHandle.WaitOne(20))
+                {
+                    if (m_cancelFlag == 1 || m_t.ticks > m_end)
+                    {
+                        request.Abort();
+                        if (m_cancelFlag != 1)
+                        {
+                            m_transResult.Code = ProcessTransResultCode.TimeOut;
+                        }
+                        return recvFailed(m_cancelFlag == 1 ? -3 : -2);
+                    }
+                }
+                using (WebResponse response = request.EndGetResponse(pending))
                 using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding("iso-8859-1")))
                 {
                     m_httpBody = reader.ReadToEnd();
@@ -196,11 +209,6 @@ namespace POSLink
             catch (WebException e)
             {
                 m_transResult.Msg = "POSLINK COMMUNICATION ERROR: SEND DATA ERROR";
-                if (e.Status == WebExceptionStatus.Timeout)
-                {
-                    m_transResult.Msg = "POSLINK TIMEOUT: RECV DATA TIMEOUT";
-                    m_transResult.Code = ProcessTransResultCode.TimeOut;
-                }
                 m_log.writeLog(0, "..\\..\\POSLinkSourceFiles\\POSLink.cpp", 2200, "POSLink::PosLink::httpGet", ("ProcessTransResult Msg: " + m_transResult.Msg + " " + e.Message));
                 return -1;
             }
@@ -233,11 +241,15 @@ namespace POSLink
             }
         }
 
-        // The next byte from the terminal before the deadline (in ticks): -1 link closed, -2 timeout, -3 canceled.
+        // The next byte from the terminal before the deadline (in ticks): -1 link closed, -2 timeout, -3 canceled; an HTTP reply that has come is read whole.
         private unsafe int recvByte(int deadline)
         {
             while (true)
             {
+                if (m_httpBody != null)
+                {
+                    return m_httpPos < m_httpBody.Length ? m_httpBody[m_httpPos++] : -1;
+                }
                 if (m_cancelFlag == 1)
                 {
                     return -3;
@@ -250,10 +262,6 @@ namespace POSLink
                 if (m_t.ticks > deadline)
                 {
                     return -2;
-                }
-                if (m_httpBody != null)
-                {
-                    return m_httpPos < m_httpBody.Length ? m_httpBody[m_httpPos++] : -1;
                 }
                 if (m_stream == null)
                 {
@@ -286,8 +294,8 @@ namespace POSLink
             }
         }
 
-        // Sends one frame over SSL or UART and waits up to 90 ticks for the ACK; a NAK sends it again, 3 tries.
-        private int linkSend(string buf)
+        // Logs a frame that is sent; the sub-requests of a multiple-commands frame are masked.
+        private void logSend(string buf)
         {
             if (m_multiplePackageFlag && buf.Length > 1)
             {
@@ -297,6 +305,12 @@ namespace POSLink
             {
                 ConvertMessage(buf, 0);
             }
+        }
+
+        // Sends one frame over SSL or UART and waits up to 90 ticks for the ACK; a NAK sends it again, 3 tries.
+        private int linkSend(string buf)
+        {
+            logSend(buf);
             byte[] data = Encoding.GetEncoding("iso-8859-1").GetBytes(buf);
             int b = 0x15;
             for (int times = 0; times < 3 && b == 0x15; times++)

@@ -273,155 +273,167 @@ namespace POSLink
 		{
 		}
 
-        // The MANAGEPAX_struct fields of each reply after the response message, in order.
-        private static System.Collections.Generic.Dictionary<string, string> s_replyFields = new System.Collections.Generic.Dictionary<string, string>
-        {
-            { "A01", "sn modelName OSVersion macAddress linesPerScreen charsPerLine extData touchscreen pinpadType hardwareConfigurationBitmap appActivated licenseExpiry" },
-            { "A03", "varvalue varValue1 varValue2 varValue3 varValue4" },
-            { "A07", "buttonnum labelSelected" },
-            { "A09", "totallen resplen signature" },
-            { "A21", "signstatus signature" },
-            { "A29", "pinblock ksn pinBypassStatus onlinePINFlag" },
-            { "A31", "entryMode track1Data track2Data track3Data pan expiryDate QRCode ksn additionalAccountInfo maskedPAN ETB contactlessTransactionPath luhnValidationResult" },
-            { "A37", "text" },
-            { "A39", "checksum" },
-            { "A41", "authorizeCard signatureFlag onlinePINFlag pinblock ksn ksnData emvData" },
-            { "A43", "authorizeCard emvData" },
-            { "A47", "emvData encryptedEMVTLVData encryptedSensitiveTLVData" },
-            { "A51", "entryMode emvData" },
-            { "A53", "authorizeCard emvData" },
-            { "A57", "buttonnum signstatus signature text" },
-            { "A65", "cardInsertStatus" },
-            { "A67", "token tokenSN" },
-            { "A69", "labelSelected" },
-            { "A71", "barcodeData barcodeType" },
-            { "A73", "VAS" },
-            { "A75", "VAS" },
-            { "A77", "blockValue" },
-            { "A79", "SAFMode startDateTime endDateTime durationInDays maxNumber totalCeilingAmount ceilingAmountPerCardType HALOPerCardType uploadMode autoUploadIntervalTime deleteSAFConfirmation" },
-            { "A81", "sn ftpUrl ftpPort ftpPath ftpUserName ftpPassword sftpParam uploadStatus" },
-            { "A85", "customMACData ksn" },
-            { "A87", "availableKeySlotCount masterKeyInfo sessionKeyInfo desDukptKeyInfo aesDukptKeyInfo" },
-            { "A89", "customEncryptedData" },
-            { "A91", "ksn" },
-        };
+		// The MANAGEPAX_struct fields of each reply after the response message, in order.
+		private static System.Collections.Generic.Dictionary<string, string> s_replyFields = new System.Collections.Generic.Dictionary<string, string>
+		{
+			{ "A01", "sn modelName OSVersion macAddress linesPerScreen charsPerLine extData touchscreen pinpadType hardwareConfigurationBitmap appActivated licenseExpiry" },
+			{ "A03", "varvalue varValue1 varValue2 varValue3 varValue4" },
+			{ "A07", "buttonnum labelSelected" },
+			{ "A09", "totallen resplen signature" },
+			{ "A21", "signstatus" },
+			{ "A29", "pinblock ksn pinBypassStatus onlinePINFlag" },
+			{ "A31", "entryMode track1Data track2Data track3Data pan expiryDate QRCode ksn additionalAccountInfo maskedPAN ETB contactlessTransactionPath luhnValidationResult" },
+			{ "A37", "text" },
+			{ "A39", "checksum" },
+			{ "A41", "authorizeCard signatureFlag onlinePINFlag pinblock ksn ksnData emvData" },
+			{ "A43", "authorizeCard emvData" },
+			{ "A47", "emvData encryptedEMVTLVData encryptedSensitiveTLVData" },
+			{ "A51", "entryMode emvData" },
+			{ "A53", "authorizeCard emvData" },
+			{ "A57", "buttonnum signstatus signature text" },
+			{ "A65", "cardInsertStatus" },
+			{ "A67", "token tokenSN" },
+			{ "A69", "labelSelected" },
+			{ "A71", "barcodeData barcodeType" },
+			{ "A73", "VAS" },
+			{ "A75", "VAS" },
+			{ "A77", "blockValue" },
+			{ "A79", "SAFMode startDateTime endDateTime durationInDays maxNumber totalCeilingAmount ceilingAmountPerCardType HALOPerCardType uploadMode autoUploadIntervalTime deleteSAFConfirmation" },
+			{ "A81", "sn ftpUrl ftpPort ftpPath ftpUserName ftpPassword sftpParam uploadStatus" },
+			{ "A85", "customMACData ksn" },
+			{ "A87", "availableKeySlotCount masterKeyInfo sessionKeyInfo desDukptKeyInfo aesDukptKeyInfo" },
+			{ "A89", "customEncryptedData" },
+			{ "A91", "ksn" },
+		};
 
-        private static unsafe void copyString(sbyte* target, int size, string value)
-        {
-            byte[] bytes = Encoding.GetEncoding("iso-8859-1").GetBytes(value ?? "");
-            int n = Math.Min(bytes.Length, size - 1);
-            for (int i = 0; i < n; i++)
-            {
-                target[i] = (sbyte)bytes[i];
-            }
-            target[n] = 0;
-        }
+		private static unsafe void copyString(sbyte* target, int size, string value)
+		{
+			byte[] bytes = Encoding.GetEncoding("iso-8859-1").GetBytes(value ?? "");
+			int n = Math.Min(bytes.Length, size - 1);
+			for (int i = 0; i < n; i++)
+			{
+				target[i] = (sbyte)bytes[i];
+			}
+			target[n] = 0;
+		}
 
-        // Key records are separated by RS, the slot, KSN (DUKPT only) and KCV of a record by US.
-        private static DUKPTKeyInfo[] dukptKeys(string info)
-        {
-            if (String.IsNullOrEmpty(info))
-            {
-                return new DUKPTKeyInfo[0];
-            }
-            string[] records = info.Split((char)0x1E);
-            DUKPTKeyInfo[] keys = new DUKPTKeyInfo[records.Length];
-            for (int i = 0; i < records.Length; i++)
-            {
-                string[] values = (records[i] + (char)0x1F + (char)0x1F).Split((char)0x1F);
-                keys[i] = new DUKPTKeyInfo();
-                keys[i].KeySlot = values[0];
-                keys[i].KSN = values[1];
-                keys[i].KCV = values[2];
-            }
-            return keys;
-        }
+		// Key records are separated by RS, the slot, KSN (DUKPT only) and KCV of a record by US.
+		private static DUKPTKeyInfo[] dukptKeys(string info)
+		{
+			if (String.IsNullOrEmpty(info))
+			{
+				return new DUKPTKeyInfo[0];
+			}
+			string[] records = info.Split((char)0x1E);
+			DUKPTKeyInfo[] keys = new DUKPTKeyInfo[records.Length];
+			for (int i = 0; i < records.Length; i++)
+			{
+				string[] values = (records[i] + (char)0x1F + (char)0x1F).Split((char)0x1F);
+				keys[i] = new DUKPTKeyInfo();
+				keys[i].KeySlot = values[0];
+				keys[i].KSN = values[1];
+				keys[i].KCV = values[2];
+			}
+			return keys;
+		}
 
-        private static MasterSessionKeyInfo[] sessionKeys(string info, string type)
-        {
-            System.Collections.Generic.List<MasterSessionKeyInfo> keys = new System.Collections.Generic.List<MasterSessionKeyInfo>();
-            foreach (string record in (info ?? "").Split((char)0x1E))
-            {
-                string[] values = (record + (char)0x1F + (char)0x1F).Split((char)0x1F);
-                if (record != "" && (type == null || values[0] == type))
-                {
-                    MasterSessionKeyInfo key = new MasterSessionKeyInfo();
-                    key.KeySlot = values[type == null ? 0 : 1];
-                    key.KCV = values[type == null ? 1 : 2];
-                    keys.Add(key);
-                }
-            }
-            return keys.ToArray();
-        }
+		private static MasterSessionKeyInfo[] sessionKeys(string info, string type)
+		{
+			System.Collections.Generic.List<MasterSessionKeyInfo> keys = new System.Collections.Generic.List<MasterSessionKeyInfo>();
+			foreach (string record in (info ?? "").Split((char)0x1E))
+			{
+				string[] values = (record + (char)0x1F + (char)0x1F).Split((char)0x1F);
+				if (record != "" && (type == null || values[0] == type))
+				{
+					MasterSessionKeyInfo key = new MasterSessionKeyInfo();
+					key.KeySlot = values[type == null ? 0 : 1];
+					key.KCV = values[type == null ? 1 : 2];
+					keys.Add(key);
+				}
+			}
+			return keys.ToArray();
+		}
 
-        // items: [0] command, [1] version, [2] response code, [3] response message, then the reply's fields.
-        public unsafe int unpack(int iCommand, string[] items, ref ManageResponse response, string sigSavePath)
-        {
-            response = new ManageResponse();
-            response.MultiMerchant = new MultiMerchant();
-            response.DeviceInfo = new DeviceInfo();
-            response.VASResponseInfo = new VASResponseInfo();
-            response.CustomMACData = new CustomMACData();
-            if (items.Length < 4 || items[0].Length < 3 || items[0][0] != 'A')
-            {
-                return -1;
-            }
-            string names;
-            common.fillReply(m_managepax, s_replyFields.TryGetValue(items[0], out names) ? names : "", items, response);
-            m_managepax.command = items[0];
-            m_managepax.version = items[1];
-            m_managepax.responseCode = items[2];
-            m_managepax.responseMsg = items[3];
-            response.ResultCode = items[2];
-            response.ResultTxt = items[3];
-            response.AuthorizationResult = m_managepax.authorizeCard;
-            response.UploadStatus = m_managepax.uploadStatus;
-            response.CustomMACData.Data = m_managepax.customMACData;
-            response.CustomMACData.KSN = m_managepax.ksn;
-            if (m_managepax.VAS != "")
-            {
-                string[] vas = m_managepax.VAS.Split((char)0x1F);
-                response.VASResponseInfo.VASCode = vas[0];
-                response.VASResponseInfo.VASData = vas;
-            }
-            if (items[0] == "A87")
-            {
-                string[] counts = (m_managepax.availableKeySlotCount + "\x1f\x1f\x1f").Split((char)0x1F);
-                response.MasterAvailableKeySlotCount = counts[0];
-                response.SessionAvailableKeySlotCount = counts[1];
-                response.DUKPTAvailableKeySlotCount = counts[2];
-                response.AESDUKPTAvailableKeySlotCount = counts[3];
-                response.TMK = sessionKeys(m_managepax.masterKeyInfo, null);
-                response.TPK = sessionKeys(m_managepax.sessionKeyInfo, "TPK");
-                response.TAK = sessionKeys(m_managepax.sessionKeyInfo, "TAK");
-                response.TDK = sessionKeys(m_managepax.sessionKeyInfo, "TDK");
-                response.DUKPTKey = dukptKeys(m_managepax.desDukptKeyInfo);
-                response.AESDUKPTKey = dukptKeys(m_managepax.aesDukptKeyInfo);
-            }
-            if (m_managepax.signature != "")
-            {
-                string fileName = "";
-                int ret = saveSig(sigSavePath, m_managepax.signature, ref fileName);
-                if (ret < 0)
-                {
-                    return ret;
-                }
-                response.SigFileName = fileName;
-                string file = sigSavePath == "" ? fileName : Path.Combine(sigSavePath, fileName);
-                new ManageRequest().ConvertSigToPic(file, "png", file + ".PNG");
-            }
-            if (items[0] == "A81" && m_managepax.ftpUrl != "")
-            {
-                FtpServerParameter* ftp = (FtpServerParameter*)Module1.agg(sizeof(FtpServerParameter));
-                copyString(ftp->ftpUrl, 256, m_managepax.ftpUrl);
-                copyString(ftp->ftpPort, 16, m_managepax.ftpPort);
-                copyString(ftp->ftpPath, 256, m_managepax.ftpPath);
-                copyString(ftp->ftpUserName, 128, m_managepax.ftpUserName);
-                copyString(ftp->ftpPassword, 128, tdesDecrypt(m_managepax.ftpPassword, hexStrToBytes(common.FTPPASSWORDKEY), hexStrToBytes(common.FTPPASSWORDIV)));
-                copyString(ftp->sftpParam, 128, m_managepax.sftpParam);
-                response.FtpServerParameterData = ftp;
-            }
-            return 0;
-        }
+		// items: [0] command, [1] version, [2] response code, [3] response message, then the reply's fields.
+		public unsafe int unpack(int iCommand, string[] items, ref ManageResponse response, string sigSavePath)
+		{
+			response = new ManageResponse();
+			response.MultiMerchant = new MultiMerchant();
+			response.DeviceInfo = new DeviceInfo();
+			response.VASResponseInfo = new VASResponseInfo();
+			response.CustomMACData = new CustomMACData();
+			if (items.Length < 4 || items[0].Length < 3 || items[0][0] != 'A')
+			{
+				return -1;
+			}
+			string names;
+			common.fillReply(m_managepax, s_replyFields.TryGetValue(items[0], out names) ? names : "", items, response);
+			m_managepax.command = items[0];
+			m_managepax.version = items[1];
+			m_managepax.responseCode = items[2];
+			m_managepax.responseMsg = items[3];
+			response.ResultCode = items[2];
+			response.ResultTxt = items[3];
+			// The additional information (A01, A31): KEY=VALUE items into the properties of that name, the others into ExtData.
+			response.ExtData = "";
+			foreach (string item in (m_managepax.extData + (char)0x1F + m_managepax.additionalAccountInfo).Split((char)0x1F))
+			{
+				int eq = item.IndexOf('=');
+				string key = eq > 0 ? item.Substring(0, eq).Trim() : "";
+				if (key != "" && !common.setByName(new object[] { response, response.DeviceInfo }, key, item.Substring(eq + 1)))
+				{
+					response.ExtData += "<" + key + ">" + item.Substring(eq + 1) + "</" + key + ">";
+				}
+			}
+			response.AuthorizationResult = m_managepax.authorizeCard;
+			response.UploadStatus = m_managepax.uploadStatus;
+			response.CustomMACData.Data = m_managepax.customMACData;
+			response.CustomMACData.KSN = m_managepax.ksn;
+			if (m_managepax.VAS != "")
+			{
+				string[] vas = m_managepax.VAS.Split((char)0x1F);
+				response.VASResponseInfo.VASCode = vas[0];
+				response.VASResponseInfo.VASData = new string[vas.Length - 1];
+				Array.Copy(vas, 1, response.VASResponseInfo.VASData, 0, vas.Length - 1);
+			}
+			if (items[0] == "A87")
+			{
+				string[] counts = (m_managepax.availableKeySlotCount + "\x1f\x1f\x1f").Split((char)0x1F);
+				response.MasterAvailableKeySlotCount = counts[0];
+				response.SessionAvailableKeySlotCount = counts[1];
+				response.DUKPTAvailableKeySlotCount = counts[2];
+				response.AESDUKPTAvailableKeySlotCount = counts[3];
+				response.TMK = sessionKeys(m_managepax.masterKeyInfo, null);
+				response.TPK = sessionKeys(m_managepax.sessionKeyInfo, "TPK");
+				response.TAK = sessionKeys(m_managepax.sessionKeyInfo, "TAK");
+				response.TDK = sessionKeys(m_managepax.sessionKeyInfo, "TDK");
+				response.DUKPTKey = dukptKeys(m_managepax.desDukptKeyInfo);
+				response.AESDUKPTKey = dukptKeys(m_managepax.aesDukptKeyInfo);
+			}
+			if (m_managepax.signature != "")
+			{
+				string fileName = "";
+				int ret = saveSig(sigSavePath, m_managepax.signature, ref fileName);
+				if (ret < 0)
+				{
+					return ret;
+				}
+				response.SigFileName = fileName;
+				string file = sigSavePath == "" ? fileName : Path.Combine(sigSavePath, fileName);
+				new ManageRequest().ConvertSigToPic(file, "png", file + ".PNG");
+			}
+			if (items[0] == "A81" && m_managepax.ftpUrl != "")
+			{
+				FtpServerParameter* ftp = (FtpServerParameter*)Module1.agg(sizeof(FtpServerParameter));
+				copyString(ftp->ftpUrl, 256, m_managepax.ftpUrl);
+				copyString(ftp->ftpPort, 16, m_managepax.ftpPort);
+				copyString(ftp->ftpPath, 256, m_managepax.ftpPath);
+				copyString(ftp->ftpUserName, 128, m_managepax.ftpUserName);
+				copyString(ftp->ftpPassword, 128, tdesDecrypt(m_managepax.ftpPassword, hexStrToBytes(common.FTPPASSWORDKEY), hexStrToBytes(common.FTPPASSWORDIV)));
+				copyString(ftp->sftpParam, 128, m_managepax.sftpParam);
+				response.FtpServerParameterData = ftp;
+			}
+			return 0;
+		}
 	}
 }

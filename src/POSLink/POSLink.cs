@@ -893,7 +893,7 @@ namespace POSLink
 			}
 		}
 
-		// Zips the named log files of logFilePath (the working directory when null) and sends the zip to the
+		// Zips the named log files of logFilePath (the working directory when it is not a folder) and sends the zip to the
 		// FTP server of the UPLOADFTP reply: 0, -1 no FTP server or no names, -2 a file missing or the zip failed, -3 the upload failed.
 		internal unsafe int UploadLog(string[] logFileNames, string logFilePath)
 		{
@@ -903,7 +903,7 @@ namespace POSLink
 				writeUploadLog(0, 901, "No FTP server parameter or no log file name");
 				return -1;
 			}
-			string folder = string.IsNullOrEmpty(logFilePath) ? "." : logFilePath;
+			string folder = Directory.Exists(logFilePath) ? logFilePath : ".";
 			string zipFileName = this.SN + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".zip";
 			try
 			{

@@ -102,7 +102,7 @@ namespace POSLink
             {
                 field.SetValue(record, "");
             }
-            string[] fields = names.Split(' ');
+            string[] fields = names.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < fields.Length && i + 4 < items.Length; i++)
             {
                 record.GetType().GetField(fields[i]).SetValue(record, items[i + 4]);

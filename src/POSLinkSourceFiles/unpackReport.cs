@@ -1103,7 +1103,7 @@ namespace POSLink {
         // items: [0] command, [1] version, [2] response code, [3] response message, then the reply's fields:
         // R01, R09, R11 totals: [4] EDC code, [5] count, [6] amount (for ALL, 7 "count=amount" groups joined by '&' in [5]);
         // R03, R05, R13 a record: [4] total records, [5] record number, [6] host, [7] EDC code, [8] payment type,
-        // [9] original payment type, [10] amount, [11] account, [12] trace, [13] cashier, [14] additional;
+        // [9] original payment type, [10] amount, [11] account, [12] trace, [13] cashier, [14] commercial, [15] check, [16] additional;
         // R07: [4] report type, [5] batch number, then the amount and count of each card brand.
         public int unpack(int iCommand, string[] items, ref ReportResponse response, int edcType)
         {
@@ -1160,7 +1160,7 @@ namespace POSLink {
                 setGroup(new REPORTPAXTGATE[] { REPORTPAXTGATE.BogusAccountNum, REPORTPAXTGATE.PLEntryMode, REPORTPAXTGATE.ExpDate, REPORTPAXTGATE.EBTType, REPORTPAXTGATE.VoucherNum, REPORTPAXTGATE.NewAccountNo, REPORTPAXTGATE.CardType, REPORTPAXTGATE.PLNameOnCard, REPORTPAXTGATE.CvResponse }, field(items, 11), response);
                 setGroup(new REPORTPAXTGATE[] { REPORTPAXTGATE.RefNum, REPORTPAXTGATE.ECRRefNum, REPORTPAXTGATE.Timestamp, REPORTPAXTGATE.InvNum }, field(items, 12), response);
                 setGroup(new REPORTPAXTGATE[] { REPORTPAXTGATE.ClerkID, REPORTPAXTGATE.ShiftID }, field(items, 13), response);
-                foreach (string item in field(items, 14).Split((char)0x1F))
+                foreach (string item in field(items, 16).Split((char)0x1F))
                 {
                     int eq = item.IndexOf('=');
                     if (eq <= 0)

@@ -294,7 +294,10 @@ namespace POSLink
                         m_errorFlag = -996;
                         return "";
                     }
-                    ret = ext == "T" ? "V" : "F";
+                    if (ext == "T")
+                    {
+                        ret = "V";
+                    }
                 }
             }
             return ret;

@@ -55,6 +55,8 @@ namespace PaxStandIn
         }
 
         public readonly List<Transaction> Batch = new List<Transaction>();
+        // Declined payments, for the local failed report.
+        public readonly List<Transaction> Failed = new List<Transaction>();
         public const string DeclinedAmount = "9999";
         private int m_counter;
 
@@ -124,9 +126,14 @@ namespace PaxStandIn
                     extra.Add(item);
                 }
             }
+            Transaction kept = new Transaction { Command = cmd, TransCode = transCode, Amount = (code == "000000" ? approved : amount).ToString(), RefNum = refNum, AuthCode = authCode, EcrRefNum = Field(trace, 0), CardType = cardType, Account = masked, Timestamp = timestamp };
             if (code == "000000" && !(transNumber >= 16 && transNumber <= 22))
             {
-                (Offline ? Saf : Batch).Add(new Transaction { Command = cmd, TransCode = transCode, Amount = approved.ToString(), RefNum = refNum, AuthCode = authCode, EcrRefNum = Field(trace, 0), CardType = cardType, Account = masked, Timestamp = timestamp });
+                (Offline ? Saf : Batch).Add(kept);
+            }
+            else if (code == "000100")
+            {
+                Failed.Add(kept);
             }
             string host = string.Join(US.ToString(), hostCode, hostMessage, authCode, "H" + refNum, refNum, "1");
             string amountGroup = string.Join(US.ToString(), approved.ToString(), code == "000000" ? "0" : amount.ToString(), tip.ToString(), cashBack.ToString(), "0", "0", balance > 0 ? balance.ToString() : "", balance > 0 ? "500" : "");
@@ -153,8 +160,12 @@ namespace PaxStandIn
 
         public const string SerialNumber = "53100000001";
         public const string Signature = "10,10^20,15^30,12^40,18^50,10^60,22^70,14^0,65535^15,40^25,45^35,40^45,48^55,40^65,42^75,45^85,40^~";
+        // The card that is read, swiped or inserted.
+        public const string Track1 = "%B4111111111111111^TEST/CARD^2512101?", Track2 = ";4111111111111111=2512101?", Pan = "4111111111111111";
         public readonly Dictionary<string, string> Variables = new Dictionary<string, string>();
+        // The last file received by UPDATEIMAGE, and each file by its name.
         public byte[] UploadedFile;
+        public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
         private readonly List<byte> m_upload = new List<byte>();
         private string[] m_safParameters = new string[0];
         // The FTP server of the UPLOADFTP reply, and the terminal's own upload status.
@@ -162,24 +173,124 @@ namespace PaxStandIn
         // The 3DES key and IV that POSLink's common.FTPPASSWORDKEY / FTPPASSWORDIV decrypt the FTP password with.
         private const string FtpPasswordKey = "0123456789ABCDEFFEDCBA9876543210";
 
-        private static string EncryptPassword(string password)
+        // 3DES-CBC with a zero IV and zero padding.
+        private static byte[] Des(byte[] key, byte[] data, bool encrypt)
         {
             using (System.Security.Cryptography.TripleDESCryptoServiceProvider des = new System.Security.Cryptography.TripleDESCryptoServiceProvider())
             {
-                byte[] key = new byte[16];
-                for (int i = 0; i < 16; i++)
-                {
-                    key[i] = Convert.ToByte(FtpPasswordKey.Substring(i * 2, 2), 16);
-                }
                 des.Mode = System.Security.Cryptography.CipherMode.CBC;
                 des.Padding = System.Security.Cryptography.PaddingMode.Zeros;
-                byte[] data = Latin1.GetBytes(password);
-                byte[] encrypted = des.CreateEncryptor(key, new byte[8]).TransformFinalBlock(data, 0, data.Length);
-                return BitConverter.ToString(encrypted).Replace("-", "");
+                return (encrypt ? des.CreateEncryptor(key, new byte[8]) : des.CreateDecryptor(key, new byte[8])).TransformFinalBlock(data, 0, data.Length);
             }
         }
 
-        // A00-A90: answered from the request and what the stand-in keeps (variables, uploads, SAF parameters).
+        public static string Hex(byte[] data)
+        {
+            return BitConverter.ToString(data).Replace("-", "");
+        }
+
+        public static byte[] Bytes(string hex)
+        {
+            byte[] data = new byte[hex.Length / 2];
+            for (int i = 0; i < data.Length; i++)
+            {
+                data[i] = Convert.ToByte(hex.Substring(i * 2, 2), 16);
+            }
+            return data;
+        }
+
+        // Key check value: the first three bytes of a zero block encrypted with the key.
+        public static string Kcv(byte[] key)
+        {
+            return Hex(Des(key, new byte[8], true)).Substring(0, 6);
+        }
+
+        private static string EncryptPassword(string password)
+        {
+            return Hex(Des(Bytes(FtpPasswordKey), Latin1.GetBytes(password), true));
+        }
+
+        // The PED's 3DES keys by type and slot (TMK, TPK, TAK, TDK or DUKPT, then the slot): loaded at the factory; SESSIONKEYINJECTION adds session keys.
+        public readonly Dictionary<string, byte[]> Keys = new Dictionary<string, byte[]>
+        {
+            { "TMK1", Bytes("00112233445566778899AABBCCDDEEFF") },
+            { "TAK1", Bytes("FEDCBA98765432100123456789ABCDEF") },
+            { "TDK1", Bytes("0F1E2D3C4B5A69788796A5B4C3D2E1F0") },
+            { "DUKPT1", Bytes("6AC292FAA1315B4D858AB3A3D7D5933A") },
+        };
+        private int m_ksnCounter = 1;
+        private string Ksn
+        {
+            get { return "FFFF9876543210E" + m_ksnCounter.ToString("X5"); }
+        }
+
+        // EMV data of the card in the reader by tag (hex), with what SETEMVTLVDATA set; the amount and cryptogram type of the last authorization.
+        private readonly Dictionary<string, string> m_emv = new Dictionary<string, string>();
+        // Card data that only the replies whose EMV data POSLink masks in its log carry (A47, A51).
+        private static readonly string[] s_sensitiveTags = { "5A", "57", "5F20" };
+        private const long FloorLimit = 5000, SignatureLimit = 2500;
+        private bool m_cardInserted;
+        private int m_tokens;
+        private readonly Dictionary<string, string> m_blocks = new Dictionary<string, string>();
+        private string[] m_merchant;
+
+        private void InsertCard()
+        {
+            m_emv["5A"] = Pan;
+            m_emv["5F24"] = "251231";
+            m_emv["5F20"] = Hex(Latin1.GetBytes(Track1.Split('^')[1]));
+            m_emv["4F"] = "A0000000031010";
+            m_cardInserted = true;
+        }
+
+        // The BER tags of hex, each with its value when withValues (a tag has two bytes when the low five bits of its first are set).
+        private static List<string[]> ParseTlv(string hex, bool withValues)
+        {
+            List<string[]> tags = new List<string[]>();
+            for (int i = 0; i + 2 <= hex.Length;)
+            {
+                int tagLength = (Convert.ToByte(hex.Substring(i, 2), 16) & 0x1F) == 0x1F ? 4 : 2;
+                string tag = hex.Substring(i, tagLength), value = "";
+                i += tagLength;
+                if (withValues)
+                {
+                    int length = Convert.ToByte(hex.Substring(i, 2), 16);
+                    i += 2;
+                    if (length == 0x81)
+                    {
+                        length = Convert.ToByte(hex.Substring(i, 2), 16);
+                        i += 2;
+                    }
+                    value = hex.Substring(i, length * 2);
+                    i += length * 2;
+                }
+                tags.Add(new[] { tag, value });
+            }
+            return tags;
+        }
+
+        private string Tlv(IEnumerable<string> tags)
+        {
+            return string.Concat(tags.Where(m_emv.ContainsKey).Select(t => t + (m_emv[t].Length < 0x100 ? "" : "81") + (m_emv[t].Length / 2).ToString("X2") + m_emv[t]));
+        }
+
+        private string EncryptData(string hex)
+        {
+            return hex == "" ? "" : Hex(Des(Keys["TDK1"], Bytes(hex), true));
+        }
+
+        // An ISO format 0 PIN block of the PIN the cardholder enters, under the DUKPT key.
+        private string PinBlock(string pan)
+        {
+            byte[] block = Bytes("041234FFFFFFFFFF"), account = Bytes("0000" + pan.Substring(pan.Length - 13, 12));
+            for (int i = 0; i < 8; i++)
+            {
+                block[i] ^= account[i];
+            }
+            return Hex(Des(Keys["DUKPT1"], block, true));
+        }
+
+        // A00-A90: answered from the request and what the stand-in keeps (variables, uploads, SAF parameters, keys, the card in the reader, merchant parameters, Mifare blocks).
         private string[] Manage(string[] request, string reply)
         {
             List<string> fields = new List<string> { reply, Field(request, 1), "000000", "OK" };
@@ -230,19 +341,105 @@ namespace PaxStandIn
                     if (Field(request, 4) == "0")
                     {
                         UploadedFile = m_upload.ToArray();
+                        Files[Field(request, 7)] = UploadedFile;
                     }
                     break;
                 case "A20":
-                    fields.AddRange(new[] { "1", Signature });
+                    fields.Add("1");
                     break;
                 case "A28":
                     fields.AddRange(new[] { BitConverter.ToString(Latin1.GetBytes(Field(request, 2).PadRight(8, 'F').Substring(0, 8))).Replace("-", ""), "FFFF9876543210E00001", "0", "1" });
                     break;
                 case "A30":
-                    fields.AddRange(new[] { "1", "%B4111111111111111^TEST/CARD^2512101?", ";4111111111111111=2512101?", "", "4111111111111111", "1225", "", "", "", "411111******1111", "", "", "0" });
+                    fields.AddRange(new[] { "1", Track1, Track2, "", Pan, "1225", "", "", "CARDHOLDERNAME=" + Track1.Split('^')[1], "411111******1111", "", "", "0" });
                     break;
                 case "A36":
                     fields.Add(Field(request, 7) != "" ? Field(request, 7) : "TEXT");
+                    break;
+                case "A38":
+                    byte[] file;
+                    if (!Files.TryGetValue(Field(request, 2), out file))
+                    {
+                        return new[] { reply, Field(request, 1), "100023", "NOT FOUND" };
+                    }
+                    fields.Add(Hex(System.Security.Cryptography.MD5.Create().ComputeHash(file)));
+                    break;
+                case "A40":
+                    InsertCard();
+                    long amount;
+                    long.TryParse(Field(request, 2), out amount);
+                    bool online = amount > FloorLimit;
+                    m_emv["9F02"] = amount.ToString("D12");
+                    m_emv["9F27"] = online ? "80" : "40";
+                    fields.AddRange(new[] { online ? "2" : "0", amount > SignatureLimit ? "1" : "0", online ? "1" : "0", online ? PinBlock(Pan) : "", online ? Ksn : "", "", Tlv(m_emv.Keys.Except(s_sensitiveTags)) });
+                    break;
+                case "A42":
+                case "A52":
+                    if (m_emv.Count == 0)
+                    {
+                        return new[] { reply, Field(request, 1), "100023", "NOT FOUND" };
+                    }
+                    m_emv["9F27"] = "40";
+                    fields.AddRange(new[] { "0", Tlv(m_emv.Keys.Except(s_sensitiveTags)) });
+                    break;
+                case "A44":
+                    m_cardInserted = false;
+                    break;
+                case "A46":
+                    List<string> tags = ParseTlv(Field(request, 2), false).Select(t => t[0]).ToList();
+                    fields.AddRange(new[] { Tlv(tags), EncryptData(Tlv(tags)), EncryptData(Tlv(tags.Intersect(s_sensitiveTags))) });
+                    break;
+                case "A48":
+                    foreach (string[] tag in ParseTlv(Field(request, 3), true))
+                    {
+                        m_emv[tag[0]] = tag[1];
+                    }
+                    break;
+                case "A50":
+                    InsertCard();
+                    fields.AddRange(new[] { "4", Tlv(m_emv.Keys) });
+                    break;
+                case "A56":
+                    int pressed = Array.Find(new[] { 4, 6, 8 }, i => Field(request, i) != "");
+                    bool signed = Field(request, 16) != "";
+                    fields.AddRange(new[] { pressed == 0 ? "" : ((pressed - 2) / 2).ToString(), signed ? "1" : "0", signed ? Signature : "", Field(request, 21) != "1" ? "" : Field(request, 22) == "1" ? "1234" : "TEXT" });
+                    break;
+                case "A64":
+                    fields.Add(m_cardInserted ? "1" : "0");
+                    break;
+                case "A66":
+                    fields.AddRange(new[] { Hex(Des(Keys["TDK1"], Bytes(Pan), true)), (++m_tokens).ToString() });
+                    break;
+                case "A68":
+                    fields.Add("1");
+                    break;
+                case "A70":
+                    fields.AddRange(new[] { "012345678905", "UPC-A" });
+                    break;
+                case "A72":
+                    m_merchant = request;
+                    fields.Add(string.Join(US.ToString(), "0", Field(request, 3), Field(request, 6)));
+                    break;
+                case "A74":
+                    if (m_merchant == null || Field(m_merchant, 3) != Field(request, 4))
+                    {
+                        fields.Add("1");
+                        break;
+                    }
+                    List<string> vas = new List<string> { "0", Field(m_merchant, 6) };
+                    for (int i = 5; i <= 7; i++)
+                    {
+                        vas.AddRange(Field(request, i).Split(RS).Where(r => r != "").Select(r => r.Split(US)[0]));
+                    }
+                    fields.Add(string.Join(US.ToString(), vas));
+                    break;
+                case "A76":
+                    if (Field(request, 2) == "1")
+                    {
+                        m_blocks[Field(request, 3)] = Field(request, 4);
+                    }
+                    string block;
+                    fields.Add(m_blocks.TryGetValue(Field(request, 3), out block) ? block : "");
                     break;
                 case "A54":
                     m_safParameters = new string[request.Length - 2];
@@ -253,6 +450,41 @@ namespace PaxStandIn
                     break;
                 case "A80":
                     fields.AddRange(new[] { SerialNumber, FtpUrl, FtpPort, FtpPath, FtpUser, FtpPassword == "" ? "" : EncryptPassword(FtpPassword), "", UploadStatus });
+                    break;
+                case "A82":
+                    byte[] master;
+                    if (!Keys.TryGetValue("TMK" + Field(request, 4), out master))
+                    {
+                        return new[] { reply, Field(request, 1), "100003", "PARAMETER ERROR" };
+                    }
+                    byte[] key = Des(master, Bytes(Field(request, 6)), false);
+                    if (Field(request, 5) != "" && Field(request, 5) != Kcv(key))
+                    {
+                        return new[] { reply, Field(request, 1), "100003", "PARAMETER ERROR" };
+                    }
+                    Keys[Field(request, 2) + Field(request, 3)] = key;
+                    break;
+                case "A84":
+                    byte[] macKey;
+                    if (!Keys.TryGetValue(Field(request, 3) + Field(request, 5), out macKey))
+                    {
+                        return new[] { reply, Field(request, 1), "100003", "PARAMETER ERROR" };
+                    }
+                    byte[] cbc = Des(macKey, Latin1.GetBytes(Field(request, 2)), true);
+                    fields.AddRange(new[] { Hex(cbc.Skip(Math.Max(0, cbc.Length - 8)).ToArray()), Field(request, 3) == "DUKPT" ? Ksn : "" });
+                    break;
+                case "A86":
+                    Func<string, string[]> slots = type => Keys.Keys.Where(k => k.StartsWith(type)).Select(k => k.Substring(type.Length) + US + (type == "DUKPT" ? Ksn + US : "") + Kcv(Keys[k])).ToArray();
+                    string[] session = new[] { "TPK", "TAK", "TDK" }.SelectMany(type => slots(type).Select(k => type + US + k)).ToArray();
+                    fields.AddRange(new[] { string.Join(US.ToString(), 100 - slots("TMK").Length, 100 - session.Length, 10 - slots("DUKPT").Length, 10),
+                        string.Join(RS.ToString(), slots("TMK")), string.Join(RS.ToString(), session), string.Join(RS.ToString(), slots("DUKPT")), "" });
+                    break;
+                case "A88":
+                    fields.Add(EncryptData(Hex(UploadedFile ?? new byte[0])));
+                    break;
+                case "A90":
+                    m_ksnCounter++;
+                    fields.Add(Ksn);
                     break;
             }
             return fields.ToArray();
@@ -280,7 +512,7 @@ namespace PaxStandIn
             return new[] { count, amount };
         }
 
-        // Reports from the approved transactions; batch close reports the batch totals and starts a new batch.
+        // Reports from the approved transactions (the failed report from the declined ones); batch close reports the batch totals and starts a new batch.
         private string[] ReportOrBatch(string[] request, string reply)
         {
             List<string> fields = new List<string> { reply, Field(request, 1), "000000", "OK" };
@@ -317,15 +549,18 @@ namespace PaxStandIn
                 case "R02":
                 case "R04":
                 case "R12":
-                    List<Transaction> records = request[0] == "R02" ? live : new List<Transaction>();
+                    List<Transaction> records = request[0] == "R04" ? Failed : live;
                     if (Field(request, 2) != "" && Field(request, 2) != "00")
                     {
                         records = records.FindAll(t => t.Command == s_edcCommands[int.Parse(Field(request, 2)) - 1]);
                     }
-                    if (Field(request, 6) != "")
+                    // Payment type, card type, reference number, auth code and ECR reference number: the records that have those asked.
+                    string[] filters = { Field(request, 3), Field(request, 4), Field(request, 6), Field(request, 7), Field(request, 8) };
+                    records = records.FindAll(t =>
                     {
-                        records = records.FindAll(t => t.RefNum == Field(request, 6));
-                    }
+                        string[] values = { t.TransCode, t.CardType, t.RefNum, t.AuthCode, t.EcrRefNum };
+                        return Enumerable.Range(0, filters.Length).All(i => filters[i] == "" || filters[i] == values[i]);
+                    });
                     int record;
                     int.TryParse(Field(request, 5), out record);
                     if (record >= records.Count)
@@ -334,10 +569,10 @@ namespace PaxStandIn
                     }
                     Transaction r = records[record];
                     fields.AddRange(new[] { records.Count.ToString(), record.ToString(),
-                        string.Join(US.ToString(), "00", "APPROVAL", r.AuthCode, "H" + r.RefNum, r.RefNum, "1"),
+                        string.Join(US.ToString(), request[0] == "R04" ? "51" : "00", request[0] == "R04" ? "DECLINED" : "APPROVAL", r.AuthCode, "H" + r.RefNum, r.RefNum, "1"),
                         (Array.IndexOf(s_edcCommands, r.Command) + 1).ToString("00"), r.TransCode, "",
                         r.Amount, string.Join(US.ToString(), r.Account, "1", "", "", "", "", r.CardType),
-                        string.Join(US.ToString(), r.RefNum, r.EcrRefNum, r.Timestamp), "",
+                        string.Join(US.ToString(), r.RefNum, r.EcrRefNum, r.Timestamp), "", "", "",
                         string.Join(US.ToString(), "HREF=H" + r.RefNum, "TC=AC" + r.RefNum, "AVSApprovalCode=Y", "AVSMessage=ADDRESS MATCH", "ORIGTIP=0") });
                     break;
                 case "R06":
@@ -354,7 +589,8 @@ namespace PaxStandIn
                     break;
                 case "B04":
                 case "B06":
-                    Batch.Clear();
+                    string edcCleared = Field(request, 2);
+                    fields.Add(Batch.RemoveAll(t => edcCleared == "" || edcCleared == "00" || t.Command == s_edcCommands[int.Parse(edcCleared) - 1]).ToString());
                     break;
                 case "B08":
                     totals(Saf);

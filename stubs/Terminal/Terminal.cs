@@ -17,7 +17,7 @@ namespace PaxStandIn
     public partial class Terminal : IDisposable
     {
         public static readonly Encoding Latin1 = Encoding.GetEncoding("iso-8859-1");
-        public const char STX = (char)0x02, ETX = (char)0x03, EOT = (char)0x04, ACK = (char)0x06, NAK = (char)0x15, FS = (char)0x1C, US = (char)0x1F;
+        public const char STX = (char)0x02, ETX = (char)0x03, EOT = (char)0x04, ACK = (char)0x06, NAK = (char)0x15, FS = (char)0x1C, US = (char)0x1F, RS = (char)0x1E;
 
         public int TcpPort, SslPort, HttpPort, HttpsPort;
         public string SerialPath;
@@ -27,7 +27,8 @@ namespace PaxStandIn
         public bool CloseAfterRequest;
         public int BadLrcReplies;
         public int ReplyDelayMs;
-        public string StatusReport;
+        // The status that the A35 report gives when a transaction asks for one (REPORTSTATUS=1).
+        public const string ReportedStatus = "1";
 
         private readonly List<TcpListener> m_listeners = new List<TcpListener>();
         private X509Certificate2 m_certificate;
@@ -110,6 +111,7 @@ namespace PaxStandIn
             string query = line.Split(' ')[1];
             string frame = Latin1.GetString(Convert.FromBase64String(query.Substring(query.IndexOf('?') + 1)));
             string body = "";
+            Thread.Sleep(ReplyDelayMs);
             if (Lrc(frame.Substring(1, frame.Length - 2)) == frame[frame.Length - 1])
             {
                 body = MakeFrame(0, Answer(frame.Substring(1, frame.Length - 3).Split(FS)), BadLrcReplies-- > 0);
@@ -136,11 +138,14 @@ namespace PaxStandIn
         }
 
         // Frames on a TCP, TLS or serial link: ACK a good request, NAK a bad one, reply, wait for the ACK, send EOT.
+        // A request that comes instead of the ACK is served next.
         private void ServeFrames(Stream stream)
         {
+            int answer = 0;
             while (!m_stopped)
             {
-                string frame = ReadFrame(stream);
+                string frame = ReadFrame(stream, answer == STX);
+                answer = 0;
                 if (frame == null)
                 {
                     return;
@@ -165,16 +170,16 @@ namespace PaxStandIn
                 {
                     continue;
                 }
-                if (StatusReport != null)
+                if (frame.Contains("REPORTSTATUS=1"))
                 {
-                    Write(stream, MakeFrame(0, new[] { "A35", "1.28", "000000", "OK", StatusReport }, false));
+                    Write(stream, MakeFrame(0, new[] { "A35", "1.28", "000000", "OK", ReportedStatus }, false));
                     ReadControl(stream);
                 }
                 if (ReplyDelayMs > 0)
                 {
                     Thread.Sleep(ReplyDelayMs);
                 }
-                int answer = NAK;
+                answer = NAK;
                 while (answer == NAK)
                 {
                     Write(stream, MakeFrame(0, reply, BadLrcReplies-- > 0));
@@ -187,20 +192,30 @@ namespace PaxStandIn
             }
         }
 
+        // ACK, NAK, EOT or the STX of a new request; on the serial line -1 after a few seconds without any.
         private static int ReadControl(Stream stream)
         {
-            int b;
-            while ((b = stream.ReadByte()) >= 0 && b != ACK && b != NAK && b != EOT)
+            PtyStream pty = stream as PtyStream;
+            if (pty != null)
             {
+                pty.TimeoutMs = 3000;
+            }
+            int b;
+            while ((b = stream.ReadByte()) >= 0 && b != ACK && b != NAK && b != EOT && b != STX)
+            {
+            }
+            if (pty != null)
+            {
+                pty.TimeoutMs = -1;
             }
             return b;
         }
 
-        // STX ... ETX LRC, skipping control bytes between frames; null when the link closes.
-        private static string ReadFrame(Stream stream)
+        // STX ... ETX LRC (the STX already read when started), skipping control bytes between frames; null when the link closes.
+        private static string ReadFrame(Stream stream, bool started)
         {
-            int b;
-            while ((b = stream.ReadByte()) != STX)
+            int b = started ? STX : 0;
+            while (b != STX && (b = stream.ReadByte()) != STX)
             {
                 if (b < 0)
                 {
@@ -263,14 +278,22 @@ namespace PaxStandIn
         private static extern IntPtr read(int fd, byte[] buf, IntPtr count);
         [DllImport("libc")]
         private static extern IntPtr write(int fd, byte[] buf, IntPtr count);
+        [DllImport("libc")]
+        private static extern int poll(long[] fds, UIntPtr nfds, int timeout);
 
-        // The master side of the pseudo-terminal as a stream.
+        // The master side of the pseudo-terminal as a stream; a read gives 0 bytes after TimeoutMs without data.
         private class PtyStream : Stream
         {
             private readonly int m_fd;
+            public int TimeoutMs = -1;
             public PtyStream(int fd) { m_fd = fd; }
             public override int Read(byte[] buffer, int offset, int count)
             {
+                // struct pollfd { int fd; short events = POLLIN; short revents; }
+                if (TimeoutMs >= 0 && poll(new[] { m_fd | (1L << 32) }, (UIntPtr)1, TimeoutMs) <= 0)
+                {
+                    return 0;
+                }
                 byte[] data = new byte[count];
                 int n = (int)read(m_fd, data, (IntPtr)count);
                 if (n > 0)

@@ -93,6 +93,8 @@ namespace POSLink.Tests
             using (Terminal terminal = TransportTests.StartTerminal())
             {
                 PosLink pos = TransportTests.Connect(terminal, "TCP", "10000");
+                Assert.Equal("SUCC", Run(pos, Request("DOSIGNATURE")).Msg);
+                Assert.False(Directory.Exists("img"));
                 ManageRequest request = Request("GETSIGNATURE");
                 request.SigSavePath = dir.Path;
                 Assert.Equal("SUCC", Run(pos, request).Msg);
@@ -104,6 +106,54 @@ namespace POSLink.Tests
                 request = Request("GETSIGNATURE");
                 request.SigSavePath = Path.Combine(dir.Path, "missing");
                 Assert.Equal("POSLINK PACK ERROR: PATH ERROR", Run(pos, request).Msg);
+            }
+        }
+
+        [Fact]
+        public void ShowTextBoxSavesItsSignatureInSigSavePath()
+        {
+            using (TempDir dir = new TempDir())
+            using (Terminal terminal = TransportTests.StartTerminal())
+            {
+                PosLink pos = TransportTests.Connect(terminal, "TCP", "10000");
+                ManageRequest request = Request("SHOWTEXTBOX");
+                request.Title = "Sign here";
+                request.Button1 = "OK";
+                request.SignatureBox = "1";
+                request.SigSavePath = dir.Path;
+                Assert.Equal("SUCC", Run(pos, request).Msg);
+                Assert.Equal("1", pos.ManageResponse.ButtonNum);
+                Assert.Equal("1", pos.ManageResponse.SignStatus);
+                string file = Path.Combine(dir.Path, pos.ManageResponse.SigFileName);
+                Assert.Equal(Terminal.Signature, File.ReadAllText(file));
+                Assert.True(new FileInfo(file + ".PNG").Length > 0);
+            }
+        }
+
+        [Fact]
+        public void MacCalculationMacsTheDataWithTheKeyOfItsSlot()
+        {
+            using (TempDir dir = new TempDir())
+            using (Terminal terminal = TransportTests.StartTerminal())
+            {
+                PosLink pos = TransportTests.Connect(terminal, "TCP", "10000");
+                LogManagement log = new LogManagement();
+                log.LogFilePath = dir.Path;
+                pos.LogManageMent = log;
+                string[] data = { "4111111111111111", "4111111111111112" }, macs = new string[2];
+                for (int i = 0; i < 2; i++)
+                {
+                    ManageRequest request = Request("MACCALCULATION");
+                    request.CustomMACInfo.Data = data[i];
+                    request.CustomMACInfo.KeyType = "TAK";
+                    request.CustomMACInfo.KeySlot = "1";
+                    Assert.Equal("SUCC", Run(pos, request).Msg);
+                    Assert.Equal(new[] { "A84", "1.28", data[i], "TAK", "", "1" }, terminal.Requests.Last());
+                    macs[i] = pos.ManageResponse.CustomMACData.Data;
+                }
+                Assert.Equal(16, macs[0].Length);
+                Assert.NotEqual(macs[0], macs[1]);
+                Assert.DoesNotContain("4111111111111111", File.ReadAllText(Directory.GetFiles(dir.Path, "POSLog*.txt")[0]));
             }
         }
 
@@ -125,6 +175,7 @@ namespace POSLink.Tests
                 Assert.Equal("4111111111111111", pos.ManageResponse.PAN);
                 Assert.Equal(";4111111111111111=2512101?", pos.ManageResponse.Track2Data);
                 Assert.Equal("411111******1111", pos.ManageResponse.MaskedPAN);
+                Assert.Equal("TEST/CARD", pos.ManageResponse.CardHolderName);
                 string text = File.ReadAllText(Directory.GetFiles(dir.Path, "POSLog*.txt")[0]);
                 Assert.Contains("Receive Message =[02]0[1c]A31", text);
                 Assert.DoesNotContain("4111111111111111", text);
@@ -146,6 +197,10 @@ namespace POSLink.Tests
                 Assert.Equal("SUCC", Run(pos, request).Msg);
                 Assert.Equal(3, terminal.Requests.Count(r => r[0] == "A18"));
                 Assert.Equal(image, terminal.UploadedFile);
+                request = Request("CHECKFILE");
+                request.FileName = "logo.png";
+                Run(pos, request);
+                Assert.Equal(BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(image)).Replace("-", ""), pos.ManageResponse.Checksum);
                 request = Request("UPDATEIMAGE");
                 request.ImagePath = "missing.png";
                 Assert.Equal("POSLINK PACK ERROR: PATH ERROR", Run(pos, request).Msg);

@@ -26,13 +26,15 @@ namespace POSLink.Tests
             return request;
         }
 
-        [Fact]
-        public void PaymentManageAndReportInOneExchange()
+        [Theory]
+        [InlineData("TCP")]
+        [InlineData("HTTP")]
+        public void PaymentManageAndReportInOneExchange(string commType)
         {
             using (TempDir dir = new TempDir())
             using (Terminal terminal = TransportTests.StartTerminal())
             {
-                PosLink pos = TransportTests.Connect(terminal, "TCP", "10000");
+                PosLink pos = TransportTests.Connect(terminal, commType, "10000");
                 LogManagement log = new LogManagement();
                 log.LogFilePath = dir.Path;
                 pos.LogManageMent = log;
@@ -48,6 +50,8 @@ namespace POSLink.Tests
                 string text = File.ReadAllText(Directory.GetFiles(dir.Path, "POSLog*.txt")[0]);
                 Assert.Contains("Send Message After Decode =M00[1c]1.28[1c][02]T00", text);
                 Assert.Contains("Receive Message After Decode =M01", text);
+                // "AlQw" begins the base64 of a sub-request "[02]T0...": the raw frame is logged masked.
+                Assert.DoesNotContain("AlQw", text);
             }
         }
 

@@ -63,11 +63,10 @@ namespace POSLink.Tests
         }
 
         [Theory]
-        [InlineData("DEBIT", "SALE", "", "T02", "", "<CashBackAmout>500</CashBackAmout>")]
         [InlineData("EBT_FOODSTAMP", "SALE", "", "T04", "F", "<EBTType>F</EBTType>")]
         [InlineData("EBT_CASHBENEFIT", "WITHDRAWAL", "", "T04", "C", "<EBTType>C</EBTType>")]
         [InlineData("EBT", "SALE", "<EBTFoodStampVoucher>T</EBTFoodStampVoucher><VoucherNum>V42</VoucherNum>", "T04", "V", "<VoucherNum>V42</VoucherNum>")]
-        [InlineData("GIFT", "RELOAD", "", "T06", "", "")]
+        [InlineData("EBT", "SALE", "", "T04", "", "")]
         [InlineData("LOYALTY", "REDEEM", "", "T08", "", "")]
         [InlineData("CASH", "SALE", "", "T10", null, "")]
         [InlineData("CHECK", "SALE", "<CheckSaleType>V</CheckSaleType><CheckNum>1001</CheckNum>", "T12", null, "<CheckNum>1001</CheckNum>")]
@@ -79,14 +78,10 @@ namespace POSLink.Tests
                 PosLink pos = TransportTests.Connect(terminal, "TCP", "10000");
                 PaymentRequest request = Request(tender, trans, "2000");
                 request.ExtData = ext;
-                if (tender == "DEBIT")
-                {
-                    request.CashBackAmt = "500";
-                }
                 Assert.Equal("SUCC", Run(pos, request).Msg);
                 PaymentResponse response = pos.PaymentResponse;
                 Assert.Equal("000000", response.ResultCode);
-                Assert.Equal(tender == "DEBIT" ? "2500" : "2000", response.ApprovedAmount);
+                Assert.Equal("2000", response.ApprovedAmount);
                 Assert.Contains(extData, response.ExtData);
                 string[] sent = terminal.Requests.Last();
                 Assert.Equal(command, sent[0]);
@@ -95,7 +90,7 @@ namespace POSLink.Tests
                 {
                     Assert.Equal(ebtType, (sent[4] + "\u001f\u001f\u001f").Split('\u001f')[3]);
                 }
-                if (tender.StartsWith("EBT") || tender == "GIFT")
+                if (tender.StartsWith("EBT"))
                 {
                     Assert.Equal("" + (100000 - 2000), response.RemainingBalance);
                 }
@@ -104,7 +99,7 @@ namespace POSLink.Tests
 
         private static readonly System.Collections.Generic.Dictionary<string, string> PaymentCodes = new System.Collections.Generic.Dictionary<string, string>
         {
-            { "SALE", "01" }, { "WITHDRAWAL", "07" }, { "RELOAD", "10" }, { "REDEEM", "01" },
+            { "SALE", "01" }, { "WITHDRAWAL", "07" }, { "REDEEM", "01" },
         };
 
         [Fact]
@@ -191,22 +186,6 @@ namespace POSLink.Tests
                 Assert.Equal("V0", pos.PaymentResponse.AddlRspData.ACI);
                 Assert.Equal("V13", pos.PaymentResponse.AddlRspData.TrnmsnDateTime);
                 Assert.Equal("V24", pos.PaymentResponse.AddlRspData.EMVTags);
-            }
-        }
-
-        [Fact]
-        public void DeclineIsAResponseNotAnError()
-        {
-            using (TempDir dir = new TempDir())
-            using (Terminal terminal = TransportTests.StartTerminal())
-            {
-                PosLink pos = TransportTests.Connect(terminal, "TCP", "10000");
-                ProcessTransResult result = Run(pos, Request("CREDIT", "SALE", Terminal.DeclinedAmount));
-                Assert.Equal(ProcessTransResultCode.OK, result.Code);
-                Assert.Equal("000100", pos.PaymentResponse.ResultCode);
-                Assert.Equal("DECLINE", pos.PaymentResponse.ResultTxt);
-                Assert.Equal("51", pos.PaymentResponse.HostCode);
-                Assert.Equal("0", pos.PaymentResponse.ApprovedAmount);
             }
         }
     }

@@ -7,10 +7,10 @@ namespace POSLink.Tests
     [Collection("cwd")]
     public class ReportBatchTests
     {
-        private static void Pay(PosLink pos, string trans, string amount)
+        private static void Pay(PosLink pos, string trans, string amount, string tender = "CREDIT")
         {
             PaymentRequest request = new PaymentRequest();
-            request.TenderType = request.ParseTenderType("CREDIT");
+            request.TenderType = request.ParseTenderType(tender);
             request.TransType = request.ParseTransType(trans);
             request.Amount = amount;
             request.ECRRefNum = amount;
@@ -18,22 +18,26 @@ namespace POSLink.Tests
             Assert.Equal("SUCC", pos.ProcessTrans().Msg);
         }
 
-        private static ReportResponse Report(PosLink pos, string trans, string edc, string record)
+        private static ReportResponse Report(PosLink pos, string trans, string edc, string record, System.Action<ReportRequest> filter = null)
         {
             ReportRequest request = new ReportRequest();
             request.TransType = request.ParseTransType(trans);
             request.EDCType = request.ParseEDCType(edc);
             request.RecordNum = record;
+            if (filter != null)
+            {
+                filter(request);
+            }
             pos.ReportRequest = request;
             Assert.Equal("SUCC", pos.ProcessTrans().Msg);
             return pos.ReportResponse;
         }
 
-        private static BatchResponse Batch(PosLink pos, string trans)
+        private static BatchResponse Batch(PosLink pos, string trans, string edc = "ALL")
         {
             BatchRequest request = new BatchRequest();
             request.TransType = request.ParseTransType(trans);
-            request.EDCType = request.ParseEDCType("ALL");
+            request.EDCType = request.ParseEDCType(edc);
             request.SAFIndicator = "2";
             pos.BatchRequest = request;
             Assert.Equal("SUCC", pos.ProcessTrans().Msg);
@@ -91,6 +95,35 @@ namespace POSLink.Tests
                 Assert.Equal("0", total.CreditAmount);
                 Assert.Equal("2500", Report(pos, "HISTORYREPORT", "ALL", "").CreditAmount);
                 Assert.Equal("100023", Report(pos, "LOCALDETAILREPORT", "ALL", "0").ResultCode);
+            }
+        }
+
+        [Fact]
+        public void FilteredFailedAndHostDetailReportsAndBatchClearOfOneEdc()
+        {
+            using (TempDir dir = new TempDir())
+            using (Terminal terminal = TransportTests.StartTerminal())
+            {
+                PosLink pos = TransportTests.Connect(terminal, "TCP", "10000");
+                Pay(pos, "SALE", "1000");
+                Pay(pos, "RETURN", "500");
+                Pay(pos, "SALE", Terminal.DeclinedAmount);
+                Pay(pos, "SALE", "300", "DEBIT");
+
+                ReportResponse sale = Report(pos, "LOCALDETAILREPORT", "ALL", "0", r => { r.PaymentType = r.ParsePaymentType("SALE"); r.CardType = r.ParseCardType("VISA"); });
+                Assert.Equal("1", sale.TotalRecord);
+                Assert.Equal("1000", sale.ApprovedAmount);
+                Assert.Equal("NOT FOUND", Report(pos, "LOCALDETAILREPORT", "ALL", "0", r => { r.AuthCode = sale.AuthCode; r.ECRRefNum = "500"; }).ResultTxt);
+
+                ReportResponse failed = Report(pos, "LOCALFAILEDREPORT", "ALL", "0");
+                Assert.Equal("1", failed.TotalRecord);
+                Assert.Equal(Terminal.DeclinedAmount, failed.ECRRefNum);
+                Assert.Equal("3", Report(pos, "HOSTDETAILREPORT", "ALL", "0").TotalRecord);
+
+                Assert.Equal("000000", Batch(pos, "BATCHCLEAR", "CREDIT").ResultCode);
+                ReportResponse total = Report(pos, "LOCALTOTALREPORT", "ALL", "");
+                Assert.Equal("0", total.CreditCount);
+                Assert.Equal("1", total.DebitCount);
             }
         }
 

@@ -103,18 +103,20 @@ namespace POSLink.Tests
             }
         }
 
-        [Fact]
-        public void ReplyTimeoutAndCancelStopTheWait()
+        [Theory]
+        [InlineData("TCP")]
+        [InlineData("HTTP")]
+        public void ReplyTimeoutAndCancelStopTheWait(string commType)
         {
             using (TempDir dir = new TempDir())
             using (Terminal terminal = StartTerminal())
             {
                 terminal.ReplyDelayMs = 8000;
-                ProcessTransResult result = Payload(Connect(terminal, "TCP", "1000"), "x");
+                ProcessTransResult result = Payload(Connect(terminal, commType, "1000"), "x");
                 Assert.Equal(ProcessTransResultCode.TimeOut, result.Code);
                 Assert.Equal("POSLINK TIMEOUT: RECV DATA TIMEOUT", result.Msg);
 
-                PosLink pos = Connect(terminal, "TCP", "-1");
+                PosLink pos = Connect(terminal, commType, "-1");
                 new Thread(() => { Thread.Sleep(500); pos.CancelTrans(); }).Start();
                 Stopwatch watch = Stopwatch.StartNew();
                 result = Payload(pos, "x");
@@ -125,15 +127,36 @@ namespace POSLink.Tests
         }
 
         [Fact]
+        public void SerialLineServesTheNextRequestAfterACancel()
+        {
+            using (TempDir dir = new TempDir())
+            using (Terminal terminal = StartTerminal(true))
+            {
+                terminal.ReplyDelayMs = 1000;
+                PosLink pos = Connect(terminal, "UART", "10000");
+                new Thread(() => { Thread.Sleep(300); pos.CancelTrans(); }).Start();
+                Assert.Equal("POSLINK TRANSACTION ERROR: TRANSACTION CANCELED", Payload(pos, "x").Msg);
+                terminal.ReplyDelayMs = 0;
+                Assert.Equal("SUCC", Payload(pos, "next").Msg);
+                Assert.Equal("next", pos.PayloadResponse.Payload);
+            }
+        }
+
+        [Fact]
         public void StatusReportIsKeptAndTheWaitGoesOn()
         {
             using (TempDir dir = new TempDir())
             using (Terminal terminal = StartTerminal())
             {
-                terminal.StatusReport = "2";
                 PosLink pos = Connect(terminal, "TCP", "10000");
-                Assert.Equal("SUCC", Payload(pos, "x").Msg);
-                Assert.Equal(2, pos.GetReportedStatus());
+                PaymentRequest request = new PaymentRequest();
+                request.TenderType = request.ParseTenderType("CREDIT");
+                request.TransType = request.ParseTransType("SALE");
+                request.Amount = "100";
+                request.TransactionBehavior.StatusReportFlag = "1";
+                pos.PaymentRequest = request;
+                Assert.Equal("SUCC", pos.ProcessTrans().Msg);
+                Assert.Equal(int.Parse(Terminal.ReportedStatus), pos.GetReportedStatus());
                 Assert.Equal(-1, pos.GetReportedStatus());
             }
         }

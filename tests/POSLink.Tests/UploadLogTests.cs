@@ -101,6 +101,21 @@ namespace POSLink.Tests
         }
 
         [Fact]
+        public void DefaultLogManagementPurgesAndUploadsTheLogOfTheWorkingFolder()
+        {
+            using (TempDir dir = new TempDir())
+            using (FtpServer ftp = new FtpServer())
+            using (Terminal terminal = TransportTests.StartTerminal())
+            {
+                File.WriteAllText("POSLog20200101.txt", "old log");
+                string sn;
+                UploadStatus status;
+                Assert.True(Connect(terminal, ftp, new LogManagement().LogFilePath, "secret").UploadLog(new[] { "POSLog" + DateTime.Now.ToString("yyyyMMdd") + ".txt" }, out sn, out status));
+                Assert.False(File.Exists("POSLog20200101.txt"));
+            }
+        }
+
+        [Fact]
         public void MissingLogFileRefusedLoginAndTerminalStatus()
         {
             using (TempDir dir = new TempDir())

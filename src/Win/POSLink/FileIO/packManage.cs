@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Microsoft.Win32;
 
 
@@ -196,7 +198,38 @@ namespace POSLink
             { "A48", "EMVTLVType EMVData" },
             { "A54", "SAFMode StartDateTime EndDateTime DurationInDays MaxNumber TotalCeilingAmount CeilingAmountPerCardType HALOPerCardType UploadMode AutoUploadIntervalTime DeleteSAFConfirmation" },
             { "A56", "Title Text Button1 Button1Color Button2 Button2Color Button3 Button3Color Timeout Button1Key Button2Key Button3Key EnableHardKey HardKeyList SignatureBox ContinuousScreen BarcodeType BarcodeData InputTextTitle ShowInputText InputType MinLength MaxLength" },
+            { "A72", "GoogleSmartTap.GoogleSmartTapCAP GoogleSmartTap.CollectID GoogleSmartTap.StoreLocaleID GoogleSmartTap.TerminalID GoogleSmartTap.MerchantName GoogleSmartTap.MerchantCategory GoogleSmartTap.ServiceType GoogleSmartTap.Security GoogleSmartTap.EndTap GoogleSmartTap.OseToPpse" },
+            { "A74", "GoogleSmartTapPushService.Security GoogleSmartTapPushService.GoogleSmartTapCAP GoogleSmartTapPushService.CollectID GoogleSmartTapPushService.ServiceUsageData GoogleSmartTapPushService.ServiceUpdateData GoogleSmartTapPushService.NewServiceData GoogleSmartTapPushService.EndTap" },
+            { "A76", "MifareCommand BlockNo BlockValue" },
+            { "A82", "SessionKeyType KeySlot MasterKeySlot KCV SessionKey" },
+            { "A84", "CustomMACInfo.Data CustomMACInfo.KeyType CustomMACInfo.WorkMode CustomMACInfo.KeySlot" },
         };
+
+        // The value of a member ("Object.Member" for one of a member object); an array of records goes as
+        // the records joined by RS, the members of a record joined by US.
+        private string getValue(object owner, string path)
+        {
+            foreach (string name in path.Split('.'))
+            {
+                owner = owner == null ? null : owner.GetType().GetProperty(name).GetValue(owner, null);
+            }
+            Array records = owner as Array;
+            if (records == null)
+            {
+                return removeUnuseUS(ReplaceUS((string)owner ?? ""));
+            }
+            List<string> values = new List<string>();
+            foreach (object record in records)
+            {
+                List<string> members = new List<string>();
+                foreach (PropertyInfo property in record.GetType().GetProperties().OrderBy(p => p.MetadataToken))
+                {
+                    members.Add(getValue(record, property.Name));
+                }
+                values.Add(removeUnuseUS(string.Join("" + (char)0x1f, members.ToArray())));
+            }
+            return string.Join("" + (char)0x1e, values.ToArray());
+        }
 
         private string makeFrame(string command, List<string> fields)
         {
@@ -223,6 +256,7 @@ namespace POSLink
             }
             else if (command == "A18")
             {
+                // Each chunk: offset, base64 of the chunk, 1 more follow / 0 last, file type, 0, the file's name.
                 List<string> chunks = new List<string>();
                 m_packsize = 4000;
                 m_offset = 0;
@@ -233,7 +267,7 @@ namespace POSLink
                 }
                 for (int i = 0; i < chunks.Count; i++)
                 {
-                    packs.Add(makeFrame(command, new List<string> { m_offset.ToString(), chunks[i], i < chunks.Count - 1 ? "1" : "0", request.FileType, "0" }));
+                    packs.Add(makeFrame(command, new List<string> { m_offset.ToString(), chunks[i], i < chunks.Count - 1 ? "1" : "0", request.FileType, "0", Path.GetFileName(request.ImagePath) }));
                     m_offset += m_packsize;
                 }
                 return 0;
@@ -242,7 +276,7 @@ namespace POSLink
             {
                 foreach (string name in s_requestFields[command].Split(' '))
                 {
-                    fields.Add(name == "EDCType" ? getEDCType() : removeUnuseUS(ReplaceUS((string)typeof(ManageRequest).GetProperty(name).GetValue(request, null))));
+                    fields.Add(name == "EDCType" ? getEDCType() : getValue(request, name));
                 }
             }
             packs.Add(makeFrame(command, fields));
