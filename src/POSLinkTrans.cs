@@ -124,7 +124,7 @@ namespace POSLink
                     int ret;
                     if (isHttp)
                     {
-                        ret = httpGet(type, m_sRequest[i], timeout);
+                        ret = httpGet(type, m_sRequest[i]);
                     }
                     else if (type == "SSL")
                     {
@@ -177,7 +177,7 @@ namespace POSLink
 
         // HTTP(S): GET http(s)://ip:port/?<base64 of the frame>; the body is the reply frame that linkRecv reads.
         // The GET is abandoned when the transaction is canceled or its time is up.
-        private int httpGet(string type, string buf, int timeout)
+        private int httpGet(string type, string buf)
         {
             logSend(buf);
             string url = type.ToLower() + "://" + Ip.Trim() + ":" + stport.Trim() + "/?" + Convert.ToBase64String(Encoding.GetEncoding("iso-8859-1").GetBytes(buf));
