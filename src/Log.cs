@@ -68,6 +68,7 @@ public class Log
         if (getLogMode() && logType <= getLogLevel())
         {
             FileStream fs = null;
+            int tries = 0;
             while (true)
             {
                 try
@@ -78,157 +79,168 @@ public class Log
                 }
                 catch (IOException ex)
                 {
-                    
+                    // The file may be held by another writer: try for half a second, then leave this line out.
+                    if (++tries >= 50)
+                    {
+                        return;
+                    }
                 }
             }
 
-            long flsz = fs.Length;
-            int int_value = Convert.ToInt32(flsz.ToString());
-            if (int_value > 30 * 1024 * 1024)
+            try
             {
-                fs.Close();
-                fs = new FileStream(logFile, FileMode.OpenOrCreate, FileAccess.ReadWrite);
-                fs.Seek(0, SeekOrigin.Begin);
-                fs.SetLength(0);
-            }
+                long flsz = fs.Length;
+                int int_value = Convert.ToInt32(flsz.ToString());
+                if (int_value > 30 * 1024 * 1024)
+                {
+                    fs.Close();
+                    fs = new FileStream(logFile, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                    fs.Seek(0, SeekOrigin.Begin);
+                    fs.SetLength(0);
+                }
 
-            String msg_type = "";
-            String msg_logc = "";
-            String tid_bl = "";
-            String Tag1c = "[1c]";
-            String command = "";
-            if (msg.StartsWith("Send Message") && !(msg.StartsWith("Send Message After Decode")))
-            {
-                if (msg.IndexOf("=") > 0)
+                String msg_type = "";
+                String msg_logc = "";
+                String tid_bl = "";
+                String Tag1c = "[1c]";
+                String command = "";
+                if (msg.StartsWith("Send Message") && !(msg.StartsWith("Send Message After Decode")))
+                {
+                    if (msg.IndexOf("=") > 0)
+                    {
+                        msg_logc = msg.Substring(0, msg.IndexOf("=") + 1);
+                        var strLen = -1 - msg.IndexOf("=");
+                        msg_type = msg.Substring(msg.IndexOf("=") + 1, msg.Length + strLen);
+                    }
+
+                    int fs_index = msg.IndexOf(Tag1c);
+                    if (fs_index >= 0)
+                    {
+                        command = msg.Substring(fs_index - 3, 3);
+                        if (command == "000")
+                        {
+                            command = msg.Substring(fs_index + 4, 3);
+                        }
+                    }
+                }
+                else if (msg.StartsWith("Receive Message") && !(msg.StartsWith("Receive Message After Decode")))
                 {
                     msg_logc = msg.Substring(0, msg.IndexOf("=") + 1);
                     var strLen = -1 - msg.IndexOf("=");
                     msg_type = msg.Substring(msg.IndexOf("=") + 1, msg.Length + strLen);
-                }
 
-                int fs_index = msg.IndexOf(Tag1c);
-                if (fs_index >= 0)
-                {
-                    command = msg.Substring(fs_index - 3, 3);
-                    if (command == "000")
+                    String msgTmp = msg.Substring(17, msg.Length - 17);
+
+                    tid_bl = elementAt(msgTmp, Tag1c, 0, 1);
+                    try
                     {
-                        command = msg.Substring(fs_index + 4, 3);
-                    }
-                }
-            }
-            else if (msg.StartsWith("Receive Message") && !(msg.StartsWith("Receive Message After Decode")))
-            {
-                msg_logc = msg.Substring(0, msg.IndexOf("=") + 1);
-                var strLen = -1 - msg.IndexOf("=");
-                msg_type = msg.Substring(msg.IndexOf("=") + 1, msg.Length + strLen);
-
-                String msgTmp = msg.Substring(17, msg.Length - 17);
-
-                tid_bl = elementAt(msgTmp, Tag1c, 0, 1);
-                try
-                {
-                    if (tid_bl.Substring(0, 4) == "[02]")
-                    {
-                        tid_bl = tid_bl.Substring(4, 1);
-                        if ("1" == tid_bl)
+                        if (tid_bl.Substring(0, 4) == "[02]")
                         {
-                            g_status = 1;
-                            if ("" == g_command)
+                            tid_bl = tid_bl.Substring(4, 1);
+                            if ("1" == tid_bl)
                             {
-                                command = elementAt(msg, Tag1c, 1, 1);
-                                g_command = command;
-                                g_seq = 0;
-                            }
-                            else
-                            {
-                                command = g_command;
-                                g_seq++;
-                            }
-                        }
-                        else
-                        {
-                            g_status = 0;
-                            if ("" != g_command)
-                            {
-                                command = g_command;
-                                g_seq++;
-                            }
-                            else
-                            {
-                                command = elementAt(msg, Tag1c, 1, 1);
-                                if (command == "000")
+                                g_status = 1;
+                                if ("" == g_command)
                                 {
-                                    command = elementAt(msg, Tag1c, 2, 1);
+                                    command = elementAt(msg, Tag1c, 1, 1);
+                                    g_command = command;
+                                    g_seq = 0;
+                                }
+                                else
+                                {
+                                    command = g_command;
+                                    g_seq++;
                                 }
                             }
-                            g_command = "";
+                            else
+                            {
+                                g_status = 0;
+                                if ("" != g_command)
+                                {
+                                    command = g_command;
+                                    g_seq++;
+                                }
+                                else
+                                {
+                                    command = elementAt(msg, Tag1c, 1, 1);
+                                    if (command == "000")
+                                    {
+                                        command = elementAt(msg, Tag1c, 2, 1);
+                                    }
+                                }
+                                g_command = "";
+                            }
                         }
                     }
-                }
-                catch (Exception e)
-                {
+                    catch (Exception e)
+                    {
                     
+                    }
                 }
-            }
-            else if (msg.StartsWith("Send Message After Decode") || msg.StartsWith("Receive Message After Decode"))
-            {
-                msg_logc = msg.Substring(0, msg.IndexOf("=") + 1);
-                var strLen = -1 - msg.IndexOf("=");
-                msg_type = msg.Substring(msg.IndexOf("=") + 1, msg.Length + strLen);
-                if (msg_type.Length > 4)
+                else if (msg.StartsWith("Send Message After Decode") || msg.StartsWith("Receive Message After Decode"))
                 {
-                    command = msg_type.Substring(0, 3);
+                    msg_logc = msg.Substring(0, msg.IndexOf("=") + 1);
+                    var strLen = -1 - msg.IndexOf("=");
+                    msg_type = msg.Substring(msg.IndexOf("=") + 1, msg.Length + strLen);
+                    if (msg_type.Length > 4)
+                    {
+                        command = msg_type.Substring(0, 3);
+                    }
                 }
-            }
 
-            msg_type = hideSensitiveData(command, msg_type);
-            if (!string.IsNullOrEmpty(msg_logc) && !string.IsNullOrEmpty(msg_type))
+                msg_type = hideSensitiveData(command, msg_type);
+                if (!string.IsNullOrEmpty(msg_logc) && !string.IsNullOrEmpty(msg_type))
+                {
+                    msg = msg_logc + msg_type;
+                }
+                int num = file.LastIndexOf("\\");
+                file = file.Substring(num + 1, file.Length - num - 1);
+
+                String time_now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
+                String tidR1 = "";
+                if (logType == 0)
+                {
+                    tidR1 = "{" + g_clientID + "}" + "[" + time_now
+                            + "]ERROR:[" + file + "-" + Convert.ToString(line) + " ] " + function
+                            + " [ " + tid + " ]" + " {" + commType + "} : " + msg;
+                }
+                else if (logType == 1)
+                {
+
+                    var nameLen = 20;
+                    object[] SystemArg = new object[nameLen];
+                    SystemArg[0] = "{";
+                    SystemArg[1] = g_clientID;
+                    SystemArg[2] = "}";
+                    SystemArg[3] = "[";
+                    SystemArg[4] = time_now;
+                    SystemArg[5] = "]";
+                    SystemArg[6] = "DEBUG:";
+                    SystemArg[7] = "[";
+                    SystemArg[8] = file;
+                    SystemArg[9] = "-";
+                    SystemArg[10] = (Convert.ToString(line));
+                    SystemArg[11] = " ] ";
+                    SystemArg[12] = function;
+                    SystemArg[13] = " [ ";
+                    SystemArg[14] = tid;
+                    SystemArg[15] = " ] ";
+                    SystemArg[16] = " {";
+                    SystemArg[17] = commType;
+                    SystemArg[18] = "} : ";
+                    SystemArg[19] = msg;
+                    tidR1 = String.Concat(SystemArg);
+                }
+
+                StreamWriter logFileWriter = new StreamWriter(fs);
+                logFileWriter.WriteLine(tidR1);
+                logFileWriter.Close();
+                fs.Close();
+            }
+            finally
             {
-                msg = msg_logc + msg_type;
+                fs.Close();
             }
-            int num = file.LastIndexOf("\\");
-            file = file.Substring(num + 1, file.Length - num - 1);
-
-            String time_now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
-            String tidR1 = "";
-            if (logType == 0)
-            {
-                tidR1 = "{" + g_clientID + "}" + "[" + time_now
-                        + "]ERROR:[" + file + "-" + Convert.ToString(line) + " ] " + function
-                        + " [ " + tid + " ]" + " {" + commType + "} : " + msg;
-            }
-            else if (logType == 1)
-            {
-
-                var nameLen = 20;
-                object[] SystemArg = new object[nameLen];
-                SystemArg[0] = "{";
-                SystemArg[1] = g_clientID;
-                SystemArg[2] = "}";
-                SystemArg[3] = "[";
-                SystemArg[4] = time_now;
-                SystemArg[5] = "]";
-                SystemArg[6] = "DEBUG:";
-                SystemArg[7] = "[";
-                SystemArg[8] = file;
-                SystemArg[9] = "-";
-                SystemArg[10] = (Convert.ToString(line));
-                SystemArg[11] = " ] ";
-                SystemArg[12] = function;
-                SystemArg[13] = " [ ";
-                SystemArg[14] = tid;
-                SystemArg[15] = " ] ";
-                SystemArg[16] = " {";
-                SystemArg[17] = commType;
-                SystemArg[18] = "} : ";
-                SystemArg[19] = msg;
-                tidR1 = String.Concat(SystemArg);
-            }
-
-            StreamWriter logFileWriter = new StreamWriter(fs);
-            logFileWriter.WriteLine(tidR1);
-            logFileWriter.Close();
-            fs.Close();
         }
     }
 
@@ -316,70 +328,75 @@ public class Log
     public void removeLogAsDays(int days)
     {
         Monitor.Enter(this);
-        if (days != 0)
+        try
         {
-            string tempFile = getLogFileName();
-            int tempFileBaseLength;
-            if ("" == tempFile)
+            if (days != 0)
             {
-                tempFile = "POSLog*.txt";
-                tempFileBaseLength = 6;
-            }
-            else
-            {
-                try
-                {
-                    string tempFileBaseName = Path.GetFileNameWithoutExtension(tempFile);
-                    string tempFileBaseExtension = Path.GetExtension(tempFile);
-                    tempFile = tempFileBaseName + "*" + tempFileBaseExtension;
-                    tempFileBaseLength = tempFileBaseName.Length;
-                }
-                catch (Exception ex)
+                string tempFile = getLogFileName();
+                int tempFileBaseLength;
+                if ("" == tempFile)
                 {
                     tempFile = "POSLog*.txt";
                     tempFileBaseLength = 6;
                 }
-            }
-
-            String[] fileArray;
-            if ("" != logPath)
-            {
-                if (!Directory.Exists(logPath))
+                else
                 {
-                    Monitor.Exit(this);
-                    return;
-                }
-                fileArray = Directory.GetFiles(logPath, tempFile);
-            }
-            else
-            {
-                fileArray = Directory.GetFiles(".", tempFile);
-            }
-
-            String tidR1;
-            var lastDateBySys = DateTime.Today;
-            foreach (var filePath in fileArray)
-            {
-                string shortName = Path.GetFileName(filePath);
-                try
-                {
-                    tidR1 = shortName.Substring(tempFileBaseLength, 8);
-                    var fileDay = new DateTime(Convert.ToInt32(tidR1.Substring(0, 4)),
-                    Convert.ToInt32(tidR1.Substring(4, 2)), Convert.ToInt32(tidR1.Substring(6, 2)));
-                    var dayGap = lastDateBySys.Subtract(fileDay);
-
-                    if (Convert.ToInt32(dayGap.Days) > days)
+                    try
                     {
-                        var fileInfo = new FileInfo(filePath);
-                        fileInfo.Delete();
+                        string tempFileBaseName = Path.GetFileNameWithoutExtension(tempFile);
+                        string tempFileBaseExtension = Path.GetExtension(tempFile);
+                        tempFile = tempFileBaseName + "*" + tempFileBaseExtension;
+                        tempFileBaseLength = tempFileBaseName.Length;
+                    }
+                    catch (Exception ex)
+                    {
+                        tempFile = "POSLog*.txt";
+                        tempFileBaseLength = 6;
                     }
                 }
-                catch (Exception exg)
+
+                String[] fileArray;
+                if ("" != logPath)
                 {
+                    if (!Directory.Exists(logPath))
+                    {
+                        return;
+                    }
+                    fileArray = Directory.GetFiles(logPath, tempFile);
+                }
+                else
+                {
+                    fileArray = Directory.GetFiles(".", tempFile);
+                }
+
+                String tidR1;
+                var lastDateBySys = DateTime.Today;
+                foreach (var filePath in fileArray)
+                {
+                    string shortName = Path.GetFileName(filePath);
+                    try
+                    {
+                        tidR1 = shortName.Substring(tempFileBaseLength, 8);
+                        var fileDay = new DateTime(Convert.ToInt32(tidR1.Substring(0, 4)),
+                        Convert.ToInt32(tidR1.Substring(4, 2)), Convert.ToInt32(tidR1.Substring(6, 2)));
+                        var dayGap = lastDateBySys.Subtract(fileDay);
+
+                        if (Convert.ToInt32(dayGap.Days) > days)
+                        {
+                            var fileInfo = new FileInfo(filePath);
+                            fileInfo.Delete();
+                        }
+                    }
+                    catch (Exception exg)
+                    {
+                    }
                 }
             }
         }
-        Monitor.Exit(this);
+        finally
+        {
+            Monitor.Exit(this);
+        }
     }
 
     /**
@@ -681,7 +698,7 @@ public class Log
             int etx_index = str.IndexOf("[03]");
             if (etx_index > 0)
             {
-                str = str.Substring(0, etx_index + 1);
+                str = str.Substring(0, etx_index);
             }
             return str;
         }
@@ -725,7 +742,7 @@ public class Log
         }
         try
         {
-            var file = new FileInfo(Path.Combine(path, "1"));
+            var file = new FileInfo(Path.Combine(path, Guid.NewGuid().ToString("N")));
             file.Create().Close();
             file.Delete();
             return 0;
@@ -750,7 +767,7 @@ public class Log
         String msg_ex_T;
         if (command == "T00" || command == "T02" || command == "T04" || command == "T06" || command == "T08")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -768,7 +785,7 @@ public class Log
         }
         else if (command == "T12")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -794,7 +811,7 @@ public class Log
         }
         else if (command == "T15")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -814,7 +831,7 @@ public class Log
         }
         else if (command == "A18")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -827,7 +844,7 @@ public class Log
         }
         else if (command == "A28")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -847,7 +864,7 @@ public class Log
         }
         else if (command == "A29")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -1047,10 +1064,18 @@ public class Log
                 }
             }
             g_fs_count = g_fs_count + c_fs_count - 1;
+            if (g_status == 0)
+            {
+                // The reply is complete: the next card read is masked anew.
+                g_track1Flag = 0;
+                g_track2Flag = 0;
+                g_track3Flag = 0;
+                g_fs_count = 0;
+            }
         }
         else if (command == "A37")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -1063,7 +1088,7 @@ public class Log
         }
         else if (command == "A41")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -1084,7 +1109,7 @@ public class Log
         }
         else if (command == "A47")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -1097,7 +1122,7 @@ public class Log
         }
         else if (command == "A50")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -1110,7 +1135,7 @@ public class Log
         }
         else if (command == "A51")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -1203,7 +1228,7 @@ public class Log
         }
         else if (command == "A76")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -1216,7 +1241,7 @@ public class Log
         }
         else if (command == "A82")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -1229,7 +1254,7 @@ public class Log
         }
         else if (command == "A84")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -1242,7 +1267,7 @@ public class Log
         }
         else if (command == "A85")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -1259,7 +1284,7 @@ public class Log
         }
         else if (command == "A89")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -1272,7 +1297,7 @@ public class Log
         }
         else if (command == "X00")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);
@@ -1285,7 +1310,7 @@ public class Log
         }
         else if (command == "X01")
         {
-            end_index_T = msg.IndexOf("[03]");
+            end_index_T = msg.Contains("[03]") ? msg.IndexOf("[03]") : msg.Length;
             msg_ex_T = msg.Substring(end_index_T, msg.Length - end_index_T);
             msg = msg.Substring(0, end_index_T);
             msgArray_T = msg.Split(new[] { "[1c]" }, StringSplitOptions.None);

@@ -1365,7 +1365,7 @@ namespace POSLink
             }
             try
             {
-                FileInfo info = new FileInfo(Path.Combine(path, "1"));
+                FileInfo info = new FileInfo(Path.Combine(path, Guid.NewGuid().ToString("N")));
                 info.Create().Close();
                 info.Delete();
             }
@@ -1503,8 +1503,13 @@ namespace POSLink
         }
        #region IDisposable Members
 
-        protected virtual void Dispose(Boolean disposing)
+        protected virtual unsafe void Dispose(Boolean disposing)
         {
+            if (m_uart_buffer != null)
+            {
+                Module1.agi(m_uart_buffer);
+                m_uart_buffer = null;
+            }
         }
 
         public void Dispose()

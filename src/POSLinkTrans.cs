@@ -108,7 +108,7 @@ namespace POSLink
                     m_stream = m_netStream;
                     if (type == "SSL")
                     {
-                        SslStream ssl = new SslStream(m_netStream, false, (sender, certificate, chain, errors) => true);
+                        SslStream ssl = new SslStream(m_netStream, false, (sender, certificate, chain, errors) => errors == SslPolicyErrors.None);
                         ssl.AuthenticateAsClient(Ip.Trim());
                         m_stream = ssl;
                     }
@@ -184,7 +184,7 @@ namespace POSLink
             try
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-                request.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => true;
+                request.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => errors == SslPolicyErrors.None;
                 IAsyncResult pending = request.BeginGetResponse(null, null);
                 while (!pending.AsyncWaitHandle.WaitOne(20))
                 {

@@ -724,6 +724,7 @@ namespace POSLink
             this.m_MerchantTaxID = "";
             this.m_DestinationZipCode = "";
             this.m_ProductDescription = "";
+            this.m_OrigECRRefNum = "";
             this.m_CommercialCard = new CommercialCard();
             this.m_ContinuousScreen = "";
             this.m_ServiceFee = "";
@@ -735,6 +736,11 @@ namespace POSLink
             this.m_MultiMerchant = new MultiMerchant();
             this.m_GiftCardType = "";
             this.m_Lodging = new Lodging();
+            this.m_AutoRentalInfo = new AutoRentalInfo();
+            this.m_CVVBypassReason = "";
+            this.m_OrigTraceNum = "";
+            this.m_HostCredentialInfo = new HostCredentialInfo();
+            this.m_GiftTenderType = "";
         }
 
         public int ParseTenderType(string type)

@@ -25,6 +25,7 @@ namespace POSLink
         {
             string strIni = "";
             m_Odometer = strIni;
+            m_VehicleNumber = strIni;
             m_JobNumber = strIni;
             m_DriverId = strIni;
             m_EmployeeNumber = strIni;

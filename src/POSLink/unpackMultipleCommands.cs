@@ -433,7 +433,7 @@ namespace POSLink
 
             try
             {
-                f = new FileInfo(Path.Combine(path, "1"));
+                f = new FileInfo(Path.Combine(path, Guid.NewGuid().ToString("N")));
                 f.Create().Close();
                 f.Delete();
             }

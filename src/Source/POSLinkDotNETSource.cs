@@ -641,7 +641,7 @@ namespace POSLink
             }
             try
             {
-                FileInfo file = new FileInfo(Path.Combine(path, "1"));
+                FileInfo file = new FileInfo(Path.Combine(path, Guid.NewGuid().ToString("N")));
                 file.Create().Close();
                 file.Delete();
             }

@@ -36,6 +36,8 @@ namespace POSLink.Tests
                 request.TipAmt = "150";
                 request.Zip = "30301";
                 request.Restaurant.TableNumber = "12";
+                request.HostCredentialInfo.MID = "M42";
+                request.AutoRentalInfo.ExtraChargeItems = new[] { new ExtraChargeItem { ItemType = "1", ExtraChargeAmount = "300" } };
                 Assert.Equal("SUCC", Run(pos, request).Msg);
                 PaymentResponse response = pos.PaymentResponse;
                 Assert.Equal("000000", response.ResultCode);
@@ -59,6 +61,8 @@ namespace POSLink.Tests
                 Assert.Equal("77", sent[5]);
                 Assert.Equal("30301", sent[6]);
                 Assert.Contains("TABLE=12", sent[10]);
+                Assert.Contains("MID=M42", sent[10]);
+                Assert.Contains("EXTRACHARGEITEMS=1,300", sent[10]);
             }
         }
 

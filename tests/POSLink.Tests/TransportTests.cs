@@ -11,12 +11,12 @@ namespace POSLink.Tests
     public class TransportTests
     {
         // A PosLink pointed at the stand-in over one CommType.
-        public static PosLink Connect(Terminal terminal, string commType, string timeout)
+        public static PosLink Connect(Terminal terminal, string commType, string timeout, string host = "127.0.0.1")
         {
             PosLink pos = new PosLink();
             CommSetting setting = new CommSetting();
             setting.CommType = commType;
-            setting.DestIP = "127.0.0.1";
+            setting.DestIP = host;
             setting.TimeOut = timeout;
             setting.DestPort = "" + (commType == "SSL" ? terminal.SslPort : commType == "HTTP" ? terminal.HttpPort : commType == "HTTPS" ? terminal.HttpsPort : terminal.TcpPort);
             setting.SerialPort = terminal.SerialPath ?? "";
@@ -57,6 +57,13 @@ namespace POSLink.Tests
                 Assert.Equal(ProcessTransResultCode.OK, result.Code);
                 Assert.Equal("000000", pos.PayloadResponse.ResultCode);
                 Assert.Equal("hello " + commType, pos.PayloadResponse.Payload);
+                if (commType == "SSL" || commType == "HTTPS")
+                {
+                    // The terminal's certificate names 127.0.0.1: reached as localhost, it is refused.
+                    result = Payload(Connect(terminal, commType, "10000", "localhost"), "hello");
+                    Assert.Equal(ProcessTransResultCode.ERROR, result.Code);
+                    Assert.StartsWith("POSLINK COMMUNICATION ERROR", result.Msg);
+                }
             }
         }
 
@@ -173,6 +180,13 @@ namespace POSLink.Tests
                 Assert.True(run.Wait(10000));
                 Assert.Equal("SUCC", run.Result.Msg);
                 Assert.NotEmpty(Directory.GetFiles(dir.Path, "POSLog*.txt"));
+                // A log file that cannot be opened is skipped: the transaction still ends.
+                using (new FileStream(Directory.GetFiles(dir.Path, "POSLog*.txt")[0], FileMode.Open, FileAccess.Read, FileShare.None))
+                {
+                    run = System.Threading.Tasks.Task.Run(() => Payload(pos, "y"));
+                    Assert.True(run.Wait(30000));
+                    Assert.Equal("SUCC", run.Result.Msg);
+                }
             }
         }
 

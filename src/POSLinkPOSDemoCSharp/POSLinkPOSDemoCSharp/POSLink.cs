@@ -171,7 +171,7 @@ namespace POSLink
 
             try
             {
-                file = new FileInfo(Path.Combine(path, "1"));
+                file = new FileInfo(Path.Combine(path, Guid.NewGuid().ToString("N")));
                 file.Create().Close();
                 file.Delete();
             }
