@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.IO;
 using System.IO.Ports;
 using System.Windows;
-using Bralalor;
 
 
 namespace POSLink

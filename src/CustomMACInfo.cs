@@ -1,5 +1,4 @@
 using System;
-using Bralalor;
 using System.Runtime.InteropServices;
 
 namespace POSLink

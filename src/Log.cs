@@ -3,7 +3,6 @@ using System.IO;
 using System.Security;
 using System.Threading;
 using System.Text.RegularExpressions;
-using Bralalor;
 using POSLink;
 using System.Collections.Generic;
 

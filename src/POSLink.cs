@@ -96,7 +96,7 @@ namespace POSLink
             m_packageSendedAmount = 0;
 
             m_uart_buffer = (sbyte*)Module1.agg(10240);
-            Bralalor.NIniFile tempFile;
+            NIniFile tempFile;
             sttimeout = "";
             commType = "";
             Portnum = "";
@@ -105,7 +105,7 @@ namespace POSLink
             baudRate = "";
             if (File.Exists("commsetting.ini"))
             {
-                tempFile = new global::Bralalor.NIniFile("commsetting.ini");
+                tempFile = new NIniFile("commsetting.ini");
                 tempFile.Section = "COMMUNICATE";
                 sttimeout = tempFile.Read("TIMEOUT", "-1");
                 commType = tempFile.Read("CommType", "UART");
