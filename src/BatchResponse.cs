@@ -213,7 +213,7 @@ namespace POSLink
         private string m_HostCode;
         private string m_HostResponse;
         private string m_Message;
-        private string m_extened;
+        private string m_ExtData;
         
         private string m_SAFUploadedCount;
         private string m_SAFUploadedAmount;
@@ -555,11 +555,11 @@ namespace POSLink
         {
             get
             {
-                return m_extened;
+                return m_ExtData;
             }
             set
             {
-                m_extened = value;
+                m_ExtData = value;
             }
         }
 

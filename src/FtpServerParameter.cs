@@ -1,6 +1,6 @@
 namespace POSLink
 {
-    // FTP server of the UPLOADFTP reply, in unmanaged memory (Module1.agg / Module1.delete).
+    // FTP server of the UPLOADFTP reply, in unmanaged memory (UnmanagedMemory.allocate / UnmanagedMemory.delete).
     unsafe struct FtpServerParameter
     {
         public fixed sbyte ftpUrl[256];

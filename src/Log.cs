@@ -100,7 +100,7 @@ public class Log
 
                 String msg_type = "";
                 String msg_logc = "";
-                String tid_bl = "";
+                String packetFlag = "";
                 String Tag1c = "[1c]";
                 String command = "";
                 if (msg.StartsWith("Send Message") && !(msg.StartsWith("Send Message After Decode")))
@@ -130,13 +130,13 @@ public class Log
 
                     String msgTmp = msg.Substring(17, msg.Length - 17);
 
-                    tid_bl = elementAt(msgTmp, Tag1c, 0, 1);
+                    packetFlag = elementAt(msgTmp, Tag1c, 0, 1);
                     try
                     {
-                        if (tid_bl.Substring(0, 4) == "[02]")
+                        if (packetFlag.Substring(0, 4) == "[02]")
                         {
-                            tid_bl = tid_bl.Substring(4, 1);
-                            if ("1" == tid_bl)
+                            packetFlag = packetFlag.Substring(4, 1);
+                            if ("1" == packetFlag)
                             {
                                 g_status = 1;
                                 if ("" == g_command)
@@ -196,10 +196,10 @@ public class Log
                 file = file.Substring(num + 1, file.Length - num - 1);
 
                 String time_now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
-                String tidR1 = "";
+                String logLine = "";
                 if (logType == 0)
                 {
-                    tidR1 = "{" + g_clientID + "}" + "[" + time_now
+                    logLine = "{" + g_clientID + "}" + "[" + time_now
                             + "]ERROR:[" + file + "-" + Convert.ToString(line) + " ] " + function
                             + " [ " + tid + " ]" + " {" + commType + "} : " + msg;
                 }
@@ -228,11 +228,11 @@ public class Log
                     SystemArg[17] = commType;
                     SystemArg[18] = "} : ";
                     SystemArg[19] = msg;
-                    tidR1 = String.Concat(SystemArg);
+                    logLine = String.Concat(SystemArg);
                 }
 
                 StreamWriter logFileWriter = new StreamWriter(fs);
-                logFileWriter.WriteLine(tidR1);
+                logFileWriter.WriteLine(logLine);
                 logFileWriter.Close();
                 fs.Close();
             }
@@ -368,16 +368,16 @@ public class Log
                     fileArray = Directory.GetFiles(".", tempFile);
                 }
 
-                String tidR1;
+                String fileDate;
                 var lastDateBySys = DateTime.Today;
                 foreach (var filePath in fileArray)
                 {
                     string shortName = Path.GetFileName(filePath);
                     try
                     {
-                        tidR1 = shortName.Substring(tempFileBaseLength, 8);
-                        var fileDay = new DateTime(Convert.ToInt32(tidR1.Substring(0, 4)),
-                        Convert.ToInt32(tidR1.Substring(4, 2)), Convert.ToInt32(tidR1.Substring(6, 2)));
+                        fileDate = shortName.Substring(tempFileBaseLength, 8);
+                        var fileDay = new DateTime(Convert.ToInt32(fileDate.Substring(0, 4)),
+                        Convert.ToInt32(fileDate.Substring(4, 2)), Convert.ToInt32(fileDate.Substring(6, 2)));
                         var dayGap = lastDateBySys.Subtract(fileDay);
 
                         if (Convert.ToInt32(dayGap.Days) > days)
@@ -417,13 +417,13 @@ public class Log
         }
         else
         {
-            String mgsPath = "LogSetting.ini";
+            String iniPath = "LogSetting.ini";
             String item = "LOGSWITCH";
-            if (!(File.Exists(mgsPath)))
+            if (!(File.Exists(iniPath)))
             {
                 return true;
             }
-            NIniFile file = new NIniFile(mgsPath);
+            NIniFile file = new NIniFile(iniPath);
             file.Section = "LOGSETTING";
             return Convert.ToInt32(file.Read(item, "1")) == 1;
         }
@@ -447,13 +447,13 @@ public class Log
         }
         else
         {
-            String mgsPath = "LogSetting.ini";
+            String iniPath = "LogSetting.ini";
             String item = "LOGLEVEL";
-            if (!(File.Exists(mgsPath)))
+            if (!(File.Exists(iniPath)))
             {
                 return 1;
             }
-            NIniFile file = new NIniFile(mgsPath);
+            NIniFile file = new NIniFile(iniPath);
             file.Section = "LOGSETTING";
             String level = file.Read(item, "1");
             if (level == "")
@@ -527,10 +527,10 @@ public class Log
             logFile = "POSLog" + DateTime.Now.ToString("yyyyMMdd") + ".txt";
             logPath = "";
 
-            String mgsPath = "LogSetting.ini";
+            String iniPath = "LogSetting.ini";
             String item = "LOGFILENAME";
             String itempath = "LOGFILEPATH";
-            var file = new NIniFile(mgsPath);
+            var file = new NIniFile(iniPath);
             file.Section = "LOGSETTING";
             file.Write(item, "");
             file.Write(itempath, "");
@@ -560,13 +560,13 @@ public class Log
         }
         else
         {
-            String mgsPath = "LogSetting.ini";
+            String iniPath = "LogSetting.ini";
             String item = "LOGDAYS";
-            if (!(File.Exists(mgsPath)))
+            if (!(File.Exists(iniPath)))
             {
                 return 30;
             }
-            NIniFile file = new NIniFile(mgsPath);
+            NIniFile file = new NIniFile(iniPath);
             file.Section = "LOGSETTING";
             String days = file.Read(item, "30");
             if (days == "")
@@ -588,7 +588,7 @@ public class Log
 
     public string getLogFileName()
     {
-        String mgsPath = "LogSetting.ini";
+        String iniPath = "LogSetting.ini";
         String item = "LOGFILENAME";
         var time = DateTime.Now;
         String tempTime = time.ToString("yyyyMMdd");
@@ -603,11 +603,11 @@ public class Log
         }
         else
         {
-            if (!(File.Exists(mgsPath)))
+            if (!(File.Exists(iniPath)))
             {
                 return "";
             }
-            NIniFile file = new NIniFile(mgsPath);
+            NIniFile file = new NIniFile(iniPath);
             file.Section = "LOGSETTING";
             String tempName = file.Read(item, "");
             if (tempName == "")
@@ -625,7 +625,7 @@ public class Log
 
     public string getLogFilePath()
     {
-        String mgsPath = "LogSetting.ini";
+        String iniPath = "LogSetting.ini";
         String item = "LOGFILEPATH";
         LogManagement log_manage = logManage;
         if (log_manage != null)
@@ -638,11 +638,11 @@ public class Log
         }
         else
         {
-            if (!(File.Exists(mgsPath)))
+            if (!(File.Exists(iniPath)))
             {
                 return "";
             }
-            NIniFile file = new NIniFile(mgsPath);
+            NIniFile file = new NIniFile(iniPath);
             file.Section = "LOGSETTING";
             String tempPath = file.Read(item, "");
             if (tempPath == "")
@@ -1331,18 +1331,18 @@ public class Log
                 while (epx > spx)
                 {
                     var subMsg = msg.Substring(spx, epx - spx + 4);
-                    String commandxx;
+                    String subCommand;
                     if (subMsg.Substring(4, 1) != "0" && subMsg.Substring(4, 1) != "1")
                     {
-                        commandxx = subMsg.Substring(4, 3);
+                        subCommand = subMsg.Substring(4, 3);
                     }
                     else
                     {
-                        commandxx = subMsg.Substring(9, 3);
+                        subCommand = subMsg.Substring(9, 3);
                     }
-                    var subMsgx = hideSensitiveData(commandxx, subMsg);
+                    var hiddenSubMsg = hideSensitiveData(subCommand, subMsg);
                     AllSource.Add(subMsg);
-                    AllTarget.Add(subMsgx);
+                    AllTarget.Add(hiddenSubMsg);
                     spx = msg.IndexOf("[02]", epx);
                     if (spx <= 0)
                     {
@@ -1351,15 +1351,15 @@ public class Log
                     epx = msg.IndexOf("[03]", spx);
                 }
             }
-            int iCurChar = 0;
-            if (iCurChar < AllTarget.Count)
+            int index = 0;
+            if (index < AllTarget.Count)
             {
                 do
                 {
-                    msg = msg.Replace(AllSource[iCurChar], AllTarget[iCurChar]);
-                    iCurChar++;
+                    msg = msg.Replace(AllSource[index], AllTarget[index]);
+                    index++;
                 }
-                while (iCurChar < AllTarget.Count);
+                while (index < AllTarget.Count);
             }
         }
 

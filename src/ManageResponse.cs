@@ -86,7 +86,7 @@ namespace POSLink
 				FtpServerParameter* val = this.FtpServerParameterData;
 				if (val != null)
 				{
-					Module1.delete((void*)val);
+					UnmanagedMemory.delete((void*)val);
 				}
 			}
 		}
@@ -873,7 +873,7 @@ namespace POSLink
 				val = this.FtpServerParameterData;
 				if (val != null)
 				{
-					Module1.delete((void*)val);
+					UnmanagedMemory.delete((void*)val);
 					this.FtpServerParameterData = null;
 				}
 			}

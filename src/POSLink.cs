@@ -95,7 +95,7 @@ namespace POSLink
             m_multipleUnpackFlag = false;
             m_packageSendedAmount = 0;
 
-            m_uart_buffer = (sbyte*)Module1.agg(10240);
+            m_uart_buffer = (sbyte*)UnmanagedMemory.allocate(10240);
             NIniFile tempFile;
             sttimeout = "";
             commType = "";
@@ -758,9 +758,9 @@ namespace POSLink
                                     EDCMsg = "TransType(NULL)";
                                 }
                                 preport = this.m_paymentrequest;
-                                if ((preport.TenderType >= 0) && (preport.TenderType < common.slTrend.Length))
+                                if ((preport.TenderType >= 0) && (preport.TenderType < common.slTender.Length))
                                 {
-                                    batchType = common.slTrend[this.m_paymentrequest.TenderType];
+                                    batchType = common.slTender[this.m_paymentrequest.TenderType];
                                 }
                                 else
                                 {
@@ -808,9 +808,9 @@ namespace POSLink
                                     managerStransType = "TransType(NULL)";
                                 }
                                 sreport = this.m_managerequest;
-                                if ((sreport.EDCType >= 0) && (sreport.EDCType < common.slTrend_x.Length))
+                                if ((sreport.EDCType >= 0) && (sreport.EDCType < common.slTender_x.Length))
                                 {
-                                    EDCMsg = common.slTrend_x[this.m_managerequest.EDCType];
+                                    EDCMsg = common.slTender_x[this.m_managerequest.EDCType];
                                 }
                                 else
                                 {
@@ -862,9 +862,9 @@ namespace POSLink
                                     EDCMsg = "TransType(NULL)";
                                 }
                                 breport = this.m_batchrequest;
-                                if ((breport.EDCType >= 0) && (breport.EDCType < common.slTrend.Length))
+                                if ((breport.EDCType >= 0) && (breport.EDCType < common.slTender.Length))
                                 {
-                                    batchType = common.slTrend[this.m_batchrequest.EDCType];
+                                    batchType = common.slTender[this.m_batchrequest.EDCType];
                                 }
                                 else
                                 {
@@ -927,9 +927,9 @@ namespace POSLink
                                     reportTransMsg = "TransType(NULL)";
                                 }
                                 rreport = this.m_reportrequest;
-                                if ((rreport.EDCType >= 0) && (rreport.EDCType < common.slTrend_x.Length))
+                                if ((rreport.EDCType >= 0) && (rreport.EDCType < common.slTender_x.Length))
                                 {
-                                    EDCMsg = common.slTrend_x[this.m_reportrequest.EDCType];
+                                    EDCMsg = common.slTender_x[this.m_reportrequest.EDCType];
                                 }
                                 else
                                 {
@@ -1093,7 +1093,7 @@ namespace POSLink
                 ComAccess uart = m_uart;
                 sbyte* t_temp = common.ManagedString2UnmanagedString(Portnum);
                 int Result = uart.Open(t_temp,tempBaudRate,0,0,8);
-                Module1.agi(t_temp);
+                UnmanagedMemory.delete(t_temp);
 
                 if (Result == 0)
                 {
@@ -1155,7 +1155,7 @@ namespace POSLink
                 return false;
             }
         }
-        private int SocketSend(string buf, int timeout, BinaryReader __unnamed002, BinaryWriter __unnamed003)
+        private int SocketSend(string buf, int timeout, BinaryReader reader, BinaryWriter writer)
         {
             string _resultBuf = "";
 
@@ -1184,7 +1184,7 @@ namespace POSLink
             int timeBegin;
 
             byte[] sndBuf;
-            byte[] tgyBuff;
+            byte[] bodyBytes;
 
             while (times < 3)
             {
@@ -1192,16 +1192,16 @@ namespace POSLink
                 {
                     if (isTimeout() >= 0)
                     {
-                        string nullValue = buf.Substring(0, buf.Length-1);
-                        byte lastValue = (byte)buf[buf.Length-1];
-                        tgyBuff = System.Text.Encoding.GetEncoding("utf-8").GetBytes(nullValue);
-                        sndBuf = new byte[tgyBuff.Length+1];
+                        string body = buf.Substring(0, buf.Length-1);
+                        byte lrc = (byte)buf[buf.Length-1];
+                        bodyBytes = System.Text.Encoding.GetEncoding("utf-8").GetBytes(body);
+                        sndBuf = new byte[bodyBytes.Length+1];
  
-                        for (int i = 0;i<tgyBuff.Length;i++)
+                        for (int i = 0;i<bodyBytes.Length;i++)
                         {
-                            sndBuf[i] = tgyBuff[i];
+                            sndBuf[i] = bodyBytes[i];
                         }
-                        sndBuf[tgyBuff.Length] = lastValue;
+                        sndBuf[bodyBytes.Length] = lrc;
 
                         m_netStream.Write(sndBuf, 0, sndBuf.Length);
                         aflag = 0;
@@ -1507,7 +1507,7 @@ namespace POSLink
         {
             if (m_uart_buffer != null)
             {
-                Module1.agi(m_uart_buffer);
+                UnmanagedMemory.delete(m_uart_buffer);
                 m_uart_buffer = null;
             }
         }

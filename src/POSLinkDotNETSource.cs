@@ -303,7 +303,7 @@ namespace POSLink
             return ret;
         }
 
-        // Command of each TenderType (slTrend): ALL is no tender; EBT_FOODSTAMP, EBT_CASHBENEFIT and EBT share T04; CHECKCARDTYPE goes as a check.
+        // Command of each TenderType (slTender): ALL is no tender; EBT_FOODSTAMP, EBT_CASHBENEFIT and EBT share T04; CHECKCARDTYPE goes as a check.
         private static string[] s_tenderCommands = { "", "T00", "T02", "T12", "T04", "T04", "T06", "T08", "T10", "T04", "T12" };
 
         // The wire code of a TransType: its slTrans name's index in common.slPayment, or REDEEM 01, CAPTURE 04, REVERSAL 99.
@@ -737,7 +737,7 @@ namespace POSLink
         private int packEachTypeAsArray(string type, ref List<string> eachTypes)
         {
             List<string> types = new List<string>();
-            string eachtype = pacEachType(type);
+            string eachtype = packEachType(type);
             types.Add(eachtype);
             eachTypes = types;
             return 0;

@@ -745,9 +745,9 @@ namespace POSLink
 
         public int ParseTenderType(string type)
         {
-            for (int index = 0; index < common.slTrend.Length; ++index)
+            for (int index = 0; index < common.slTender.Length; ++index)
             {
-                if (type.Trim() == common.slTrend[index].Trim())
+                if (type.Trim() == common.slTender[index].Trim())
                     return index;
             }
             return -1;

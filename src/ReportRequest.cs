@@ -235,9 +235,9 @@ namespace POSLink
 
         public int ParseEDCType(string type)
         {
-            for (int index = 0; index < common.slTrend_x.Length; ++index)
+            for (int index = 0; index < common.slTender_x.Length; ++index)
             {
-                if (type.Trim() == common.slTrend_x[index].Trim())
+                if (type.Trim() == common.slTender_x[index].Trim())
                     return index;
             }
             return -1;

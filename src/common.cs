@@ -15,9 +15,9 @@ namespace POSLink
         public const string FTPPASSWORDIV = "0000000000000000";
 
         // TenderType (PaymentRequest, BatchRequest), index 0-based.
-        public static string[] slTrend = { "ALL", "CREDIT", "DEBIT", "CHECK", "EBT_FOODSTAMP", "EBT_CASHBENEFIT", "GIFT", "LOYALTY", "CASH", "EBT", "CHECKCARDTYPE" };
+        public static string[] slTender = { "ALL", "CREDIT", "DEBIT", "CHECK", "EBT_FOODSTAMP", "EBT_CASHBENEFIT", "GIFT", "LOYALTY", "CASH", "EBT", "CHECKCARDTYPE" };
         // EDCType of manage, report and batch requests, index 0-based; slEDCpax2tgate_X holds the wire code of the same index.
-        public static string[] slTrend_x = { "ALL", "CREDIT", "DEBIT", "CHECK", "EBT", "GIFT", "LOYALTY", "CASH", "" };
+        public static string[] slTender_x = { "ALL", "CREDIT", "DEBIT", "CHECK", "EBT", "GIFT", "LOYALTY", "CASH", "" };
         public static string[] slEDCpax2tgate_X = { "00", "01", "02", "07", "03", "04", "05", "06", "" };
         // Payment TransType and report PaymentType, index 0-based.
         public static string[] slTrans = { "UNKNOWN", "AUTH", "SALE", "RETURN", "VOID", "POSTAUTH", "FORCEAUTH", "CAPTURE", "REPEATSALE", "CAPTUREALL", "ADJUST", "INQUIRY", "ACTIVATE", "DEACTIVATE", "RELOAD", "VOID SALE", "VOID RETURN", "VOID AUTH", "VOID POSTAUTH", "VOID FORCEAUTH", "VOID WITHDRAWAL", "REVERSAL", "WITHDRAWAL", "ISSUE", "CASHOUT", "REPLACE", "MERGE", "REPORTLOST", "REDEEM", "STATUS_CHECK", "SETUP", "INIT", "VERIFY", "REACTIVATE", "FORCED ISSUE", "FORCED ADD", "UNLOAD", "RENEW", "TOKENIZE", "GETCONVERTDETAIL", "CONVERT", "INCREMENTALAUTH", "BALANCEWITHLOCK", "REDEMPTIONWITHUNLOCK", "REWARDS", "REENTER", "TRANSACTION ADJUSTMENT", "TRANSFER" };
@@ -122,16 +122,11 @@ namespace POSLink
     }
 
     // Unmanaged memory of the library, on the same allocator as common's unmanaged strings.
-    static class Module1
+    static class UnmanagedMemory
     {
-        public static unsafe void* agg(int size)
+        public static unsafe void* allocate(int size)
         {
             return (void*)Marshal.AllocHGlobal(size);
-        }
-
-        public static unsafe void agi(sbyte* p)
-        {
-            Marshal.FreeHGlobal((IntPtr)p);
         }
 
         public static unsafe void delete(void* p)

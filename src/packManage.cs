@@ -133,11 +133,11 @@ namespace POSLink
             int cnt = 0;
             if (0 < src.Length)
             {
-                int debri = -1;
-                while (src[src.Length + debri] == (char)(0x1f))
+                int index = -1;
+                while (src[src.Length + index] == (char)(0x1f))
                 {
                     cnt += 1;
-                    debri += -1;
+                    index += -1;
                     if (cnt >= src.Length)
                         break;
                 }

@@ -13,7 +13,7 @@ namespace POSLink
         }
 
         // X00 FS version FS base64 of the payload, framed.
-        private string pacEachType(string type)
+        private string packEachType(string type)
         {
             return common.makeFrame(type + (char)common.FS + common.PROTOCOLVERSION + (char)common.FS + Convert.ToBase64String(Encoding.GetEncoding("iso-8859-1").GetBytes(m_request.Payload)));
         }

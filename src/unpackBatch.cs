@@ -6,7 +6,7 @@ namespace POSLink
     class packBatch
     {
         private static string[] s_commands = { "B00", "B02", "B04", "B06", "B08", "B10", "B12" };
-        // The wire EDC code of each BatchRequest.EDCType (an slTrend index).
+        // The wire EDC code of each BatchRequest.EDCType (an slTender index).
         private static string[] s_edcCodes = { "00", "01", "02", "07", "03", "03", "04", "05", "06", "03", "07" };
 
         // B00, B02: timestamp, EDC type; B04, B06: EDC type; B08, B10: SAF indicator; B12: EDC type, reference number.

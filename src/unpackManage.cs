@@ -424,7 +424,7 @@ namespace POSLink
 			}
 			if (items[0] == "A81" && m_managepax.ftpUrl != "")
 			{
-				FtpServerParameter* ftp = (FtpServerParameter*)Module1.agg(sizeof(FtpServerParameter));
+				FtpServerParameter* ftp = (FtpServerParameter*)UnmanagedMemory.allocate(sizeof(FtpServerParameter));
 				copyString(ftp->ftpUrl, 256, m_managepax.ftpUrl);
 				copyString(ftp->ftpPort, 16, m_managepax.ftpPort);
 				copyString(ftp->ftpPath, 256, m_managepax.ftpPath);

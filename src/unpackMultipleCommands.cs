@@ -20,7 +20,7 @@ namespace POSLink
         public int unpack(string[] items, ref MultipleCommandsResponse response, MultipleCommandsRequest request)
         {
             Log log =new Log();
-            int length;
+            int command;
             int i;
 
             string[] pResponseField;
@@ -93,7 +93,7 @@ namespace POSLink
                     return -1;
                 }
 
-                if (!Int32.TryParse((tempResult).Substring(1, 2), System.Globalization.NumberStyles.Integer, System.Globalization.NumberFormatInfo.CurrentInfo, out length))
+                if (!Int32.TryParse((tempResult).Substring(1, 2), System.Globalization.NumberStyles.Integer, System.Globalization.NumberFormatInfo.CurrentInfo, out command))
                 {
                     return -1;
                 }
@@ -112,7 +112,7 @@ namespace POSLink
                             log.writeLog(0, SourceFileName, 94, "POSLink::unpackMultipleCommands::unpack", "The signature save path invalid");
                             return -1;
                         }
-                        if (paymentUnpack.unpack(length, pResponseField, ref payResponse, payRequest.TenderType, m_SigSavePath) < 0)
+                        if (paymentUnpack.unpack(command, pResponseField, ref payResponse, payRequest.TenderType, m_SigSavePath) < 0)
                         {
                             log.writeLog(0, SourceFileName, 100, "POSLink::unpackMultipleCommands::unpack", "MultipleCommands unpack error.");
                             return -1;
@@ -133,9 +133,9 @@ namespace POSLink
                                 strTransType = "TransType(NULL)";
                             }
 
-                            if (payRequest.TenderType >= 0 && payRequest.TenderType < common.slTrend.Length)
+                            if (payRequest.TenderType >= 0 && payRequest.TenderType < common.slTender.Length)
                             {
-                                strTenderType = common.slTrend[payRequest.TenderType];
+                                strTenderType = common.slTender[payRequest.TenderType];
                             }
                             else
                             {
@@ -181,7 +181,7 @@ namespace POSLink
                             return -1;
                         }
 
-                        Int32 returnCode = manageUnpack.unpack(length, pResponseField, ref manageResponse, m_SigSavePath);
+                        Int32 returnCode = manageUnpack.unpack(command, pResponseField, ref manageResponse, m_SigSavePath);
                         if (returnCode < 0)
                         {
                             log.writeLog(0, SourceFileName, 150, "POSLink::unpackMultipleCommands::unpack", "unpack ManageResponse Error =" + returnCode);
@@ -203,9 +203,9 @@ namespace POSLink
                             {
                                 strManageTransType = "TransType(NULL)";
                             }
-                            if (manageRequest.EDCType >= 0 && manageRequest.EDCType < common.slTrend_x.Length)
+                            if (manageRequest.EDCType >= 0 && manageRequest.EDCType < common.slTender_x.Length)
                             {
-                                strTenderType = common.slTrend_x[manageRequest.EDCType];
+                                strTenderType = common.slTender_x[manageRequest.EDCType];
                             }
                             else
                             {
@@ -246,7 +246,7 @@ namespace POSLink
                         BatchRequest batchRequest = (BatchRequest)request.MultipleCommandsRequestList[i];
                         BatchResponse batchResponse =null;
 
-                        Int32 returnCode = batchUnpack.unpack(length, pResponseField, ref batchResponse);
+                        Int32 returnCode = batchUnpack.unpack(command, pResponseField, ref batchResponse);
                         if (returnCode < 0)
                         {
                             log.writeLog(0, SourceFileName, 195, "POSLink::unpackMultipleCommands::unpack", "unpack BatchResponse Error =" + returnCode);
@@ -269,9 +269,9 @@ namespace POSLink
                                 strBatchTransType = "TransType(NULL)";
                             }
 
-                            if (batchRequest.EDCType >= 0 && batchRequest.EDCType < common.slTrend.Length)
+                            if (batchRequest.EDCType >= 0 && batchRequest.EDCType < common.slTender.Length)
                             {
-                                strTenderType = common.slTrend[batchRequest.EDCType];
+                                strTenderType = common.slTender[batchRequest.EDCType];
                             }
                             else
                             {
@@ -308,10 +308,10 @@ namespace POSLink
                     unpackReport reportUnpack = new unpackReport();
                     if (request.MultipleCommandsRequestList[i] != null)
                     {
-                        ReportRequest reportRequset = (ReportRequest)request.MultipleCommandsRequestList[i];
+                        ReportRequest reportRequest = (ReportRequest)request.MultipleCommandsRequestList[i];
                         ReportResponse reportResponse =null;
 
-                        Int32 returnCode = reportUnpack.unpack(length, pResponseField, ref reportResponse, reportRequset.EDCType);
+                        Int32 returnCode = reportUnpack.unpack(command, pResponseField, ref reportResponse, reportRequest.EDCType);
                         if (returnCode < 0)
                         {
                             log.writeLog(0, SourceFileName, 241, "POSLink::unpackMultipleCommands::unpack", "unpack ReportResponse Error =" + returnCode);
@@ -325,38 +325,38 @@ namespace POSLink
                             strCardType = strSpace;
                             strTransType = strSpace;
 
-                            if (reportRequset.TransType >= 1 &&
-                                reportRequset.TransType <= common.slReportTrans.Length)
+                            if (reportRequest.TransType >= 1 &&
+                                reportRequest.TransType <= common.slReportTrans.Length)
                             {
-                                strReportTransType = common.slReportTrans[reportRequset.TransType - 1];
+                                strReportTransType = common.slReportTrans[reportRequest.TransType - 1];
                             }
                             else
                             {
                                 strReportTransType = "TransType(NULL)";
                             }
 
-                            if (reportRequset.EDCType >= 0 && reportRequset.EDCType < common.slTrend_x.Length)
+                            if (reportRequest.EDCType >= 0 && reportRequest.EDCType < common.slTender_x.Length)
                             {
-                                strEDCType = common.slTrend_x[reportRequset.EDCType];
+                                strEDCType = common.slTender_x[reportRequest.EDCType];
                             }
                             else
                             {
                                 strEDCType = "EDCType(NULL)";
                             }
 
-                            if (reportRequset.CardType >= 1 && reportRequset.CardType <= common.slCardType.Length)
+                            if (reportRequest.CardType >= 1 && reportRequest.CardType <= common.slCardType.Length)
                             {
-                                strCardType = common.slCardType[reportRequset.CardType - 1];
+                                strCardType = common.slCardType[reportRequest.CardType - 1];
                             }
                             else
                             {
                                 strCardType = "CardType(NULL)";
                             }
 
-                            if (reportRequset.PaymentType >= 1 &&
-                                reportRequset.PaymentType < common.slTrans.Length)
+                            if (reportRequest.PaymentType >= 1 &&
+                                reportRequest.PaymentType < common.slTrans.Length)
                             {
-                                strTransType = common.slTrans[reportRequset.PaymentType];
+                                strTransType = common.slTrans[reportRequest.PaymentType];
                             }
                             else
                             {

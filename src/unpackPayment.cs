@@ -437,13 +437,13 @@ namespace POSLink
 			int fileNameNo;
 			FileStream sw = null;
 			
-			ManageRequest m_manageReq = new ManageRequest();
+			ManageRequest manageRequest = new ManageRequest();
 			
 			DirectoryInfo dirImg;
 			DirectoryInfo dirReceipt;
 			string baseFileName = null;
 			string sigFileName;
-			string fileName1;
+			string pngFileName;
 			
 			if(path == "")
 			{
@@ -461,7 +461,7 @@ namespace POSLink
 				string tempFilename = "img\\receipt\\" + fileName;
                 fileName = tempFilename;
                 sigFileName = tempFilename;
-                fileName1 = tempFilename + ".PNG";											
+                pngFileName = tempFilename + ".PNG";											
 			}
 			else
 			{
@@ -476,7 +476,7 @@ namespace POSLink
 				string convertFileName = Path.Combine(path,tempFileNameString);
 				fileName = convertFileName;
 				sigFileName = convertFileName;
-				fileName1 = convertFileName + ".PNG";
+				pngFileName = convertFileName + ".PNG";
 			}
 			string tempFileNameFRs = fileName + "_";
 			string convertFileNameFRs = baseFileName + "_";
@@ -493,7 +493,7 @@ namespace POSLink
 					fileNameNo ++;
 				}while(fi.Exists);
 				sigFileName = fileName;
-				fileName1 = fileName + ".PNG";
+				pngFileName = fileName + ".PNG";
 			}
 			try
 			{
@@ -515,7 +515,7 @@ namespace POSLink
 				return -997;
 			}
 
-			m_manageReq.ConvertSigToPic(sigFileName,"png",fileName1);
+			manageRequest.ConvertSigToPic(sigFileName,"png",pngFileName);
 			return 0;
 		}
 
