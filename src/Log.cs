@@ -89,7 +89,7 @@ public class Log
             try
             {
                 long flsz = fs.Length;
-                int int_value = Convert.ToInt32(flsz.ToString());
+                int int_value = Convert.ToInt32(flsz);
                 if (int_value > 30 * 1024 * 1024)
                 {
                     fs.Close();
@@ -205,30 +205,9 @@ public class Log
                 }
                 else if (logType == 1)
                 {
-
-                    var nameLen = 20;
-                    object[] SystemArg = new object[nameLen];
-                    SystemArg[0] = "{";
-                    SystemArg[1] = g_clientID;
-                    SystemArg[2] = "}";
-                    SystemArg[3] = "[";
-                    SystemArg[4] = time_now;
-                    SystemArg[5] = "]";
-                    SystemArg[6] = "DEBUG:";
-                    SystemArg[7] = "[";
-                    SystemArg[8] = file;
-                    SystemArg[9] = "-";
-                    SystemArg[10] = (Convert.ToString(line));
-                    SystemArg[11] = " ] ";
-                    SystemArg[12] = function;
-                    SystemArg[13] = " [ ";
-                    SystemArg[14] = tid;
-                    SystemArg[15] = " ] ";
-                    SystemArg[16] = " {";
-                    SystemArg[17] = commType;
-                    SystemArg[18] = "} : ";
-                    SystemArg[19] = msg;
-                    logLine = String.Concat(SystemArg);
+                    logLine = "{" + g_clientID + "}" + "[" + time_now
+                            + "]DEBUG:[" + file + "-" + Convert.ToString(line) + " ] " + function
+                            + " [ " + tid + " ] " + " {" + commType + "} : " + msg;
                 }
 
                 StreamWriter logFileWriter = new StreamWriter(fs);
@@ -286,9 +265,7 @@ public class Log
 
     public DateTime getEndDays()
     {
-        DateTime time = DateTime.Now;
-        time.ToString("yyyy-MM-dd HH:mm:ss");
-        return time;
+        return DateTime.Now;
     }
 
     /**
@@ -306,7 +283,7 @@ public class Log
             DateTime time = getEndDays();
             var date1 = time.Date;
             var date2= getStartDays();
-            var date3 = date2.AddDays((double)(logDays - 1));
+            var date3 = date2.AddDays(logDays - 1);
             if (date3.Date < date1)
             {
                 return true;
@@ -406,8 +383,7 @@ public class Log
     public bool getLogMode()
     {
         var flag = true;
-        LogManagement log_manage = logManage;
-        if (log_manage != null)
+        if (logManage != null)
         {
             if (logManage.LogSwitchMode != flag)
             {
@@ -436,8 +412,7 @@ public class Log
      */
     public int getLogLevel()
     {
-        LogManagement log_manage = logManage;
-        if (log_manage != null)
+        if (logManage != null)
         {
             if (logManage.LogLevel != 0)
             {
@@ -549,8 +524,7 @@ public class Log
      */
     public int getLogDays()
     {
-        LogManagement log_manage = logManage;
-        if (log_manage != null)
+        if (logManage != null)
         {
             if (logManage.LogDays != 0)
             {
@@ -592,8 +566,7 @@ public class Log
         String item = "LOGFILENAME";
         var time = DateTime.Now;
         String tempTime = time.ToString("yyyyMMdd");
-        LogManagement log_manage = logManage;
-        if (log_manage != null)
+        if (logManage != null)
         {
             if (logManage.LogFileName != "")
             {
@@ -627,8 +600,7 @@ public class Log
     {
         String iniPath = "LogSetting.ini";
         String item = "LOGFILEPATH";
-        LogManagement log_manage = logManage;
-        if (log_manage != null)
+        if (logManage != null)
         {
             if (logManage.LogFilePath != "")
             {

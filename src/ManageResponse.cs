@@ -16,11 +16,9 @@ namespace POSLink
 	{
 		public VASResponseInfo()
 		{
-			string vASResponseInfo;
-			vASResponseInfo = "";
-			this.m_VASCode = vASResponseInfo;
+			this.m_VASCode = "";
 			this.m_VASData = new string[0];
-			this.m_NDEFData = vASResponseInfo;
+			this.m_NDEFData = "";
 		}
 
 		public string VASCode
@@ -86,7 +84,7 @@ namespace POSLink
 				FtpServerParameter* val = this.FtpServerParameterData;
 				if (val != null)
 				{
-					UnmanagedMemory.delete((void*)val);
+					UnmanagedMemory.delete(val);
 				}
 			}
 		}
@@ -873,7 +871,7 @@ namespace POSLink
 				val = this.FtpServerParameterData;
 				if (val != null)
 				{
-					UnmanagedMemory.delete((void*)val);
+					UnmanagedMemory.delete(val);
 					this.FtpServerParameterData = null;
 				}
 			}
@@ -882,7 +880,7 @@ namespace POSLink
 		public void Dispose()
 		{
 			this.Dispose(true);
-			System.GC.SuppressFinalize((object)this);
+			System.GC.SuppressFinalize(this);
 		}
 
 		private void writeUploadLog(int level, int line, string msg)
@@ -975,14 +973,12 @@ namespace POSLink
 	{
 		public MOTOECommerce()
 		{
-			string tOTOECommerce;
-			tOTOECommerce = "";
-			this.m_MOTOECommerceMode = tOTOECommerce;
-			this.m_TransactionType = tOTOECommerce;
-			this.m_SecureType = tOTOECommerce;
-			this.m_OrderNumber = tOTOECommerce;
-			this.m_Installments = tOTOECommerce;
-			this.m_CurrentInstallment = tOTOECommerce;
+			this.m_MOTOECommerceMode = "";
+			this.m_TransactionType = "";
+			this.m_SecureType = "";
+			this.m_OrderNumber = "";
+			this.m_Installments = "";
+			this.m_CurrentInstallment = "";
 		}
 
 		public string MOTOECommerceMode
@@ -1042,11 +1038,9 @@ namespace POSLink
 	{
 		public Restaurant()
 		{
-			string restaurant;
-			restaurant = "";
-			this.m_TableNumber = restaurant;
-			this.m_GuestNumber = restaurant;
-			this.m_TicketNumber = restaurant;
+			this.m_TableNumber = "";
+			this.m_GuestNumber = "";
+			this.m_TicketNumber = "";
 		}
 
 		public string TableNumber
@@ -1082,28 +1076,26 @@ namespace POSLink
 	{
 		public TransactionBehavior()
 		{
-			string transactionBehavior;
-			transactionBehavior = "";
-			this.m_SignatureCaptureFlag = transactionBehavior;
-			this.m_TipRequestFlag = transactionBehavior;
-			this.m_SignatureUploadFlag = transactionBehavior;
-			this.m_StatusReportFlag = transactionBehavior;
-			this.m_AcceptedCardType = transactionBehavior;
-			this.m_ProgramPromptsFlag = transactionBehavior;
-			this.m_SignatureAcquireFlag = transactionBehavior;
-			this.m_EntryMode = transactionBehavior;
-			this.m_ReceiptPrintFlag = transactionBehavior;
-			this.m_CardPresentMode = transactionBehavior;
-			this.m_DebitNetwork = transactionBehavior;
-			this.m_UserLanguage = transactionBehavior;
-			this.m_AddlRspDataFlag = transactionBehavior;
-			this.m_ForceCC = transactionBehavior;
-			this.m_ForceFsa = transactionBehavior;
-			this.m_AccessibilityPinPad = transactionBehavior;
-			this.m_TransactionPromptBitmap = transactionBehavior;
-			this.m_CofIndicator = transactionBehavior;
-			this.m_CofInitiator = transactionBehavior;
-			this.m_GiftCardIndicator = transactionBehavior;
+			this.m_SignatureCaptureFlag = "";
+			this.m_TipRequestFlag = "";
+			this.m_SignatureUploadFlag = "";
+			this.m_StatusReportFlag = "";
+			this.m_AcceptedCardType = "";
+			this.m_ProgramPromptsFlag = "";
+			this.m_SignatureAcquireFlag = "";
+			this.m_EntryMode = "";
+			this.m_ReceiptPrintFlag = "";
+			this.m_CardPresentMode = "";
+			this.m_DebitNetwork = "";
+			this.m_UserLanguage = "";
+			this.m_AddlRspDataFlag = "";
+			this.m_ForceCC = "";
+			this.m_ForceFsa = "";
+			this.m_AccessibilityPinPad = "";
+			this.m_TransactionPromptBitmap = "";
+			this.m_CofIndicator = "";
+			this.m_CofInitiator = "";
+			this.m_GiftCardIndicator = "";
 		}
 
 		public string SignatureCaptureFlag
@@ -1356,17 +1348,15 @@ namespace POSLink
 
 		public Original()
 		{
-			string original;
-			original = "";
-			this.m_TransDate = original;
-			this.m_Pan = original;
-			this.m_ExpiryDate = original;
-			this.m_TransTime = original;
-			this.m_SettlementDate = original;
-			this.m_TransType = original;
-			this.m_Amount = original;
-			this.m_BatchNumber = original;
-			this.m_TransId = original;
+			this.m_TransDate = "";
+			this.m_Pan = "";
+			this.m_ExpiryDate = "";
+			this.m_TransTime = "";
+			this.m_SettlementDate = "";
+			this.m_TransType = "";
+			this.m_Amount = "";
+			this.m_BatchNumber = "";
+			this.m_TransId = "";
 		}
 
 		private string m_TransDate { get; set; }

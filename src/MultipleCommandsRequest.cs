@@ -49,11 +49,10 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Add(ReportRequest item)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && multipleCommandsRequestList.Count < 10)
+            if (this.m_MultipleCommandsRequestList != null && this.m_MultipleCommandsRequestList.Count < MaxCount)
             {
-                this.m_MultipleCommandsRequestList.Add((object)item);
-                this.m_StringList.Add("POSLink.ReportRequest");
+                this.m_MultipleCommandsRequestList.Add(item);
+                this.m_StringList.Add(ReportRequestType);
                 return true;
             }
             else
@@ -63,11 +62,10 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Add(BatchRequest item)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && multipleCommandsRequestList.Count < 10)
+            if (this.m_MultipleCommandsRequestList != null && this.m_MultipleCommandsRequestList.Count < MaxCount)
             {
-                this.m_MultipleCommandsRequestList.Add((object)item);
-                this.m_StringList.Add("POSLink.BatchRequest");
+                this.m_MultipleCommandsRequestList.Add(item);
+                this.m_StringList.Add(BatchRequestType);
                 return true;
             }
             else
@@ -77,11 +75,10 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Add(ManageRequest item)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && multipleCommandsRequestList.Count < 10 && item.TransType != 9)
+            if (this.m_MultipleCommandsRequestList != null && this.m_MultipleCommandsRequestList.Count < MaxCount && item.TransType != 9)
             {
-                this.m_MultipleCommandsRequestList.Add((object)item);
-                this.m_StringList.Add("POSLink.ManageRequest");
+                this.m_MultipleCommandsRequestList.Add(item);
+                this.m_StringList.Add(ManageRequestType);
                 return true;
             }
             else
@@ -91,11 +88,10 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Add(PaymentRequest item)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && multipleCommandsRequestList.Count < 10)
+            if (this.m_MultipleCommandsRequestList != null && this.m_MultipleCommandsRequestList.Count < MaxCount)
             {
-                this.m_MultipleCommandsRequestList.Add((object)item);
-                this.m_StringList.Add("POSLink.PaymentRequest");
+                this.m_MultipleCommandsRequestList.Add(item);
+                this.m_StringList.Add(PaymentRequestType);
                 return true;
             }
             else
@@ -105,11 +101,10 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Insert(int index, ReportRequest item)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && multipleCommandsRequestList.Count > index && this.m_MultipleCommandsRequestList.Count < 10)
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && this.m_MultipleCommandsRequestList.Count > index && this.m_MultipleCommandsRequestList.Count < MaxCount)
             {
-                this.m_MultipleCommandsRequestList.Insert(index, (object)item);
-                this.m_StringList.Insert(index, "POSLink.ReportRequest");
+                this.m_MultipleCommandsRequestList.Insert(index, item);
+                this.m_StringList.Insert(index, ReportRequestType);
                 return true;
             }
             else
@@ -119,11 +114,10 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Insert(int index, BatchRequest item)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && multipleCommandsRequestList.Count > index && this.m_MultipleCommandsRequestList.Count < 10)
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && this.m_MultipleCommandsRequestList.Count > index && this.m_MultipleCommandsRequestList.Count < MaxCount)
             {
-                this.m_MultipleCommandsRequestList.Insert(index, (object)item);
-                this.m_StringList.Insert(index, "POSLink.BatchRequest");
+                this.m_MultipleCommandsRequestList.Insert(index, item);
+                this.m_StringList.Insert(index, BatchRequestType);
                 return true;
             }
             else
@@ -133,11 +127,10 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Insert(int index, ManageRequest item)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && multipleCommandsRequestList.Count > index && this.m_MultipleCommandsRequestList.Count < 10 && item.TransType != 9)
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && this.m_MultipleCommandsRequestList.Count > index && this.m_MultipleCommandsRequestList.Count < MaxCount && item.TransType != 9)
             {
-                this.m_MultipleCommandsRequestList.Insert(index, (object)item);
-                this.m_StringList.Insert(index, "POSLink.ManageRequest");
+                this.m_MultipleCommandsRequestList.Insert(index, item);
+                this.m_StringList.Insert(index, ManageRequestType);
                 return true;
             }
             else
@@ -147,11 +140,10 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Insert(int index, PaymentRequest item)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && multipleCommandsRequestList.Count > index && this.m_MultipleCommandsRequestList.Count < 10)
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && this.m_MultipleCommandsRequestList.Count > index && this.m_MultipleCommandsRequestList.Count < MaxCount)
             {
-                this.m_MultipleCommandsRequestList.Insert(index, (object)item);
-                this.m_StringList.Insert(index, "POSLink.PaymentRequest");
+                this.m_MultipleCommandsRequestList.Insert(index, item);
+                this.m_StringList.Insert(index, PaymentRequestType);
                 return true;
             }
             else
@@ -161,11 +153,10 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Update(int index, ReportRequest item)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && multipleCommandsRequestList.Count > index)
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && this.m_MultipleCommandsRequestList.Count > index)
             {
-                this.m_MultipleCommandsRequestList[index] = (object)item;
-                this.m_StringList[index] = "POSLink.ReportRequest";
+                this.m_MultipleCommandsRequestList[index] = item;
+                this.m_StringList[index] = ReportRequestType;
                 return true;
             }
             else
@@ -175,11 +166,10 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Update(int index, BatchRequest item)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && multipleCommandsRequestList.Count > index)
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && this.m_MultipleCommandsRequestList.Count > index)
             {
-                this.m_MultipleCommandsRequestList[index] = (object)item;
-                this.m_StringList[index] = "POSLink.BatchRequest";
+                this.m_MultipleCommandsRequestList[index] = item;
+                this.m_StringList[index] = BatchRequestType;
                 return true;
             }
             else
@@ -189,11 +179,10 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Update(int index, ManageRequest item)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && multipleCommandsRequestList.Count > index && item.TransType != 9)
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && this.m_MultipleCommandsRequestList.Count > index && item.TransType != 9)
             {
-                this.m_MultipleCommandsRequestList[index] = (object)item;
-                this.m_StringList[index] = "POSLink.ManageRequest";
+                this.m_MultipleCommandsRequestList[index] = item;
+                this.m_StringList[index] = ManageRequestType;
                 return true;
             }
             else
@@ -203,11 +192,10 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Update(int index, PaymentRequest item)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && multipleCommandsRequestList.Count > index)
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && this.m_MultipleCommandsRequestList.Count > index)
             {
-                this.m_MultipleCommandsRequestList[index] = (object)item;
-                this.m_StringList[index] = "POSLink.PaymentRequest";
+                this.m_MultipleCommandsRequestList[index] = item;
+                this.m_StringList[index] = PaymentRequestType;
                 return true;
             }
             else
@@ -217,8 +205,7 @@ namespace POSLink
         [return: MarshalAs(UnmanagedType.U1)]
         public bool RemoveAt(int index)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && multipleCommandsRequestList.Count > index)
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && this.m_MultipleCommandsRequestList.Count > index)
             {
                 this.m_MultipleCommandsRequestList.RemoveAt(index);
                 this.m_StringList.RemoveAt(index);
@@ -236,8 +223,7 @@ namespace POSLink
 
         public string GetRequestType(int index)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && multipleCommandsRequestList.Count > index)
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && this.m_MultipleCommandsRequestList.Count > index)
                 return this.m_StringList[index];
             else
                 return "";
@@ -245,47 +231,42 @@ namespace POSLink
 
         public PaymentRequest GetAsPaymentRequest(int index)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && (multipleCommandsRequestList.Count > index && this.m_StringList[index] == "POSLink.PaymentRequest"))
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && (this.m_MultipleCommandsRequestList.Count > index && this.m_StringList[index] == PaymentRequestType))
                 return (PaymentRequest)this.m_MultipleCommandsRequestList[index];
             else
-                return (PaymentRequest)null;
+                return null;
         }
 
         public ManageRequest GetAsManageRequest(int index)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && (multipleCommandsRequestList.Count > index && this.m_StringList[index] == "POSLink.ManageRequest"))
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && (this.m_MultipleCommandsRequestList.Count > index && this.m_StringList[index] == ManageRequestType))
                 return (ManageRequest)this.m_MultipleCommandsRequestList[index];
             else
-                return (ManageRequest)null;
+                return null;
         }
 
         public BatchRequest GetAsBatchRequest(int index)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && (multipleCommandsRequestList.Count > index && this.m_StringList[index] == "POSLink.BatchRequest"))
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && (this.m_MultipleCommandsRequestList.Count > index && this.m_StringList[index] == BatchRequestType))
                 return (BatchRequest)this.m_MultipleCommandsRequestList[index];
             else
-                return (BatchRequest)null;
+                return null;
         }
 
         public ReportRequest GetAsReportRequest(int index)
         {
-            System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-            if (multipleCommandsRequestList != null && index >= 0 && (multipleCommandsRequestList.Count > index && this.m_StringList[index] == "POSLink.ReportRequest"))
+            if (this.m_MultipleCommandsRequestList != null && index >= 0 && (this.m_MultipleCommandsRequestList.Count > index && this.m_StringList[index] == ReportRequestType))
                 return (ReportRequest)this.m_MultipleCommandsRequestList[index];
             else
-                return (ReportRequest)null;
+                return null;
         }
 
         public int Count
         {
             get
             {
-                System.Collections.Generic.List<object> multipleCommandsRequestList = this.m_MultipleCommandsRequestList;
-                if (multipleCommandsRequestList != null)
-                    return multipleCommandsRequestList.Count;
+                if (this.m_MultipleCommandsRequestList != null)
+                    return this.m_MultipleCommandsRequestList.Count;
                 else
                     return -1;
             }

@@ -676,27 +676,19 @@ namespace POSLink
             int ret1;
             string remsg,currtrans;
             string EDCMsg=null;
-            string reportContentMsg=null;
             string reportPaymentTypeMsg=null;
             string reportCardTypeMsg=null;
             string reportTransMsg=null;
-            string batchContentMsg=null;
-            string batchType=null;
-            string manageContentMsg=null;
+            string tenderTypeMsg=null;
             string managerStransType=null;
 
             unpackPayment unpackpayment;
             unpackReport unpackreport;
             unpackPayload unpackpayload;
-            ReportRequest rreport;
-            BatchRequest breport;
-            ManageRequest sreport;
-            PaymentRequest preport;
             string[] rsBuf;
             string start;
 
-            char demiter = (char)0x1C;
-            rsBuf = m_sResponse.Split(demiter);
+            rsBuf = m_sResponse.Split((char)common.FS);
             start = rsBuf[0];
             if (start.Length < 3)
             {
@@ -725,8 +717,7 @@ namespace POSLink
                     case processType.PAYMENT:
                         {
                             unpackpayment = new unpackPayment();
-                            preport = this.m_paymentrequest;
-                            if (preport == null)
+                            if (this.m_paymentrequest == null)
                             {
                                 this.m_transResult.Code = ProcessTransResultCode.ERROR;
                                 this.m_transResult.Msg = "POSLINK UNPACK ERROR";
@@ -734,7 +725,7 @@ namespace POSLink
                                 this.m_log.writeLog(0, @"..\..\POSLinkSourceFiles\POSLink.cpp", 1992, "POSLink::PosLink::unpackTrans", "Invalid ptr of PAYMENT REQUEST");
                                 return;
                             }
-                            ret1 = unpackpayment.unpack(oper, rsBuf, ref m_paymentresponse, preport.TenderType, m_SigSavePath);
+                            ret1 = unpackpayment.unpack(oper, rsBuf, ref m_paymentresponse, this.m_paymentrequest.TenderType, m_SigSavePath);
                             if (ret1 < 0)
                             {
                                 this.m_transResult.Code = ProcessTransResultCode.ERROR;
@@ -744,35 +735,29 @@ namespace POSLink
                             }
                             try
                             {
-                                currtrans = "";
-                                EDCMsg = currtrans;
-                                batchType = currtrans;
-                                preport = this.m_paymentrequest;
-
-                                if ((preport.TransType >= 0) && (preport.TransType < common.slTrans.Length))
+                                if ((this.m_paymentrequest.TransType >= 0) && (this.m_paymentrequest.TransType < common.slTrans.Length))
                                 {
-                                    EDCMsg = common.slTrans[this.m_paymentrequest.TransType];
+                                    currtrans = common.slTrans[this.m_paymentrequest.TransType];
                                 }
                                 else
                                 {
-                                    EDCMsg = "TransType(NULL)";
+                                    currtrans = "TransType(NULL)";
                                 }
-                                preport = this.m_paymentrequest;
-                                if ((preport.TenderType >= 0) && (preport.TenderType < common.slTender.Length))
+                                if ((this.m_paymentrequest.TenderType >= 0) && (this.m_paymentrequest.TenderType < common.slTender.Length))
                                 {
-                                    batchType = common.slTender[this.m_paymentrequest.TenderType];
+                                    tenderTypeMsg = common.slTender[this.m_paymentrequest.TenderType];
                                 }
                                 else
                                 {
-                                    batchType = "TenderType(NULL)";
+                                    tenderTypeMsg = "TenderType(NULL)";
                                 }
                                 if (this.m_paymentresponse.ResultCode == "000000")
                                 {
-                                    this.m_log.writeLog(1, @"..\..\POSLinkSourceFiles\POSLink.cpp", 1977, "POSLink::PosLink::unpackTrans", "Payment" + "_" + batchType + "_" + EDCMsg + " Success!");
+                                    this.m_log.writeLog(1, @"..\..\POSLinkSourceFiles\POSLink.cpp", 1977, "POSLink::PosLink::unpackTrans", "Payment" + "_" + tenderTypeMsg + "_" + currtrans + " Success!");
                                 }
                                 else
                                 {
-                                    this.m_log.writeLog(0, @"..\..\POSLinkSourceFiles\POSLink.cpp", 1979, "POSLink::PosLink::unpackTrans", "Payment" + "_" + batchType + "_" + EDCMsg + " Fail!,ResultTxt =" + this.m_paymentresponse.ResultTxt);
+                                    this.m_log.writeLog(0, @"..\..\POSLinkSourceFiles\POSLink.cpp", 1979, "POSLink::PosLink::unpackTrans", "Payment" + "_" + tenderTypeMsg + "_" + currtrans + " Fail!,ResultTxt =" + this.m_paymentresponse.ResultTxt);
                                 }
                             }
                             catch (Exception)
@@ -794,12 +779,7 @@ namespace POSLink
                             }
                             try
                             {
-                                manageContentMsg = "";
-                                managerStransType = manageContentMsg;
-                                EDCMsg = manageContentMsg;
-                                sreport = this.m_managerequest;
-
-                                if ((sreport.TransType >= 1) && (sreport.TransType <= common.slManageTrans.Length))
+                                if ((this.m_managerequest.TransType >= 1) && (this.m_managerequest.TransType <= common.slManageTrans.Length))
                                 {
                                     managerStransType = common.slManageTrans[this.m_managerequest.TransType - 1];
                                 }
@@ -807,8 +787,7 @@ namespace POSLink
                                 {
                                     managerStransType = "TransType(NULL)";
                                 }
-                                sreport = this.m_managerequest;
-                                if ((sreport.EDCType >= 0) && (sreport.EDCType < common.slTender_x.Length))
+                                if ((this.m_managerequest.EDCType >= 0) && (this.m_managerequest.EDCType < common.slTender_x.Length))
                                 {
                                     EDCMsg = common.slTender_x[this.m_managerequest.EDCType];
                                 }
@@ -818,13 +797,11 @@ namespace POSLink
                                 }
                                 if (this.m_manageresponse.ResultCode == "000000")
                                 {
-                                    remsg = "_";
-                                    this.m_log.writeLog(1, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2024, "POSLink::PosLink::unpackTrans", "Manage" + remsg + managerStransType + remsg + EDCMsg + " Success!");
+                                    this.m_log.writeLog(1, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2024, "POSLink::PosLink::unpackTrans", "Manage" + "_" + managerStransType + "_" + EDCMsg + " Success!");
                                 }
                                 else
                                 {
-                                    remsg = "_";
-                                    this.m_log.writeLog(0, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2026, "POSLink::PosLink::unpackTrans", "Manage" + remsg + managerStransType + remsg + EDCMsg + " Fail!,ResultTxt =" + this.m_manageresponse.ResultTxt);
+                                    this.m_log.writeLog(0, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2026, "POSLink::PosLink::unpackTrans", "Manage" + "_" + managerStransType + "_" + EDCMsg + " Fail!,ResultTxt =" + this.m_manageresponse.ResultTxt);
                                 }
                             }
                             catch (Exception)
@@ -848,37 +825,29 @@ namespace POSLink
                             }
                             try
                             {
-                                batchContentMsg = "";
-                                EDCMsg = batchContentMsg;
-                                batchType = batchContentMsg;
-                                breport = this.m_batchrequest;
-
-                                if ((breport.TransType >= 1) && (breport.TransType <= common.slBatchTrans.Length))
+                                if ((this.m_batchrequest.TransType >= 1) && (this.m_batchrequest.TransType <= common.slBatchTrans.Length))
                                 {
-                                    EDCMsg = common.slBatchTrans[this.m_batchrequest.TransType - 1];
+                                    currtrans = common.slBatchTrans[this.m_batchrequest.TransType - 1];
                                 }
                                 else
                                 {
-                                    EDCMsg = "TransType(NULL)";
+                                    currtrans = "TransType(NULL)";
                                 }
-                                breport = this.m_batchrequest;
-                                if ((breport.EDCType >= 0) && (breport.EDCType < common.slTender.Length))
+                                if ((this.m_batchrequest.EDCType >= 0) && (this.m_batchrequest.EDCType < common.slTender.Length))
                                 {
-                                    batchType = common.slTender[this.m_batchrequest.EDCType];
+                                    tenderTypeMsg = common.slTender[this.m_batchrequest.EDCType];
                                 }
                                 else
                                 {
-                                    batchType = "EDCType(NULL)";
+                                    tenderTypeMsg = "EDCType(NULL)";
                                 }
                                 if (this.m_batchresponse.ResultCode == "000000")
                                 {
-                                    remsg = "_";
-                                    this.m_log.writeLog(1, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2064, "POSLink::PosLink::unpackTrans", "Batch" + remsg + EDCMsg + remsg + batchType + " Success!");
+                                    this.m_log.writeLog(1, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2064, "POSLink::PosLink::unpackTrans", "Batch" + "_" + currtrans + "_" + tenderTypeMsg + " Success!");
                                 }
                                 else
                                 {
-                                    remsg = "_";
-                                    this.m_log.writeLog(0, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2066, "POSLink::PosLink::unpackTrans", "Batch" + remsg + EDCMsg + remsg + batchType + " Fail!,ResultTxt =" + this.m_batchresponse.ResultTxt);
+                                    this.m_log.writeLog(0, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2066, "POSLink::PosLink::unpackTrans", "Batch" + "_" + currtrans + "_" + tenderTypeMsg + " Fail!,ResultTxt =" + this.m_batchresponse.ResultTxt);
                                 }
                             }
                             catch (Exception)
@@ -892,8 +861,7 @@ namespace POSLink
                     case processType.REPORT:
                         {
                             unpackreport = new unpackReport();
-                            rreport = this.m_reportrequest;
-                            if (rreport == null)
+                            if (this.m_reportrequest == null)
                             {
                                 this.m_transResult.Code = ProcessTransResultCode.ERROR;
                                 this.m_transResult.Msg = "POSLINK UNPACK ERROR";
@@ -901,7 +869,7 @@ namespace POSLink
                                 this.m_log.writeLog(0, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2135, "POSLink::PosLink::unpackTrans", "Invalid ptr of REPORT REQUEST");
                                 return;
                             }
-                            ret1 = unpackreport.unpack(oper, rsBuf, ref m_reportresponse, rreport.EDCType);
+                            ret1 = unpackreport.unpack(oper, rsBuf, ref m_reportresponse, this.m_reportrequest.EDCType);
                             if (ret1 < 0)
                             {
                                 this.m_transResult.Code = ProcessTransResultCode.ERROR;
@@ -912,13 +880,7 @@ namespace POSLink
                             }
                             try
                             {
-                                reportContentMsg = "";
-                                reportTransMsg = reportContentMsg;
-                                EDCMsg = reportContentMsg;
-                                reportCardTypeMsg = reportContentMsg;
-                                reportPaymentTypeMsg = reportContentMsg;
-                                rreport = this.m_reportrequest;
-                                if ((rreport.TransType >= 1) && (rreport.TransType <= common.slReportTrans.Length))
+                                if ((this.m_reportrequest.TransType >= 1) && (this.m_reportrequest.TransType <= common.slReportTrans.Length))
                                 {
                                     reportTransMsg = common.slReportTrans[this.m_reportrequest.TransType - 1];
                                 }
@@ -926,8 +888,7 @@ namespace POSLink
                                 {
                                     reportTransMsg = "TransType(NULL)";
                                 }
-                                rreport = this.m_reportrequest;
-                                if ((rreport.EDCType >= 0) && (rreport.EDCType < common.slTender_x.Length))
+                                if ((this.m_reportrequest.EDCType >= 0) && (this.m_reportrequest.EDCType < common.slTender_x.Length))
                                 {
                                     EDCMsg = common.slTender_x[this.m_reportrequest.EDCType];
                                 }
@@ -935,8 +896,7 @@ namespace POSLink
                                 {
                                     EDCMsg = "EDCType(NULL)";
                                 }
-                                rreport = this.m_reportrequest;
-                                if ((rreport.CardType >= 1) && (rreport.CardType <= common.slCardType.Length))
+                                if ((this.m_reportrequest.CardType >= 1) && (this.m_reportrequest.CardType <= common.slCardType.Length))
                                 {
                                     reportCardTypeMsg = common.slCardType[this.m_reportrequest.CardType - 1];
                                 }
@@ -944,8 +904,7 @@ namespace POSLink
                                 {
                                     reportCardTypeMsg = "CardType(NULL)";
                                 }
-                                rreport = this.m_reportrequest;
-                                if ((rreport.PaymentType >= 1) && (rreport.PaymentType < common.slTrans.Length))
+                                if ((this.m_reportrequest.PaymentType >= 1) && (this.m_reportrequest.PaymentType < common.slTrans.Length))
                                 {
                                     reportPaymentTypeMsg = common.slTrans[this.m_reportrequest.PaymentType];
                                 }
@@ -955,13 +914,11 @@ namespace POSLink
                                 }
                                 if (this.m_reportresponse.ResultCode == "000000")
                                 {
-                                    remsg = "_";
-                                    this.m_log.writeLog(1, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2118, "POSLink::PosLink::unpackTrans", "Report" + remsg + reportTransMsg + remsg + EDCMsg + remsg + reportCardTypeMsg + remsg + reportPaymentTypeMsg + " Success!");
+                                    this.m_log.writeLog(1, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2118, "POSLink::PosLink::unpackTrans", "Report" + "_" + reportTransMsg + "_" + EDCMsg + "_" + reportCardTypeMsg + "_" + reportPaymentTypeMsg + " Success!");
                                 }
                                 else
                                 {
-                                    remsg = "_";
-                                    this.m_log.writeLog(0, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2120, "POSLink::PosLink::unpackTrans", "Report" + remsg + reportTransMsg + remsg + EDCMsg + remsg + reportCardTypeMsg + remsg + reportPaymentTypeMsg + " Fail!ResultTxt =" + this.m_reportresponse.ResultTxt);
+                                    this.m_log.writeLog(0, @"..\..\POSLinkSourceFiles\POSLink.cpp", 2120, "POSLink::PosLink::unpackTrans", "Report" + "_" + reportTransMsg + "_" + EDCMsg + "_" + reportCardTypeMsg + "_" + reportPaymentTypeMsg + " Fail!ResultTxt =" + this.m_reportresponse.ResultTxt);
                                 }
                             }
                             catch (Exception)
@@ -1236,8 +1193,7 @@ namespace POSLink
             m_packageSendedAmount++;
             timeBegin = this.m_t.ticks;
             _resultBuf = "";
-            PosLink host = this;
-            while ((host.m_t.ticks - timeBegin) < 90)
+            while ((this.m_t.ticks - timeBegin) < 90)
             {
                 if (this.m_end < this.m_t.ticks)
                 {

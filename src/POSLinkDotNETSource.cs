@@ -808,9 +808,6 @@ namespace POSLink
         private unsafe char* m_lpszErrorMessage;
         public unsafe ComAccess(sbyte* lpszPortNum)
         {
-            using (ComAccess temp = new ComAccess())
-            {
-            }
             Open(lpszPortNum, 9600, 0  /* COM XOFF_CONTROL */, 0 /* COM XON_CONTROL */, 8);
         }
         private void Release()
@@ -828,7 +825,7 @@ namespace POSLink
         {
             uint read_len=0;
             sbyte* lpData = common.ManagedString2UnmanagedString(pdata);
-            read_len = ReadData((void*)lpData, (uint)len);
+            read_len = ReadData(lpData, (uint)len);
             pdata = "";
             if (read_len > 0)
             {

@@ -125,7 +125,7 @@ namespace POSLink
             {
                 return "";
             }
-            return temp.Replace("[US]", char.ToString((char)(0x1f)));
+            return temp.Replace("[US]", char.ToString((char)0x1f));
         }
 
         private string removeUnuseUS(string src)
@@ -134,7 +134,7 @@ namespace POSLink
             if (0 < src.Length)
             {
                 int index = -1;
-                while (src[src.Length + index] == (char)(0x1f))
+                while (src[src.Length + index] == (char)0x1f)
                 {
                     cnt += 1;
                     index += -1;

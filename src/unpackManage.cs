@@ -112,7 +112,6 @@ namespace POSLink
 			Log log = new Log();
 			DateTime dt = DateTime.Now;
 			string tempFileName = dt.ToString("yyyyMMddHHmmss");
-			int returnValue;
 			
 					
 			if(path == "")
@@ -176,8 +175,7 @@ namespace POSLink
 			{
 				log.writeLog(0,"..\\..\\POSLinkSourceFiles\\unpackManage.cpp",774,
 					"POSLink::unpackManage::saveSig","The sig save path invalid");
-				returnValue = -997;
-				return returnValue;
+				return -997;
 			}
 			return 0;
 		}

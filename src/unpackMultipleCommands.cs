@@ -64,9 +64,7 @@ namespace POSLink
 
             for (i = 0; i < (items.Length - 4); i++)
             {
-                string pTmp = null;
-                pTmp = items[i + 4];
-                pBase64DecodeResponse[i] = Convert.FromBase64String(pTmp);
+                pBase64DecodeResponse[i] = Convert.FromBase64String(items[i + 4]);
 
                 byte[] byteIn=pBase64DecodeResponse[i];
 
@@ -93,12 +91,12 @@ namespace POSLink
                     return -1;
                 }
 
-                if (!Int32.TryParse((tempResult).Substring(1, 2), System.Globalization.NumberStyles.Integer, System.Globalization.NumberFormatInfo.CurrentInfo, out command))
+                if (!Int32.TryParse(tempResult.Substring(1, 2), System.Globalization.NumberStyles.Integer, System.Globalization.NumberFormatInfo.CurrentInfo, out command))
                 {
                     return -1;
                 }
 
-                if (request.StringList[i] == "POSLink.PaymentRequest")
+                if (request.StringList[i] == MultipleCommandsRequest.PaymentRequestType)
                 {
                     unpackPayment paymentUnpack = new unpackPayment();
 
@@ -120,9 +118,6 @@ namespace POSLink
 
                         try
                         {
-                            strSpace = "";
-                            strTransType = strSpace;
-                            strTenderType = strSpace;
 
                             if (payRequest.TransType >= 0 && payRequest.TransType < common.slTrans.Length)
                             {
@@ -143,12 +138,10 @@ namespace POSLink
                             }
                             if (payResponse.ResultCode == "000000")
                             {
-                                strSpace = "_";
                                 log.writeLog(1, SourceFileName, 117, "POSLink::unpackMultipleCommands::unpack", "Payment" + strSpace + strTenderType + strSpace + strTransType + " Success!");
                             }
                             else
                             {
-                                strSpace = "_";
                                 log.writeLog(0, SourceFileName, 119, "POSLink::unpackMultipleCommands::unpack", "Payment" + strSpace + strTenderType + strSpace + strTransType + " Fail!,ResultTxt =" + payResponse.ResultTxt);
                             }
                         }
@@ -167,7 +160,7 @@ namespace POSLink
                     continue;
                 }
 
-                if (request.StringList[i] == "POSLink.ManageRequest")
+                if (request.StringList[i] == MultipleCommandsRequest.ManageRequestType)
                 {
                     unpackManage manageUnpack = new unpackManage();
                     if (request.MultipleCommandsRequestList[i] != null)
@@ -190,9 +183,6 @@ namespace POSLink
 
                         try
                         {
-                            strSpace = "";
-                            strManageTransType = strSpace;
-                            strTenderType = strSpace;
 
                             if (manageRequest.TransType >= 1 &&
                                 manageRequest.TransType <= common.slManageTrans.Length)
@@ -214,12 +204,10 @@ namespace POSLink
 
                             if (manageResponse.ResultCode == "000000")
                             {
-                                strSpace = "_";
                                 log.writeLog(1, SourceFileName, 168, "POSLink::unpackMultipleCommands::unpack", "Manage" + strSpace + strManageTransType + strSpace + strTenderType + " Success!");
                             }
                             else
                             {
-                                strSpace = "_";
                                 log.writeLog(0, SourceFileName, 170, "POSLink::unpackMultipleCommands::unpack", "Manage" + strSpace + strManageTransType + strSpace + strTenderType + " Fail!,ResultTxt =" + manageResponse.ResultTxt);
                             }
                         }
@@ -238,7 +226,7 @@ namespace POSLink
                     continue;
                 }
 
-                if (request.StringList[i] == "POSLink.BatchRequest")
+                if (request.StringList[i] == MultipleCommandsRequest.BatchRequestType)
                 {
                     unpackBatch batchUnpack = new unpackBatch();
                     if (request.MultipleCommandsRequestList[i] != null)
@@ -256,9 +244,6 @@ namespace POSLink
 
                         try
                         {
-                            strSpace = "";
-                            strBatchTransType = strSpace;
-                            strTenderType = strSpace;
                             if (batchRequest.TransType >= 1 &&
                                 batchRequest.TransType <= common.slBatchTrans.Length)
                             {
@@ -280,12 +265,10 @@ namespace POSLink
 
                             if (batchResponse.ResultCode == "000000")
                             {
-                                strSpace = "_";
                                 log.writeLog(1, SourceFileName, 214, "POSLink::unpackMultipleCommands::unpack", "Batch" + strSpace + strBatchTransType + strSpace + strTenderType + " Success!");
                             }
                             else
                             {
-                                strSpace = "_";
                                 log.writeLog(0, SourceFileName, 216, "POSLink::unpackMultipleCommands::unpack", "Batch" + strSpace + strBatchTransType + strSpace + strTenderType + " Fail!,ResultTxt =" + batchResponse.ResultTxt);
                             }
                         }
@@ -303,7 +286,7 @@ namespace POSLink
                     }
                     continue;
                 }
-                if (request.StringList[i] == "POSLink.ReportRequest")
+                if (request.StringList[i] == MultipleCommandsRequest.ReportRequestType)
                 {
                     unpackReport reportUnpack = new unpackReport();
                     if (request.MultipleCommandsRequestList[i] != null)
@@ -319,11 +302,6 @@ namespace POSLink
                         }
                         try
                         {
-                            strSpace = "";
-                            strReportTransType = strSpace;
-                            strEDCType = strSpace;
-                            strCardType = strSpace;
-                            strTransType = strSpace;
 
                             if (reportRequest.TransType >= 1 &&
                                 reportRequest.TransType <= common.slReportTrans.Length)
@@ -365,12 +343,10 @@ namespace POSLink
 
                             if (reportResponse.ResultCode == "000000")
                             {
-                                strSpace = "_";
                                 log.writeLog(1, SourceFileName, 273, "POSLink::unpackMultipleCommands::unpack", "Report" + strSpace + strReportTransType + strSpace + strEDCType + strSpace + strCardType + strSpace + strTransType + " Succecss!");
                             }
                             else
                             {
-                                strSpace = "_";
                                 log.writeLog(0, SourceFileName, 275, "POSLink::unpackMultipleCommands::unpack", "Report" + strSpace + strReportTransType + strSpace + strEDCType + strSpace + strCardType + strSpace + strTransType + " Fail!ResultTxt =" + reportResponse.ResultTxt);
                             }
                         }

@@ -37,7 +37,6 @@ namespace POSLink
 	        }
 
             length = items.Length;
-	        n = length;
 
 
             if (length > 5)
@@ -49,11 +48,9 @@ namespace POSLink
 		       n = length;
 	        }
 
-	        int tempLength = n;
-
-	        for(length = 0; length < tempLength; length++)
+	        for(i = 0; i < n; i++)
 	        {
-                pResponseField[length] = items[length];
+                pResponseField[i] = items[i];
 	        }
 
             m_payloadpax.command = pResponseField[0];

@@ -925,15 +925,13 @@ namespace POSLink {
         {
 	        int iResult;
 	        string strResult="";
-            System.FormatException err = null;
             try
             {
                 iResult = Int32.Parse(payment);
             }
             catch (System.FormatException ex)
             {
-                err = ex;
-                new Log().writeLog(0, "..\\..\\POSLinkSourceFiles\\unpackReport.cpp", 1818, "POSLink::unpackReport::paymenttypepax2tgate", "unpack report,format error " + err.Message);
+                new Log().writeLog(0, "..\\..\\POSLinkSourceFiles\\unpackReport.cpp", 1818, "POSLink::unpackReport::paymenttypepax2tgate", "unpack report,format error " + ex.Message);
                 return strResult;
             }
 	        
