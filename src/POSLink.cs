@@ -1405,7 +1405,7 @@ namespace POSLink
                 return msg;
             }
             string newMsg = msg.Substring(0, msg.Length - 2);
-            string[] msgArray = newMsg.Split((char)0x1C);
+            string[] msgArray = newMsg.Split((char)common.FS);
             string lrc = msg.Substring(msg.Length - 2, 2);
 
             if (isRequest)
@@ -1455,7 +1455,7 @@ namespace POSLink
                 }
             }
 
-            return String.Join("" + ((char)0x1C),msgArray) + lrc;
+            return String.Join("" + (char)common.FS,msgArray) + lrc;
         }
        #region IDisposable Members
 

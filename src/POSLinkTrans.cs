@@ -66,7 +66,7 @@ namespace POSLink
         // GETSIGNATURE: while the A09 reply holds less than its total length, ask again from the offset read so far.
         private bool readWholeSignature(Func<bool> exchange)
         {
-            string[] reply = m_sResponse.Split((char)0x1C);
+            string[] reply = m_sResponse.Split((char)common.FS);
             int total;
             if (reply.Length < 7 || !int.TryParse(reply[4], out total))
             {
@@ -75,12 +75,12 @@ namespace POSLink
             while (reply[6].Length < total)
             {
                 m_sRequest.Clear();
-                m_sRequest.Add(common.makeFrame("A08" + (char)0x1C + common.PROTOCOLVERSION + (char)0x1C + reply[6].Length));
+                m_sRequest.Add(common.makeFrame("A08" + (char)common.FS + common.PROTOCOLVERSION + (char)common.FS + reply[6].Length));
                 if (!exchange())
                 {
                     return false;
                 }
-                string[] next = m_sResponse.Split((char)0x1C);
+                string[] next = m_sResponse.Split((char)common.FS);
                 if (next.Length < 7 || next[6] == "")
                 {
                     break;
@@ -88,7 +88,7 @@ namespace POSLink
                 reply[6] += next[6];
             }
             reply[5] = reply[6].Length.ToString();
-            m_sResponse = string.Join("" + (char)0x1C, reply);
+            m_sResponse = string.Join("" + (char)common.FS, reply);
             return true;
         }
 
@@ -360,7 +360,7 @@ namespace POSLink
                     }
                 }
                 string frame = "" + (char)0x02;
-                while (b != 0x03)
+                while (b != common.ET)
                 {
                     if ((b = recvByte(m_end)) < 0)
                     {
@@ -387,7 +387,7 @@ namespace POSLink
                     continue;
                 }
                 linkWrite(new byte[] { 0x06 });
-                string[] fields = frame.Substring(1, frame.Length - 3).Split((char)0x1C);
+                string[] fields = frame.Substring(1, frame.Length - 3).Split((char)common.FS);
                 if (fields.Length > 5 && fields[1] == "A35")
                 {
                     int.TryParse(fields[5], out m_reportStatusFlag);

@@ -233,8 +233,8 @@ namespace POSLink
 
         private string makeFrame(string command, List<string> fields)
         {
-            string body = command + (char)0x1c + common.PROTOCOLVERSION + (char)0x1c + string.Join("" + (char)0x1c, fields.ToArray());
-            return common.makeFrame(removeUnuseString(body, "" + (char)0x1c));
+            string body = command + (char)common.FS + common.PROTOCOLVERSION + (char)common.FS + string.Join("" + (char)common.FS, fields.ToArray());
+            return common.makeFrame(removeUnuseString(body, "" + (char)common.FS));
         }
 
         public int pack(ManageRequest request, ref List<string> packs)
