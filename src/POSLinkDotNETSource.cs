@@ -445,7 +445,7 @@ namespace POSLink
             return group(items.ToArray());
         }
 
-        // One T frame: command, version, trans code, then the groups of the tender (see PROTOCOL.md 2.1).
+        // One T frame: command, version, trans code, then the groups of the tender.
         public int pack(PaymentRequest request, ref List<string> packs)
         {
             m_request = request;

@@ -693,7 +693,7 @@ namespace POSLink
 			slItemNames[109] = "CashBackAmount";
 		}
 
-		// The items of each reply group, in sub-field order (PROTOCOL.md 3.2); -1 skips a sub-field.
+		// The items of each reply group, in sub-field order; -1 skips a sub-field.
 		private static int[] s_host = { 6, 7, 0, -1, 57, 58, 63, 88, 89, -1, -1, 98 };
 		private static int[] s_amount = { 1, 25, 26, 27, 28, 29, 11, 12 };
 		private static int[] s_account = { 3, -1, 30, 32, 33, 34, 4, -1, 5, 35, -1, -1, 87 };
