@@ -856,11 +856,11 @@ namespace POSLink
 
 		private string RemoveAccents(string input)
 		{
-			byte[] text2;
+			byte[] asciiBytes;
 			string str;
 			str = input.Normalize(NormalizationForm.FormKD);
-			text2 = Encoding.GetEncoding(Encoding.ASCII.CodePage, new EncoderReplacementFallback(""), new DecoderReplacementFallback("")).GetBytes(str);
-			return Encoding.ASCII.GetString(text2);
+			asciiBytes = Encoding.GetEncoding(Encoding.ASCII.CodePage, new EncoderReplacementFallback(""), new DecoderReplacementFallback("")).GetBytes(str);
+			return Encoding.ASCII.GetString(asciiBytes);
 		}
 
 		protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

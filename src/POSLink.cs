@@ -1047,10 +1047,9 @@ namespace POSLink
             {
                 tempBaudRate = Convert.ToUInt32(baudRate);
 
-                ComAccess uart = m_uart;
-                sbyte* t_temp = common.ManagedString2UnmanagedString(Portnum);
-                int Result = uart.Open(t_temp,tempBaudRate,0,0,8);
-                UnmanagedMemory.delete(t_temp);
+                sbyte* portName = common.ManagedString2UnmanagedString(Portnum);
+                int Result = m_uart.Open(portName,tempBaudRate,0,0,8);
+                UnmanagedMemory.delete(portName);
 
                 if (Result == 0)
                 {
@@ -1369,9 +1368,9 @@ namespace POSLink
                 }
                 while (val < msg.Length);
             }
-            char op = (char)common.lrcForRecv(ret.Substring(1, ret.Length - 1));
+            char lrc = (char)common.lrcForRecv(ret.Substring(1, ret.Length - 1));
 
-            return ret + op;
+            return ret + lrc;
         }
         
         private Boolean isStringCanChangeToInt(string str)

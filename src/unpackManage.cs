@@ -190,8 +190,8 @@ namespace POSLink
 
 			for(i=0;i< byteCount; i++)
 			{
-				int aa = Convert.ToInt32(hexStr.Substring(i*2,2),16);
-				retByte[i] = (byte)aa;
+				int byteValue = Convert.ToInt32(hexStr.Substring(i*2,2),16);
+				retByte[i] = (byte)byteValue;
 			}	
 			return retByte;
 
@@ -217,14 +217,14 @@ namespace POSLink
 			cryptoProvider.Padding = PaddingMode.Zeros;
 			// setting the Padding option for the Encryption operation
 
-			ICryptoTransform crytpoTransform = cryptoProvider.CreateDecryptor(strKey,iv);
+			ICryptoTransform cryptoTransform = cryptoProvider.CreateDecryptor(strKey,iv);
 			// set the transformation type for the triple DES
 			outputBytes = new byte[0];
 			try
 			{
-				byte[] Inpbyte = hexStrToBytes(strString);
+				byte[] inputBytes = hexStrToBytes(strString);
 								
-				outputBytes = crytpoTransform.TransformFinalBlock(Inpbyte,0, Inpbyte.Length) ;
+				outputBytes = cryptoTransform.TransformFinalBlock(inputBytes,0, inputBytes.Length) ;
 				// call the transform with the final block operation
 				
 				outputBytes = removeUnuseZeros(outputBytes);

@@ -1042,10 +1042,10 @@ namespace POSLink {
                 sAddlRspDataValue[i]="";
             }
 
-            char[] split9 = new char[] { (char)30 };
+            char[] rsSeparator = new char[] { (char)30 };
             if (!string.IsNullOrEmpty(sAddlRspData))
             {
-                sAddlRspDataKey = sAddlRspData.Split(split9);
+                sAddlRspDataKey = sAddlRspData.Split(rsSeparator);
 
                 for (int i = 0; i < sAddlRspDataKey.Length && i < sAddlRspDataValue.Length; i++)
                 {
