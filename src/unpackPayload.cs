@@ -31,7 +31,7 @@ namespace POSLink
 
             response =new PayloadResponse();
 
-            for(i=0;i<5;i++)
+            for(i=0;i<pResponseField.Length;i++)
 	        {
                 pResponseField[i] = "";
 	        }

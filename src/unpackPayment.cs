@@ -353,7 +353,7 @@ namespace POSLink
 					resp.RetrievalReferenceNumber= itemValue;
 					break;
 				case PAYPAXTGATE.EDCType:
-					for( iCounter=0; iCounter < 9; iCounter++)
+					for( iCounter=0; iCounter < common.EDCTypeMap.Length; iCounter++)
 					{
 						if(itemValue == common.EDCTypeMap[iCounter][0])
 						{
@@ -529,7 +529,7 @@ namespace POSLink
 			sDataArray = new string[0];
 			ItemArray = new string[25];
 
-			for( i = 0; i < 25; i++)
+			for( i = 0; i < ItemArray.Length; i++)
 				ItemArray[i] = "";
 			// default the data
 

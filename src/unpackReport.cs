@@ -900,7 +900,7 @@ namespace POSLink {
 
 		        itemArray = items.Split('&');
 
-		        for (i=0;i<7;i++)
+		        for (i=0;i<itemsarray.Length;i++)
 		        {
 			        itemsarray[i] = itemArray[i].Split('=');
 		        }
@@ -1037,7 +1037,7 @@ namespace POSLink {
             string[] sAddlRspDataKey = new string[0];
             string[] sAddlRspDataValue = new string[25];
             
-            for(int i=0;i<25;i++)
+            for(int i=0;i<sAddlRspDataValue.Length;i++)
             {
                 sAddlRspDataValue[i]="";
             }
@@ -1119,7 +1119,7 @@ namespace POSLink {
                 int type = getEdcInt(edc);
                 setResponseValue(REPORTPAXTGATE.EDCType, edc, response);
                 string[] wire = { "01", "02", "03", "04", "05", "06", "07" };
-                for (int serial = 0; serial < 7 && type >= 0; serial++)
+                for (int serial = 0; serial < wire.Length && type >= 0; serial++)
                 {
                     if (type == 0 && field(items, 5).Split('&').Length < 7)
                     {
