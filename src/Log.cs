@@ -231,8 +231,7 @@ public class Log
             try
             {
                 fs = new StreamReader(logFile);
-                string start_time = "";
-                start_time = fs.ReadLine();
+                string start_time = fs.ReadLine();
                 if (start_time != "")
                 {
                     int begin = start_time.IndexOf("[");
@@ -357,7 +356,7 @@ public class Log
                         Convert.ToInt32(fileDate.Substring(4, 2)), Convert.ToInt32(fileDate.Substring(6, 2)));
                         var dayGap = lastDateBySys.Subtract(fileDay);
 
-                        if (Convert.ToInt32(dayGap.Days) > days)
+                        if (dayGap.Days > days)
                         {
                             var fileInfo = new FileInfo(filePath);
                             fileInfo.Delete();

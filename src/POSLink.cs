@@ -1286,7 +1286,7 @@ namespace POSLink
 
             if (lrcAscii == codeToBuf[codeToBuf.Length - 1])
             {
-                ret = ~ret;
+                ret = 0;
             }
 
             return ret;
