@@ -966,8 +966,7 @@ namespace POSLink
                         {
                             unpackMultipleCommands multicommands = new unpackMultipleCommands();
                             this.m_unpackMultipleCommands = multicommands;
-                            MultipleCommandsRequest multiReqtmp = this.m_multiplecommandsrequest;
-                            if (multiReqtmp != null && multicommands.unpack(rsBuf, ref m_multiplecommandsresponse, multiReqtmp) < 0)
+                            if (this.m_multiplecommandsrequest != null && multicommands.unpack(rsBuf, ref m_multiplecommandsresponse, this.m_multiplecommandsrequest) < 0)
                             {
                                 this.m_transResult.Code = ProcessTransResultCode.ERROR;
                                 this.m_transResult.Msg = "POSLINK UNPACK ERROR";

@@ -254,18 +254,15 @@ namespace POSLink
         private string getEBTtype()
         {
             string ret, ext;
-            PaymentRequest request;
-            string empty = "";
-            ret = empty;
-            ext = empty;
-            request = m_request;
-            if (request.TenderType == 5)
+            ret = "";
+            ext = "";
+            if (m_request.TenderType == 5)
             {
                 ret = "C";
             }
-            else if (request.TenderType == 4)
+            else if (m_request.TenderType == 4)
             {
-                if (common.readFromExt(request.ExtData, "EBTFoodStampVoucher", ref ext) < 0)
+                if (common.readFromExt(m_request.ExtData, "EBTFoodStampVoucher", ref ext) < 0)
                 {
                     m_errorFlag = -996;
                     return "";
@@ -280,9 +277,9 @@ namespace POSLink
                     ret = "F";
                 }
             }
-            else if (request.TenderType == 9)
+            else if (m_request.TenderType == 9)
             {
-                if (common.readFromExt(request.ExtData, "EBTType", ref ret) < 0)
+                if (common.readFromExt(m_request.ExtData, "EBTType", ref ret) < 0)
                 {
                     m_errorFlag = -996;
                     return "";
@@ -521,8 +518,7 @@ namespace POSLink
 
         private string getEDCType()
         {
-            ReportRequest request = m_request;
-            if ((request.EDCType >= 0) && (request.EDCType < common.slEDCpax2tgate_X.Length))
+            if ((m_request.EDCType >= 0) && (m_request.EDCType < common.slEDCpax2tgate_X.Length))
             {
                 return common.slEDCpax2tgate_X[m_request.EDCType];
             }
@@ -531,8 +527,7 @@ namespace POSLink
 
         private string getCardType()
         {
-            ReportRequest request = m_request;
-            if ((request.CardType > 0) && (request.CardType - 1 < common.slCardpax2tgate.Length))
+            if ((m_request.CardType > 0) && (m_request.CardType - 1 < common.slCardpax2tgate.Length))
             {
                 return common.slCardpax2tgate[m_request.CardType - 1];
             }
